@@ -1,0 +1,14 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using QualityManagement.Data;
+
+#nullable disable
+
+namespace QualityManagement.Domain.Migrations;
+
+[DbContext(typeof(QMSDbContext))]
+[Migration("20251107072846_Initial_MySql_Data")]
+public partial class Initial_MySql_Data : Migration
+{
+}

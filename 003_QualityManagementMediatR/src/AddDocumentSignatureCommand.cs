@@ -1,0 +1,20 @@
+using MediatR;
+using QualityManagement.Data.Dto;
+using System;
+using System.Linq.Expressions;
+using Microsoft.EntityFrameworkCore;
+using AutoMapper;
+using QualityManagement.Repository;
+using QualityManagement.Data;
+using QualityManagement.Common.QueryableHelper;
+using AutoMapper.QueryableExtensions;
+using QualityManagement.Helper;
+
+namespace QualityManagement.MediatR
+{
+    public class AddDocumentSignatureCommand : IRequest<ServiceResponse<DocumentSignatureDto>>
+    {
+        public Guid DocumentId { get; set; }
+        public string SignatureUrl { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using MediatR;
+using QualityManagement.Data.Dto;
+using QualityManagement.Data.Models;
+using QualityManagement.Helper;
+
+namespace QualityManagement.MediatR.Capa
+{
+    /// <summary>
+    /// Has no parameters. The rate comes back as a bare decimal, not wrapped in ServiceResponse.
+    /// </summary>
+    public class GetCapaClosureRateCommand:IRequest<decimal>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using MediatR;
+
+namespace QualityManagement.MediatR
+{
+    public class DailyReminderServicesQuery : IRequest<bool>
+    {       
+        public DailyReminderServicesQuery()
+        {
+          
+        }
+    }
+
+}

@@ -1,0 +1,12 @@
+using MediatR;
+using System;
+using QualityManagement.Helper;
+
+
+namespace QualityManagement.MediatR
+{
+    public class DeleteComplaintCommentCommand : IRequest<ServiceResponse<bool>>
+    {
+        public Guid Id { get; set; }
+    }
+}

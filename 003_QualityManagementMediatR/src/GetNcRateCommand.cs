@@ -1,0 +1,12 @@
+namespace QualityManagement.MediatR
+{
+    using global::MediatR;
+
+    public class GetNcRateCommand : IRequest<decimal>
+    {
+        public GetNcRateCommand()
+        {
+            
+        }
+    }
+}

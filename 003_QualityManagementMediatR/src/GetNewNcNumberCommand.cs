@@ -1,0 +1,8 @@
+using MediatR;
+namespace QualityManagement.MediatR
+{
+    public class GetNewNcNumberCommand : IRequest<string> 
+    {
+        public GetNewNcNumberCommand() { }
+    }
+}

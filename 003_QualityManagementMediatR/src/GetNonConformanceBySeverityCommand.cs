@@ -1,0 +1,11 @@
+namespace QualityManagement.MediatR;
+using MediatR;
+using QualityManagement.Data.Dto;
+using System;
+using System.Collections.Generic;
+
+public class GetNonConformanceBySeverityCommand : IRequest<List<NameCountDto>>
+{
+    public DateTime? FromDate { get; set; }
+    public DateTime? ToDate { get; set; }
+}

@@ -1,0 +1,115 @@
+using AutoMapper;
+using MediatR;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Logging;
+using QualityManagement.Common.UnitOfWork;
+using QualityManagement.Data;
+using QualityManagement.Data.Dto;
+using QualityManagement.Data.Entities;
+using QualityManagement.Domain;
+using QualityManagement.Helper;
+using QualityManagement.Repository;
+
+namespace QualityManagement.MediatR
+{
+    public class UpdateCapaRequestCommand : IRequest<ServiceResponse<CapaRequestDto>>
+    {
+        public Guid Id { get; set; }
+        public string ReferenceNo { get; set; }
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public Guid? RaisedById { get; set; }
+        public Guid? NonConformanceId { get; set; }
+        public Guid? AuditId { get; set; }
+        public Guid? AuditResponseId { get; set; }
+        public CapaRequestStatus CapaRequestStatus { get; set; }
+        public CapaRequestPriority Priority { get; set; }
+        public DateTime? DueDate { get; set; }
+    }
+    public class UpdateCapaRequestCommandHandler : IRequestHandler<UpdateCapaRequestCommand, ServiceResponse<CapaRequestDto>>
+    {
+        private ICapaRequestRepository _capaRequestRepository;
+        private ICapaRequestLogRepository _capaRequestLogRepository;
+        private IUserRepository _userRepository;
+        private IMapper _mapper;
+        private IUnitOfWork<QMSDbContext> _uow;
+        private ILogger<QMSDbContext> _logger;
+        private readonly ICapaActionRepository _capaActionRepository;
+        private readonly ICapaReviewRepository _capaReviewRepository;
+
+        public UpdateCapaRequestCommandHandler(ICapaRequestRepository _capaRequestRepository, ICapaRequestLogRepository _capaRequestLogRepository, UserInfoToken userInfoToken, IUserRepository _userRepository, IMapper _mapper, IUnitOfWork<QMSDbContext> _uow, ILogger<QMSDbContext> _logger, ICapaActionRepository _capaActionRepository, ICapaReviewRepository _capaReviewRepository)
+        {
+            this._capaRequestRepository = _capaRequestRepository;
+            this._capaRequestLogRepository = _capaRequestLogRepository;
+            this._userRepository = _userRepository;
+            this._mapper = _mapper;
+            this._uow = _uow;
+            this._logger = _logger;
+            this._capaActionRepository = _capaActionRepository;
+            this._capaReviewRepository = _capaReviewRepository;
+        }
+
+        public async Task<ServiceResponse<CapaRequestDto>> Handle(UpdateCapaRequestCommand request, CancellationToken cancellationToken)
+        {
+            try
+            {
+
+                CapaRequest existEntity;
+                var is_exist = await _capaRequestRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
+                if (is_exist == null)
+                {
+                    return ServiceResponse<CapaRequestDto>.Return404("CapaRequest not  found");
+                }
+                existEntity = is_exist;
+                var is_exist_name = await _capaRequestRepository.All.Where(c => c.Id != request.Id && c.Title.ToLower() == request.Title.ToLower()).FirstOrDefaultAsync();
+                if (is_exist_name != null)
+                {
+                    return ServiceResponse<CapaRequestDto>.Return409("Title already exist");
+                }
+                if (request.CapaRequestStatus == CapaRequestStatus.Closed || request.CapaRequestStatus == CapaRequestStatus.Rejected || request.CapaRequestStatus == CapaRequestStatus.Cancelled)
+                {
+                    int actionsStatus = await  _capaActionRepository.All.Where(c => c.CapaRequestId == existEntity.Id && (c.Status == CapaActionStatus.InProgress || c.Status == CapaActionStatus.NotStarted || c.Status == CapaActionStatus.Blocked)).CountAsync();
+                    int reviewsStatus =await _capaReviewRepository.All.Where(c => c.CapaRequestId == existEntity.Id && c.Status == CapaReviewStatus.Pending).CountAsync();
+                    if (actionsStatus >= 1)
+                    {
+                        return ServiceResponse<CapaRequestDto>.Return409("All CAPA actions must be completed or rejected first.");
+                    }
+                    if (reviewsStatus >= 1)
+                    {
+                        return ServiceResponse<CapaRequestDto>.Return409("All CAPA reviews must be approved or rejected first.");
+                    }
+                    
+                }
+                
+                is_exist = _mapper.Map(request, is_exist);
+
+                var log = _mapper.Map<CapaRequestLog>(is_exist);
+                log.Id=Guid.NewGuid();
+                log.LogStatus = LogStatus.Updated;
+                _capaRequestRepository.Update(is_exist);
+                _capaRequestLogRepository.Add(log);
+                if (await _uow.SaveAsync(cancellationToken) < 0)
+                {
+                    return ServiceResponse<CapaRequestDto>.Return500();
+                }
+                var user = await _userRepository.All.Where(c => c.Id == request.RaisedById).FirstOrDefaultAsync();
+                if (user != null)
+                {
+                    existEntity.RaisedBY = user;
+                }
+
+                return ServiceResponse<CapaRequestDto>.ReturnResultWith200(_mapper.Map<CapaRequestDto>(existEntity));
+
+                
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "Error while updating CapaRequest");
+                return ServiceResponse<CapaRequestDto>.Return500("Error while updating CapaRequest");
+
+            }
+        }
+
+     
+    }
+}

@@ -1,0 +1,13 @@
+using FluentValidation;
+
+
+namespace QualityManagement.MediatR
+{
+    public class UploadComplaintAttachmentChunkCommandValidator : AbstractValidator<UploadComplaintAttachmentChunkCommand>
+    {
+        public UploadComplaintAttachmentChunkCommandValidator()
+        {
+            RuleFor(c => c.ComplaintAttachmentId).Must(c => Test.GuidNotEmpty(c)).WithMessage(" ComplaintAttachment Id is required");
+        }
+    }
+}

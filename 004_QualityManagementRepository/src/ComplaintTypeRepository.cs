@@ -1,0 +1,21 @@
+using Microsoft.EntityFrameworkCore;
+using QualityManagement.Common.GenericRepository;
+using QualityManagement.Common.UnitOfWork;
+using QualityManagement.Data.Dto;
+using QualityManagement.Data.Entities;
+using QualityManagement.Data.Resources;
+using QualityManagement.Domain;
+using QualityManagement.Common.CommonExtension;
+
+namespace QualityManagement.Repository
+{
+    public class ComplaintTypeRepository :
+          GenericRepository<ComplaintType, QMSDbContext>, IComplaintTypeRepository
+    {
+        public ComplaintTypeRepository(IUnitOfWork<QMSDbContext> _uow) :
+            base(_uow)
+        {
+
+        }
+    }
+}
