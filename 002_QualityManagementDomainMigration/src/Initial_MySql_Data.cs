@@ -11,4 +11,8 @@ namespace QualityManagement.Domain.Migrations;
 [Migration("20251107072846_Initial_MySql_Data")]
 public partial class Initial_MySql_Data : Migration
 {
+    protected override void Up(MigrationBuilder migrationBuilder)
+    {
+        Initial_Data.RunEmbeddedScript(this, migrationBuilder);
+    }
 }

@@ -6,10 +6,8 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
 using Microsoft.IdentityModel.Tokens;
 using QualityManagement.Data.Dto;
-using QualityManagement.Domain.Model;
 using QualityManagement.Helper;
 using QualityManagement.MediatR;
-using QualityManagement.Repository.Email;
 using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
 

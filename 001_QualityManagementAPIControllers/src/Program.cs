@@ -1,0 +1,96 @@
+using System.Text;
+using FluentValidation;
+using MediatR;
+using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.IdentityModel.Tokens;
+using QualityManagement.Common.UnitOfWork;
+using QualityManagement.Data;
+using QualityManagement.Domain;
+using QualityManagement.Helper;
+using QualityManagement.MediatR;
+using QualityManagement.Repository;
+
+var builder = WebApplication.CreateBuilder(args);
+var configuration = builder.Configuration;
+var services = builder.Services;
+
+var jwtSettings = configuration.GetSection("JwtSettings").Get<JwtSettings>();
+services.AddSingleton(jwtSettings);
+
+// "DatabaseProvider" picks SQL Server or MySQL; each applies only its own migrations.
+var connectionString = configuration.GetConnectionString("DbConnectionString");
+services.AddDbContext<QMSDbContext>(options =>
+{
+    if (configuration["DatabaseProvider"] == "SqlServer")
+        options.UseSqlServer(connectionString);
+    else
+        options.UseMySql(connectionString, ServerVersion.Parse(configuration["MySqlServerVersion"]),
+            mySql => mySql.MigrationsAssembly("QualityManagement.Domain.MySql"));
+});
+services.AddIdentityCore<User>()
+    .AddRoles<Role>()
+    .AddEntityFrameworkStores<QMSDbContext>();
+
+services.AddScoped(typeof(IUnitOfWork<>), typeof(UnitOfWork<>));
+services.AddScoped<UserInfoToken>();
+// Every repository X is registered for its interface IX.
+foreach (var repository in typeof(DepartmentRepository).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract))
+{
+    var repositoryInterface = repository.GetInterfaces().FirstOrDefault(i => i.Name == "I" + repository.Name);
+    if (repositoryInterface != null)
+        services.AddScoped(repositoryInterface, repository);
+}
+
+services.AddMediatR(cfg =>
+{
+    cfg.RegisterServicesFromAssembly(typeof(DbMigrationCommand).Assembly);
+    cfg.AddOpenBehavior(typeof(ValidationBehavior<,>));
+});
+services.AddValidatorsFromAssembly(typeof(DbMigrationCommand).Assembly);
+services.AddAutoMapper(cfg => { }, typeof(Program).Assembly);
+
+services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
+    .AddJwtBearer(options =>
+    {
+        options.MapInboundClaims = false;
+        options.TokenValidationParameters = new TokenValidationParameters
+        {
+            ValidateIssuer = true,
+            ValidIssuer = jwtSettings.Issuer,
+            ValidateAudience = true,
+            ValidAudience = jwtSettings.Audience,
+            ValidateLifetime = true,
+            ValidateIssuerSigningKey = true,
+            IssuerSigningKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(jwtSettings.Key))
+        };
+    });
+services.AddControllers();
+
+var app = builder.Build();
+
+app.UseAuthentication();
+// Fills the scoped UserInfoToken from the caller's token.
+app.Use(async (context, next) =>
+{
+    if (Guid.TryParse(context.User.FindFirst("Id")?.Value, out var userId))
+    {
+        var userInfoToken = context.RequestServices.GetRequiredService<UserInfoToken>();
+        userInfoToken.Id = userId;
+        userInfoToken.Email = context.User.FindFirst("Email")?.Value;
+    }
+    await next();
+});
+app.UseAuthorization();
+app.MapControllers();
+
+using (var scope = app.Services.CreateScope())
+{
+    await scope.ServiceProvider.GetRequiredService<IMediator>().Send(new DbMigrationCommand());
+}
+
+app.Run();
+
+public partial class Program
+{
+}

@@ -1,0 +1,9 @@
+namespace QualityManagement.Data.Dto
+{
+    public class DepartmentDto
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        public string? Description { get; set; }
+    }
+}
