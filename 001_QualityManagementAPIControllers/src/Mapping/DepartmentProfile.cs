@@ -1,7 +1,6 @@
 using AutoMapper;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Entities;
 using QualityManagement.MediatR;
 
 namespace QualityManagement.API.Mapping
@@ -13,16 +12,6 @@ namespace QualityManagement.API.Mapping
             CreateMap<Department, DepartmentDto>();
             CreateMap<AddDepartmentCommand, Department>();
             CreateMap<UpdateDepartmentCommand, Department>();
-        }
-    }
-
-    public class ClientProfile : Profile
-    {
-        public ClientProfile()
-        {
-            CreateMap<Client, ClientDto>();
-            CreateMap<AddClientCommand, Client>();
-            CreateMap<UpdateClientCommand, Client>();
         }
     }
 }
