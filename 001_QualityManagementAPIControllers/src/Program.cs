@@ -41,6 +41,9 @@ foreach (var repository in typeof(DepartmentRepository).Assembly.GetTypes().Wher
     if (repositoryInterface != null)
         services.AddScoped(repositoryInterface, repository);
 }
+// The hub's connection map lives as long as the program.
+services.AddSingleton<IConnectionMappingRepository, ConnectionMappingRepository>();
+services.AddSignalR();
 
 services.AddMediatR(cfg =>
 {
@@ -83,6 +86,7 @@ app.Use(async (context, next) =>
 });
 app.UseAuthorization();
 app.MapControllers();
+app.MapHub<UserHub>("/userHub");
 
 using (var scope = app.Services.CreateScope())
 {

@@ -1,4 +1,18 @@
-﻿CREATE TABLE [AspNetRoles] (
+﻿CREATE TABLE [AIPromptTemplates] (
+    [Id] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_AIPromptTemplates] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [AllowFileExtensions] (
+    [Id] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_AllowFileExtensions] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [AspNetRoles] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(256) NULL,
     [NormalizedName] nvarchar(256) NULL,
@@ -13,6 +27,8 @@ CREATE TABLE [AspNetUsers] (
     [FirstName] nvarchar(max) NOT NULL,
     [LastName] nvarchar(max) NOT NULL,
     [IsSuperAdmin] bit NOT NULL,
+    [IsActive] bit NOT NULL,
+    [IsDeleted] bit NOT NULL,
     [UserName] nvarchar(256) NULL,
     [NormalizedUserName] nvarchar(256) NULL,
     [Email] nvarchar(256) NULL,
@@ -44,11 +60,59 @@ CREATE TABLE [Clients] (
 GO
 
 
+CREATE TABLE [CompanyProfiles] (
+    [Id] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_CompanyProfiles] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [Departments] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
     [Description] nvarchar(max) NULL,
     CONSTRAINT [PK_Departments] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [MatTableSettings] (
+    [Id] uniqueidentifier NOT NULL,
+    [UserId] uniqueidentifier NOT NULL,
+    [ScreenName] nvarchar(max) NOT NULL,
+    [Settings] nvarchar(max) NOT NULL,
+    CONSTRAINT [PK_MatTableSettings] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [Modules] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Order] int NOT NULL,
+    CONSTRAINT [PK_Modules] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [NLog] (
+    [Id] uniqueidentifier NOT NULL,
+    [Logged] datetime2 NOT NULL,
+    [Level] nvarchar(max) NOT NULL,
+    [Message] nvarchar(max) NULL,
+    [Source] nvarchar(max) NULL,
+    [Exception] nvarchar(max) NULL,
+    CONSTRAINT [PK_NLog] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [PageHelpers] (
+    [Id] uniqueidentifier NOT NULL,
+    [Code] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    CONSTRAINT [PK_PageHelpers] PRIMARY KEY ([Id])
 );
 GO
 
@@ -107,6 +171,32 @@ CREATE TABLE [AspNetUserTokens] (
 GO
 
 
+CREATE TABLE [Pages] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Order] int NOT NULL,
+    [ModuleId] uniqueidentifier NULL,
+    CONSTRAINT [PK_Pages] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Pages_Modules_ModuleId] FOREIGN KEY ([ModuleId]) REFERENCES [Modules] ([Id])
+);
+GO
+
+
+CREATE TABLE [Actions] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Order] int NOT NULL,
+    [PageId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_Actions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Actions_Pages_PageId] FOREIGN KEY ([PageId]) REFERENCES [Pages] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE INDEX [IX_Actions_PageId] ON [Actions] ([PageId]);
+GO
+
+
 CREATE INDEX [IX_AspNetRoleClaims_RoleId] ON [AspNetRoleClaims] ([RoleId]);
 GO
 
@@ -132,6 +222,10 @@ GO
 
 
 CREATE UNIQUE INDEX [UserNameIndex] ON [AspNetUsers] ([NormalizedUserName]) WHERE [NormalizedUserName] IS NOT NULL;
+GO
+
+
+CREATE INDEX [IX_Pages_ModuleId] ON [Pages] ([ModuleId]);
 GO
 
 

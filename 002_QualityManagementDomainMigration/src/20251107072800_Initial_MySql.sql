@@ -1,6 +1,18 @@
 ﻿ALTER DATABASE CHARACTER SET utf8mb4;
 
 
+CREATE TABLE `AIPromptTemplates` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_AIPromptTemplates` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AllowFileExtensions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_AllowFileExtensions` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `AspNetRoles` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` varchar(256) CHARACTER SET utf8mb4 NULL,
@@ -15,6 +27,8 @@ CREATE TABLE `AspNetUsers` (
     `FirstName` longtext CHARACTER SET utf8mb4 NOT NULL,
     `LastName` longtext CHARACTER SET utf8mb4 NOT NULL,
     `IsSuperAdmin` tinyint(1) NOT NULL,
+    `IsActive` tinyint(1) NOT NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
     `UserName` varchar(256) CHARACTER SET utf8mb4 NULL,
     `NormalizedUserName` varchar(256) CHARACTER SET utf8mb4 NULL,
     `Email` varchar(256) CHARACTER SET utf8mb4 NULL,
@@ -44,11 +58,54 @@ CREATE TABLE `Clients` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `CompanyProfiles` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_CompanyProfiles` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Departments` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
     `Description` longtext CHARACTER SET utf8mb4 NULL,
     CONSTRAINT `PK_Departments` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `MatTableSettings` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ScreenName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Settings` longtext CHARACTER SET utf8mb4 NOT NULL,
+    CONSTRAINT `PK_MatTableSettings` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `Modules` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Order` int NOT NULL,
+    CONSTRAINT `PK_Modules` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `NLog` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Logged` datetime(6) NOT NULL,
+    `Level` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Message` longtext CHARACTER SET utf8mb4 NULL,
+    `Source` longtext CHARACTER SET utf8mb4 NULL,
+    `Exception` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_NLog` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `PageHelpers` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Code` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_PageHelpers` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -101,6 +158,29 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `Pages` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Order` int NOT NULL,
+    `ModuleId` char(36) COLLATE ascii_general_ci NULL,
+    CONSTRAINT `PK_Pages` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Pages_Modules_ModuleId` FOREIGN KEY (`ModuleId`) REFERENCES `Modules` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `Actions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Order` int NOT NULL,
+    `PageId` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_Actions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Actions_Pages_PageId` FOREIGN KEY (`PageId`) REFERENCES `Pages` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE INDEX `IX_Actions_PageId` ON `Actions` (`PageId`);
+
+
 CREATE INDEX `IX_AspNetRoleClaims_RoleId` ON `AspNetRoleClaims` (`RoleId`);
 
 
@@ -120,5 +200,8 @@ CREATE INDEX `EmailIndex` ON `AspNetUsers` (`NormalizedEmail`);
 
 
 CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
+
+
+CREATE INDEX `IX_Pages_ModuleId` ON `Pages` (`ModuleId`);
 
 

@@ -13,5 +13,21 @@ namespace QualityManagement.Domain
 
         public DbSet<Department> Departments { get; set; }
         public DbSet<Client> Clients { get; set; }
+        public DbSet<Module> Modules { get; set; }
+        public DbSet<Page> Pages { get; set; }
+        public DbSet<Data.Action> Actions { get; set; }
+        public DbSet<PageHelper> PageHelpers { get; set; }
+        public DbSet<MatTableSetting> MatTableSettings { get; set; }
+        public DbSet<NLog> NLog { get; set; }
+        public DbSet<AllowFileExtension> AllowFileExtensions { get; set; }
+        public DbSet<AIPromptTemplate> AIPromptTemplates { get; set; }
+        public DbSet<CompanyProfile> CompanyProfiles { get; set; }
+
+        protected override void OnModelCreating(ModelBuilder builder)
+        {
+            base.OnModelCreating(builder);
+            // A deactivated user is left out of every query but those that ignore the filter.
+            builder.Entity<User>().HasQueryFilter(c => !c.IsDeleted);
+        }
     }
 }

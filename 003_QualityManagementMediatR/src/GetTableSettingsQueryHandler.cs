@@ -3,6 +3,7 @@ using MediatR;
 using Microsoft.EntityFrameworkCore;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
+using QualityManagement.Helper;
 using QualityManagement.Repository;
 using System.Linq;
 using System.Threading;

@@ -38,6 +38,8 @@ namespace QualityManagement.Common.GenericRepository
 
         public void Remove(TEntity entity) => DbSet.Remove(entity);
 
+        public void Delete(Guid id) => DbSet.Remove(Find(id));
+
         public void RemoveRange(IEnumerable<TEntity> entities) => DbSet.RemoveRange(entities);
     }
 }

@@ -14,6 +14,7 @@ namespace QualityManagement.Common.GenericRepository
         void Update(TEntity entity);
         void UpdateRange(IEnumerable<TEntity> entities);
         void Remove(TEntity entity);
+        void Delete(Guid id);
         void RemoveRange(IEnumerable<TEntity> entities);
     }
 }

@@ -7,6 +7,8 @@ namespace QualityManagement.Data
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public bool IsSuperAdmin { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsDeleted { get; set; }
     }
 
     public class Role : IdentityRole<Guid>

@@ -1,0 +1,7 @@
+namespace QualityManagement.Data.Entities
+{
+    public class AIPromptTemplate
+    {
+        public Guid Id { get; set; }
+    }
+}

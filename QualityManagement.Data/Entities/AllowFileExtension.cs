@@ -1,0 +1,7 @@
+namespace QualityManagement.Data
+{
+    public class AllowFileExtension
+    {
+        public Guid Id { get; set; }
+    }
+}

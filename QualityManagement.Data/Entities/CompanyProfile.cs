@@ -1,0 +1,7 @@
+namespace QualityManagement.Data.Entities
+{
+    public class CompanyProfile
+    {
+        public Guid Id { get; set; }
+    }
+}
