@@ -4,6 +4,7 @@ using MediatR;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
+using QualityManagement.API;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data;
 using QualityManagement.Domain;
@@ -66,6 +67,8 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
         };
     });
 services.AddControllers();
+// Sends the scheduler requests that nothing else starts.
+services.AddHostedService<ReminderBackgroundService>();
 
 var app = builder.Build();
 

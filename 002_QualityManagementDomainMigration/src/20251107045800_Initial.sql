@@ -53,6 +53,40 @@ CREATE TABLE [Departments] (
 GO
 
 
+CREATE TABLE [EmailSMTPSettings] (
+    [Id] uniqueidentifier NOT NULL,
+    [UseHttpsProtocol] bit NOT NULL,
+    [Host] nvarchar(max) NOT NULL,
+    [Port] int NOT NULL,
+    [UseDefaultCredentials] bit NOT NULL,
+    [FilterIpAddress] bit NOT NULL,
+    [EmailServerUserName] nvarchar(max) NOT NULL,
+    [EmailServerPassword] nvarchar(max) NOT NULL,
+    [IsDefault] bit NOT NULL,
+    [IsDeleted] bit NOT NULL,
+    CONSTRAINT [PK_EmailSMTPSettings] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [Reminders] (
+    [Id] uniqueidentifier NOT NULL,
+    [Subject] nvarchar(max) NOT NULL,
+    [Message] nvarchar(max) NOT NULL,
+    [DocumentId] uniqueidentifier NULL,
+    [Frequency] int NULL,
+    [StartDate] datetime2 NOT NULL,
+    [EndDate] datetime2 NULL,
+    [DayOfWeek] int NULL,
+    [IsRepeated] bit NOT NULL,
+    [IsEmailNotification] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [IsDeleted] bit NOT NULL,
+    CONSTRAINT [PK_Reminders] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [AspNetRoleClaims] (
     [Id] int NOT NULL IDENTITY,
     [RoleId] uniqueidentifier NOT NULL,
@@ -107,6 +141,63 @@ CREATE TABLE [AspNetUserTokens] (
 GO
 
 
+CREATE TABLE [DailyReminders] (
+    [Id] uniqueidentifier NOT NULL,
+    [ReminderId] uniqueidentifier NOT NULL,
+    [DayOfWeek] int NOT NULL,
+    CONSTRAINT [PK_DailyReminders] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DailyReminders_Reminders_ReminderId] FOREIGN KEY ([ReminderId]) REFERENCES [Reminders] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [HalfYearlyReminders] (
+    [Id] uniqueidentifier NOT NULL,
+    [ReminderId] uniqueidentifier NOT NULL,
+    [Month] int NOT NULL,
+    [Day] int NOT NULL,
+    CONSTRAINT [PK_HalfYearlyReminders] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_HalfYearlyReminders_Reminders_ReminderId] FOREIGN KEY ([ReminderId]) REFERENCES [Reminders] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [QuarterlyReminders] (
+    [Id] uniqueidentifier NOT NULL,
+    [ReminderId] uniqueidentifier NOT NULL,
+    [Month] int NOT NULL,
+    [Day] int NOT NULL,
+    CONSTRAINT [PK_QuarterlyReminders] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_QuarterlyReminders_Reminders_ReminderId] FOREIGN KEY ([ReminderId]) REFERENCES [Reminders] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [ReminderSchedulers] (
+    [Id] uniqueidentifier NOT NULL,
+    [ReminderId] uniqueidentifier NOT NULL,
+    [UserId] uniqueidentifier NOT NULL,
+    [Subject] nvarchar(max) NOT NULL,
+    [Message] nvarchar(max) NOT NULL,
+    [IsRead] bit NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_ReminderSchedulers] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_ReminderSchedulers_Reminders_ReminderId] FOREIGN KEY ([ReminderId]) REFERENCES [Reminders] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [ReminderUsers] (
+    [Id] uniqueidentifier NOT NULL,
+    [ReminderId] uniqueidentifier NOT NULL,
+    [UserId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_ReminderUsers] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_ReminderUsers_AspNetUsers_UserId] FOREIGN KEY ([UserId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_ReminderUsers_Reminders_ReminderId] FOREIGN KEY ([ReminderId]) REFERENCES [Reminders] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE INDEX [IX_AspNetRoleClaims_RoleId] ON [AspNetRoleClaims] ([RoleId]);
 GO
 
@@ -132,6 +223,30 @@ GO
 
 
 CREATE UNIQUE INDEX [UserNameIndex] ON [AspNetUsers] ([NormalizedUserName]) WHERE [NormalizedUserName] IS NOT NULL;
+GO
+
+
+CREATE INDEX [IX_DailyReminders_ReminderId] ON [DailyReminders] ([ReminderId]);
+GO
+
+
+CREATE INDEX [IX_HalfYearlyReminders_ReminderId] ON [HalfYearlyReminders] ([ReminderId]);
+GO
+
+
+CREATE INDEX [IX_QuarterlyReminders_ReminderId] ON [QuarterlyReminders] ([ReminderId]);
+GO
+
+
+CREATE INDEX [IX_ReminderSchedulers_ReminderId] ON [ReminderSchedulers] ([ReminderId]);
+GO
+
+
+CREATE INDEX [IX_ReminderUsers_ReminderId] ON [ReminderUsers] ([ReminderId]);
+GO
+
+
+CREATE INDEX [IX_ReminderUsers_UserId] ON [ReminderUsers] ([UserId]);
 GO
 
 

@@ -52,6 +52,38 @@ CREATE TABLE `Departments` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `EmailSMTPSettings` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UseHttpsProtocol` tinyint(1) NOT NULL,
+    `Host` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Port` int NOT NULL,
+    `UseDefaultCredentials` tinyint(1) NOT NULL,
+    `FilterIpAddress` tinyint(1) NOT NULL,
+    `EmailServerUserName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `EmailServerPassword` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `IsDefault` tinyint(1) NOT NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_EmailSMTPSettings` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `Reminders` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Subject` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Message` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NULL,
+    `Frequency` int NULL,
+    `StartDate` datetime(6) NOT NULL,
+    `EndDate` datetime(6) NULL,
+    `DayOfWeek` int NULL,
+    `IsRepeated` tinyint(1) NOT NULL,
+    `IsEmailNotification` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_Reminders` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `AspNetRoleClaims` (
     `Id` int NOT NULL AUTO_INCREMENT,
     `RoleId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -101,6 +133,58 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `DailyReminders` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReminderId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DayOfWeek` int NOT NULL,
+    CONSTRAINT `PK_DailyReminders` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DailyReminders_Reminders_ReminderId` FOREIGN KEY (`ReminderId`) REFERENCES `Reminders` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `HalfYearlyReminders` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReminderId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Month` int NOT NULL,
+    `Day` int NOT NULL,
+    CONSTRAINT `PK_HalfYearlyReminders` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_HalfYearlyReminders_Reminders_ReminderId` FOREIGN KEY (`ReminderId`) REFERENCES `Reminders` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `QuarterlyReminders` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReminderId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Month` int NOT NULL,
+    `Day` int NOT NULL,
+    CONSTRAINT `PK_QuarterlyReminders` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_QuarterlyReminders_Reminders_ReminderId` FOREIGN KEY (`ReminderId`) REFERENCES `Reminders` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `ReminderSchedulers` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReminderId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Subject` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Message` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `IsRead` tinyint(1) NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_ReminderSchedulers` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_ReminderSchedulers_Reminders_ReminderId` FOREIGN KEY (`ReminderId`) REFERENCES `Reminders` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `ReminderUsers` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReminderId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_ReminderUsers` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_ReminderUsers_AspNetUsers_UserId` FOREIGN KEY (`UserId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_ReminderUsers_Reminders_ReminderId` FOREIGN KEY (`ReminderId`) REFERENCES `Reminders` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE INDEX `IX_AspNetRoleClaims_RoleId` ON `AspNetRoleClaims` (`RoleId`);
 
 
@@ -120,5 +204,23 @@ CREATE INDEX `EmailIndex` ON `AspNetUsers` (`NormalizedEmail`);
 
 
 CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
+
+
+CREATE INDEX `IX_DailyReminders_ReminderId` ON `DailyReminders` (`ReminderId`);
+
+
+CREATE INDEX `IX_HalfYearlyReminders_ReminderId` ON `HalfYearlyReminders` (`ReminderId`);
+
+
+CREATE INDEX `IX_QuarterlyReminders_ReminderId` ON `QuarterlyReminders` (`ReminderId`);
+
+
+CREATE INDEX `IX_ReminderSchedulers_ReminderId` ON `ReminderSchedulers` (`ReminderId`);
+
+
+CREATE INDEX `IX_ReminderUsers_ReminderId` ON `ReminderUsers` (`ReminderId`);
+
+
+CREATE INDEX `IX_ReminderUsers_UserId` ON `ReminderUsers` (`UserId`);
 
 

@@ -13,5 +13,20 @@ namespace QualityManagement.Domain
 
         public DbSet<Department> Departments { get; set; }
         public DbSet<Client> Clients { get; set; }
+        public DbSet<Reminder> Reminders { get; set; }
+        public DbSet<ReminderUser> ReminderUsers { get; set; }
+        public DbSet<DailyReminder> DailyReminders { get; set; }
+        public DbSet<QuarterlyReminder> QuarterlyReminders { get; set; }
+        public DbSet<HalfYearlyReminder> HalfYearlyReminders { get; set; }
+        public DbSet<ReminderScheduler> ReminderSchedulers { get; set; }
+        public DbSet<EmailSMTPSetting> EmailSMTPSettings { get; set; }
+
+        protected override void OnModelCreating(ModelBuilder builder)
+        {
+            base.OnModelCreating(builder);
+            // Deleted reminders and SMTP settings are kept with IsDeleted set and left out of every query.
+            builder.Entity<Reminder>().HasQueryFilter(c => !c.IsDeleted);
+            builder.Entity<EmailSMTPSetting>().HasQueryFilter(c => !c.IsDeleted);
+        }
     }
 }

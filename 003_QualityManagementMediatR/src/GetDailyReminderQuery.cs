@@ -1,4 +1,3 @@
-using QualityManagement.Data.Constants;
 using QualityManagement.Data.Dto;
 using QualityManagement.Repository;
 using QualityManagement.Helper;

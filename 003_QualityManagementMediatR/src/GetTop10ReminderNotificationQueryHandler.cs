@@ -3,6 +3,7 @@ using MediatR;
 using Microsoft.EntityFrameworkCore;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;
+using QualityManagement.Helper;
 using QualityManagement.Repository;
 using System;
 using System.Collections.Generic;

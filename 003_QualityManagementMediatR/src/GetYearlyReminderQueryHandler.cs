@@ -1,5 +1,4 @@
 using MediatR;
-using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
@@ -32,7 +31,7 @@ namespace QualityManagement.MediatR
             var startDate = new DateTime(request.Year,request.Month, 1, 0, 0, 1);
             var endDate = new DateTime(startDate.AddMonths(1).AddDays(-1).Year, startDate.AddMonths(1).AddDays(-1).Month, startDate.AddMonths(1).AddDays(-1).Day, 23, 59, 59);
             int daysInMonth = endDate.Day;
-            var reminder = await _reminderRepository.All.Include(c => c.ReminderUsers).Where(c => ((c.Frequency == (int)Frequency.Yearly) && (c.StartDate.Month == request.Month) && (c.StartDate <= endDate) &&
+            var reminder = await _reminderRepository.All.Include(c => c.ReminderUsers).Where(c => ((c.Frequency == Frequency.Yearly) && (c.StartDate.Month == request.Month) && (c.StartDate <= endDate) &&
                         (!c.EndDate.HasValue || c.EndDate >= startDate)) && (c.CreatedBy == _userInfo.Id || c.ReminderUsers.Any(c=> c.UserId == _userInfo.Id))).ToListAsync();
             var reminderDto = reminder.Select(c => new CalenderReminderDto() { RemiderId = c.Id, Title = c.Subject, Start = new DateTime(startDate.Year, startDate.Month, Math.Min(c.StartDate.Day, daysInMonth)), End = new DateTime(startDate.Year, startDate.Month, Math.Min(c.StartDate.Day, daysInMonth)) }).ToList();
             return reminderDto;

@@ -87,7 +87,6 @@ namespace QualityManagement.MediatR
 
             if (!request.IsRepeated)
             {
-                listUpdate.Frequency = null;
                 listUpdate.DayOfWeek = null;
             }
 

@@ -1,0 +1,15 @@
+namespace QualityManagement.Data.Dto
+{
+    public class EmailSMTPSettingDto
+    {
+        public Guid Id { get; set; }
+        public bool UseHttpsProtocol { get; set; }
+        public string Host { get; set; }
+        public int Port { get; set; }
+        public bool UseDefaultCredentials { get; set; }
+        public bool FilterIpAddress { get; set; }
+        public string EmailServerUserName { get; set; }
+        public string EmailServerPassword { get; set; }
+        public bool IsDefault { get; set; }
+    }
+}
