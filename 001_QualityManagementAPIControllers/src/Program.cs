@@ -34,6 +34,9 @@ services.AddIdentityCore<User>()
 
 services.AddScoped(typeof(IUnitOfWork<>), typeof(UnitOfWork<>));
 services.AddScoped<UserInfoToken>();
+services.AddSingleton<PathHelper>();
+services.AddSingleton<LocalStorageService>();
+services.AddSingleton<StorageServiceFactory>();
 // Every repository X is registered for its interface IX.
 foreach (var repository in typeof(DepartmentRepository).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract))
 {

@@ -76,6 +76,44 @@ CREATE TABLE [Departments] (
 GO
 
 
+CREATE TABLE [Documents] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [DocumentNumber] nvarchar(max) NOT NULL,
+    [CategoryId] uniqueidentifier NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [StorageType] int NOT NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [IsChunk] bit NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [IsAddedPageIndxing] bit NOT NULL,
+    [IsShared] bit NOT NULL,
+    [IsArchive] bit NOT NULL,
+    [SignById] uniqueidentifier NULL,
+    [RetentionDate] datetime2 NULL,
+    [RetentionPeriodInDays] int NULL,
+    [IsDeleted] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [ModifiedDate] datetime2 NULL,
+    CONSTRAINT [PK_Documents] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [DocumentTokens] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [Token] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_DocumentTokens] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [MatTableSettings] (
     [Id] uniqueidentifier NOT NULL,
     [UserId] uniqueidentifier NOT NULL,
@@ -107,12 +145,69 @@ CREATE TABLE [NLog] (
 GO
 
 
+CREATE TABLE [NonConformanceRespAttachmentChunks] (
+    [Id] uniqueidentifier NOT NULL,
+    [NonConformanceRespAttachmentId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Size] bigint NOT NULL,
+    CONSTRAINT [PK_NonConformanceRespAttachmentChunks] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [NonConformanceRespAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [FileName] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [TotalChunk] int NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    CONSTRAINT [PK_NonConformanceRespAttachments] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [PageHelpers] (
     [Id] uniqueidentifier NOT NULL,
     [Code] nvarchar(max) NOT NULL,
     [Name] nvarchar(max) NOT NULL,
     [Description] nvarchar(max) NULL,
     CONSTRAINT [PK_PageHelpers] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [RiskAttachmentChunks] (
+    [Id] uniqueidentifier NOT NULL,
+    [RiskAttachmentId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    CONSTRAINT [PK_RiskAttachmentChunks] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [RiskAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    CONSTRAINT [PK_RiskAttachments] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [StorageSettings] (
+    [Id] uniqueidentifier NOT NULL,
+    [StorageType] int NOT NULL,
+    [JsonValue] nvarchar(max) NULL,
+    [EnableEncryption] bit NOT NULL,
+    CONSTRAINT [PK_StorageSettings] PRIMARY KEY ([Id])
 );
 GO
 
@@ -167,6 +262,18 @@ CREATE TABLE [AspNetUserTokens] (
     [Value] nvarchar(max) NULL,
     CONSTRAINT [PK_AspNetUserTokens] PRIMARY KEY ([UserId], [LoginProvider], [Name]),
     CONSTRAINT [FK_AspNetUserTokens_AspNetUsers_UserId] FOREIGN KEY ([UserId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [WorkflowInstances] (
+    [Id] uniqueidentifier NOT NULL,
+    [WorkflowId] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [Status] int NOT NULL,
+    [UpdatedAt] datetime2 NULL,
+    CONSTRAINT [PK_WorkflowInstances] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_WorkflowInstances_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
 );
 GO
 
@@ -226,6 +333,10 @@ GO
 
 
 CREATE INDEX [IX_Pages_ModuleId] ON [Pages] ([ModuleId]);
+GO
+
+
+CREATE INDEX [IX_WorkflowInstances_DocumentId] ON [WorkflowInstances] ([DocumentId]);
 GO
 
 

@@ -72,6 +72,42 @@ CREATE TABLE `Departments` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `Documents` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `DocumentNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `CategoryId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `StorageType` int NOT NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `IsChunk` tinyint(1) NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `IsAddedPageIndxing` tinyint(1) NOT NULL,
+    `IsShared` tinyint(1) NOT NULL,
+    `IsArchive` tinyint(1) NOT NULL,
+    `SignById` char(36) COLLATE ascii_general_ci NULL,
+    `RetentionDate` datetime(6) NULL,
+    `RetentionPeriodInDays` int NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `ModifiedDate` datetime(6) NULL,
+    CONSTRAINT `PK_Documents` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentTokens` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Token` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentTokens` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `MatTableSettings` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -100,12 +136,64 @@ CREATE TABLE `NLog` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `NonConformanceRespAttachmentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NonConformanceRespAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Size` bigint NOT NULL,
+    CONSTRAINT `PK_NonConformanceRespAttachmentChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `NonConformanceRespAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_NonConformanceRespAttachments` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `PageHelpers` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Code` longtext CHARACTER SET utf8mb4 NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
     `Description` longtext CHARACTER SET utf8mb4 NULL,
     CONSTRAINT `PK_PageHelpers` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `RiskAttachmentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RiskAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    CONSTRAINT `PK_RiskAttachmentChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `RiskAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    CONSTRAINT `PK_RiskAttachments` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `StorageSettings` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `StorageType` int NOT NULL,
+    `JsonValue` longtext CHARACTER SET utf8mb4 NULL,
+    `EnableEncryption` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_StorageSettings` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -158,6 +246,17 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `WorkflowInstances` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `WorkflowId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Status` int NOT NULL,
+    `UpdatedAt` datetime(6) NULL,
+    CONSTRAINT `PK_WorkflowInstances` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_WorkflowInstances_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Pages` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -203,5 +302,8 @@ CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
 
 
 CREATE INDEX `IX_Pages_ModuleId` ON `Pages` (`ModuleId`);
+
+
+CREATE INDEX `IX_WorkflowInstances_DocumentId` ON `WorkflowInstances` (`DocumentId`);
 
 

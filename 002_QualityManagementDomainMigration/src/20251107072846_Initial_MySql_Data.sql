@@ -50,3 +50,7 @@ INSERT INTO `AspNetUserClaims` (`UserId`, `ClaimType`, `ClaimValue`) VALUES
 ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'VIEW_COMPLAINT_ROOT_CAUSE', ''),
 ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'VIEW_COMPLAINT_TYPES', ''),
 ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'VIEW_NON_CONFORMANCE', '');
+
+-- The local storage setting: files go to the folder that PathHelper:DocumentPath names.
+INSERT INTO `StorageSettings` (`Id`, `StorageType`, `JsonValue`, `EnableEncryption`)
+VALUES ('0b3f4a2e-6f1d-4c7a-9e58-2d1c3b4a5f60', 0, NULL, 0);

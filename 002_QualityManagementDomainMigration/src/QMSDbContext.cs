@@ -22,6 +22,14 @@ namespace QualityManagement.Domain
         public DbSet<AllowFileExtension> AllowFileExtensions { get; set; }
         public DbSet<AIPromptTemplate> AIPromptTemplates { get; set; }
         public DbSet<CompanyProfile> CompanyProfiles { get; set; }
+        public DbSet<StorageSetting> StorageSettings { get; set; }
+        public DbSet<Document> Documents { get; set; }
+        public DbSet<DocumentToken> DocumentTokens { get; set; }
+        public DbSet<WorkflowInstance> WorkflowInstances { get; set; }
+        public DbSet<NonConformanceRespAttachment> NonConformanceRespAttachments { get; set; }
+        public DbSet<NonConformanceRespAttachmentChunk> NonConformanceRespAttachmentChunks { get; set; }
+        public DbSet<RiskAttachment> RiskAttachments { get; set; }
+        public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {

@@ -97,23 +97,4 @@ namespace QualityManagement.Repository.RiskManagment
         }
         #endregion
     }
-
-    public class RiskAttachmentChunkRepository : GenericRepository<RiskAttachmentChunk, QMSDbContext>, IRiskAttachmentChunkRepository
-    {
-        #region Constructor
-        public RiskAttachmentChunkRepository(IUnitOfWork<QMSDbContext> _uow)
-            : base(_uow)
-        {
-        }
-        #endregion
-    }
-
-    public class RiskAttachmentRepository : GenericRepository<RiskAttachment, QMSDbContext>, IRiskAttachmentRepository
-    {
-        #region Constructor
-        public RiskAttachmentRepository(IUnitOfWork<QMSDbContext> _uow) : base(_uow)
-        {
-        }
-        #endregion
-    }
 }

@@ -14,20 +14,20 @@ using System.Threading.Tasks;
 
 namespace QualityManagement.MediatR;
 
-public class DownloadRiskAttachmentCommand : IRequest<ServiceResponse<Data.Dto.RiskManagement.RiskAttachmentDownload>>
+public class DownloadRiskAttachmentChunkCommand : IRequest<ServiceResponse<Data.Dto.RiskManagement.RiskAttachmentDownload>>
 {
     public Guid RiskAttachmentId { get; set; }
     public int ChunkIndex { get; set; }
 }
 
-public class DownloadRiskAttachmentCommandHandler : IRequestHandler<DownloadRiskAttachmentCommand, ServiceResponse<Data.Dto.RiskManagement.RiskAttachmentDownload>>
+public class DownloadRiskAttachmentChunkCommandHandler : IRequestHandler<DownloadRiskAttachmentChunkCommand, ServiceResponse<Data.Dto.RiskManagement.RiskAttachmentDownload>>
 {
     private readonly IRiskAttachmentRepository _riskAttachmentRepository;
     private readonly IRiskAttachmentChunkRepository _riskAttachmentChunkRepository;
     private readonly IStorageSettingRepository _storageSettingRepository;
     private readonly StorageServiceFactory _storageServiceFactory;
 
-    public DownloadRiskAttachmentCommandHandler(IRiskAttachmentRepository _riskAttachmentRepository, IRiskAttachmentChunkRepository _riskAttachmentChunkRepository, IStorageSettingRepository _storageSettingRepository, StorageServiceFactory _storageServiceFactory)
+    public DownloadRiskAttachmentChunkCommandHandler(IRiskAttachmentRepository _riskAttachmentRepository, IRiskAttachmentChunkRepository _riskAttachmentChunkRepository, IStorageSettingRepository _storageSettingRepository, StorageServiceFactory _storageServiceFactory)
     {
         this._riskAttachmentRepository = _riskAttachmentRepository;
         this._riskAttachmentChunkRepository = _riskAttachmentChunkRepository;
@@ -35,7 +35,7 @@ public class DownloadRiskAttachmentCommandHandler : IRequestHandler<DownloadRisk
         this._storageServiceFactory = _storageServiceFactory;
     }
 
-    public async Task<ServiceResponse<Data.Dto.RiskManagement.RiskAttachmentDownload>> Handle(DownloadRiskAttachmentCommand request, CancellationToken cancellationToken)
+    public async Task<ServiceResponse<Data.Dto.RiskManagement.RiskAttachmentDownload>> Handle(DownloadRiskAttachmentChunkCommand request, CancellationToken cancellationToken)
     {
         var riskAttachment = _riskAttachmentRepository.Find(request.RiskAttachmentId);
         if (riskAttachment == null) return ServiceResponse<Data.Dto.RiskManagement.RiskAttachmentDownload>.ReturnFailed(404, "RiskAttachment is not found");
