@@ -93,6 +93,8 @@ CREATE TABLE [Documents] (
     [IsShared] bit NOT NULL,
     [IsArchive] bit NOT NULL,
     [SignById] uniqueidentifier NULL,
+    [SignDate] datetime2 NULL,
+    [Comment] nvarchar(max) NULL,
     [RetentionDate] datetime2 NULL,
     [RetentionPeriodInDays] int NULL,
     [IsDeleted] bit NOT NULL,
@@ -266,6 +268,44 @@ CREATE TABLE [AspNetUserTokens] (
 GO
 
 
+CREATE TABLE [DocumentMetaDatas] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [DocumentMetaTagId] uniqueidentifier NULL,
+    [Metatag] nvarchar(max) NULL,
+    [MetaTagDate] datetime2 NULL,
+    CONSTRAINT [PK_DocumentMetaDatas] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentMetaDatas_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [DocumentRolePermissions] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [RoleId] uniqueidentifier NOT NULL,
+    [IsTimeBound] bit NOT NULL,
+    [EndDate] datetime2 NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_DocumentRolePermissions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentRolePermissions_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [DocumentUserPermissions] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [UserId] uniqueidentifier NOT NULL,
+    [IsTimeBound] bit NOT NULL,
+    [EndDate] datetime2 NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_DocumentUserPermissions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentUserPermissions_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [WorkflowInstances] (
     [Id] uniqueidentifier NOT NULL,
     [WorkflowId] uniqueidentifier NOT NULL,
@@ -329,6 +369,18 @@ GO
 
 
 CREATE UNIQUE INDEX [UserNameIndex] ON [AspNetUsers] ([NormalizedUserName]) WHERE [NormalizedUserName] IS NOT NULL;
+GO
+
+
+CREATE INDEX [IX_DocumentMetaDatas_DocumentId] ON [DocumentMetaDatas] ([DocumentId]);
+GO
+
+
+CREATE INDEX [IX_DocumentRolePermissions_DocumentId] ON [DocumentRolePermissions] ([DocumentId]);
+GO
+
+
+CREATE INDEX [IX_DocumentUserPermissions_DocumentId] ON [DocumentUserPermissions] ([DocumentId]);
 GO
 
 

@@ -89,6 +89,8 @@ CREATE TABLE `Documents` (
     `IsShared` tinyint(1) NOT NULL,
     `IsArchive` tinyint(1) NOT NULL,
     `SignById` char(36) COLLATE ascii_general_ci NULL,
+    `SignDate` datetime(6) NULL,
+    `Comment` longtext CHARACTER SET utf8mb4 NULL,
     `RetentionDate` datetime(6) NULL,
     `RetentionPeriodInDays` int NULL,
     `IsDeleted` tinyint(1) NOT NULL,
@@ -246,6 +248,41 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `DocumentMetaDatas` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentMetaTagId` char(36) COLLATE ascii_general_ci NULL,
+    `Metatag` longtext CHARACTER SET utf8mb4 NULL,
+    `MetaTagDate` datetime(6) NULL,
+    CONSTRAINT `PK_DocumentMetaDatas` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentMetaDatas_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentRolePermissions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RoleId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsTimeBound` tinyint(1) NOT NULL,
+    `EndDate` datetime(6) NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_DocumentRolePermissions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentRolePermissions_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentUserPermissions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsTimeBound` tinyint(1) NOT NULL,
+    `EndDate` datetime(6) NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_DocumentUserPermissions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentUserPermissions_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `WorkflowInstances` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `WorkflowId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -299,6 +336,15 @@ CREATE INDEX `EmailIndex` ON `AspNetUsers` (`NormalizedEmail`);
 
 
 CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
+
+
+CREATE INDEX `IX_DocumentMetaDatas_DocumentId` ON `DocumentMetaDatas` (`DocumentId`);
+
+
+CREATE INDEX `IX_DocumentRolePermissions_DocumentId` ON `DocumentRolePermissions` (`DocumentId`);
+
+
+CREATE INDEX `IX_DocumentUserPermissions_DocumentId` ON `DocumentUserPermissions` (`DocumentId`);
 
 
 CREATE INDEX `IX_Pages_ModuleId` ON `Pages` (`ModuleId`);

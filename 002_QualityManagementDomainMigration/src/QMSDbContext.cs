@@ -25,6 +25,9 @@ namespace QualityManagement.Domain
         public DbSet<StorageSetting> StorageSettings { get; set; }
         public DbSet<Document> Documents { get; set; }
         public DbSet<DocumentToken> DocumentTokens { get; set; }
+        public DbSet<DocumentMetaData> DocumentMetaDatas { get; set; }
+        public DbSet<DocumentUserPermission> DocumentUserPermissions { get; set; }
+        public DbSet<DocumentRolePermission> DocumentRolePermissions { get; set; }
         public DbSet<WorkflowInstance> WorkflowInstances { get; set; }
         public DbSet<NonConformanceRespAttachment> NonConformanceRespAttachments { get; set; }
         public DbSet<NonConformanceRespAttachmentChunk> NonConformanceRespAttachmentChunks { get; set; }

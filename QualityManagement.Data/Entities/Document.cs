@@ -22,6 +22,8 @@ namespace QualityManagement.Data
         public bool IsShared { get; set; }
         public bool IsArchive { get; set; }
         public Guid? SignById { get; set; }
+        public DateTime? SignDate { get; set; }
+        public string? Comment { get; set; }
         public DateTime? RetentionDate { get; set; }
         public int? RetentionPeriodInDays { get; set; }
         public bool IsDeleted { get; set; }
@@ -29,5 +31,45 @@ namespace QualityManagement.Data
         public DateTime CreatedDate { get; set; }
         public DateTime? ModifiedDate { get; set; }
         public List<WorkflowInstance> WorkflowInstances { get; set; }
+        public List<DocumentMetaData> DocumentMetaDatas { get; set; }
+        public List<DocumentUserPermission> DocumentUserPermissions { get; set; }
+        public List<DocumentRolePermission> DocumentRolePermissions { get; set; }
+    }
+
+    public class DocumentMetaData
+    {
+        public Guid Id { get; set; }
+        public Guid DocumentId { get; set; }
+        public Guid? DocumentMetaTagId { get; set; }
+        public string? Metatag { get; set; }
+        public DateTime? MetaTagDate { get; set; }
+    }
+
+    /// <summary>
+    /// A user's access to a document, until EndDate when IsTimeBound.
+    /// </summary>
+    public class DocumentUserPermission
+    {
+        public Guid Id { get; set; }
+        public Guid DocumentId { get; set; }
+        public Document Document { get; set; }
+        public Guid UserId { get; set; }
+        public bool IsTimeBound { get; set; }
+        public DateTime? EndDate { get; set; }
+        public Guid CreatedBy { get; set; }
+    }
+
+    /// <summary>
+    /// A role's access to a document, until EndDate when IsTimeBound.
+    /// </summary>
+    public class DocumentRolePermission
+    {
+        public Guid Id { get; set; }
+        public Guid DocumentId { get; set; }
+        public Document Document { get; set; }
+        public Guid RoleId { get; set; }
+        public bool IsTimeBound { get; set; }
+        public DateTime? EndDate { get; set; }
+        public Guid CreatedBy { get; set; }
     }
 }
