@@ -1,4 +1,3 @@
-using System.Security.Cryptography;
 using MediatR;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
@@ -26,11 +25,11 @@ namespace QualityManagement.Tests
             using var scope = _factory.Services.CreateScope();
             var services = scope.ServiceProvider;
             var content = "risk evidence"u8.ToArray();
-            using var aes = Aes.Create();
+            var (key, iv) = KeyGenerator.GenerateKeyAndIV();
             var setting = await services.GetRequiredService<IStorageSettingRepository>().GetStorageSettingByIdOrLocal(null);
             var upload = await services.GetRequiredService<StorageServiceFactory>().GetStorageService(setting.StorageType)
-                .UploadFileChunkAsync(new FormFile(new MemoryStream(content), 0, content.Length, "file", "evidence.pdf"), setting, "pdf", aes.Key, aes.IV);
-            var attachment = new RiskAttachment { Id = Guid.NewGuid(), Key = aes.Key, IV = aes.IV };
+                .UploadFileChunkAsync(new FormFile(new MemoryStream(content), 0, content.Length, "file", "evidence.pdf"), setting, "pdf", key, iv);
+            var attachment = new RiskAttachment { Id = Guid.NewGuid(), Key = key, IV = iv };
             var context = services.GetRequiredService<QMSDbContext>();
             context.RiskAttachments.Add(attachment);
             context.RiskAttachmentChunks.Add(new RiskAttachmentChunk { RiskAttachmentId = attachment.Id, ChunkIndex = 0, Url = upload.FileName, Extension = "pdf" });
