@@ -15,7 +15,7 @@ namespace QualityManagement.Repository
         /// <summary>The next document number: "DOC-" and one more than the documents so far, e.g. DOC-000001.</summary>
         public async Task<string> GenerateDocumentNumberAsync()
         {
-            var count = await DbSet.IgnoreQueryFilters().CountAsync();
+            var count = await DbSet.CountAsync();
             return $"DOC-{count + 1:D6}";
         }
 
