@@ -72,6 +72,44 @@ CREATE TABLE `Departments` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `Documents` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `DocumentNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `CategoryId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `StorageType` int NOT NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `IsChunk` tinyint(1) NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `IsAddedPageIndxing` tinyint(1) NOT NULL,
+    `IsShared` tinyint(1) NOT NULL,
+    `IsArchive` tinyint(1) NOT NULL,
+    `SignById` char(36) COLLATE ascii_general_ci NULL,
+    `SignDate` datetime(6) NULL,
+    `Comment` longtext CHARACTER SET utf8mb4 NULL,
+    `RetentionDate` datetime(6) NULL,
+    `RetentionPeriodInDays` int NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `ModifiedDate` datetime(6) NULL,
+    CONSTRAINT `PK_Documents` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentTokens` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Token` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentTokens` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `EmailSMTPSettings` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `UseHttpsProtocol` tinyint(1) NOT NULL,
@@ -115,6 +153,30 @@ CREATE TABLE `NLog` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `NonConformanceRespAttachmentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NonConformanceRespAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Size` bigint NOT NULL,
+    CONSTRAINT `PK_NonConformanceRespAttachmentChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `NonConformanceRespAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_NonConformanceRespAttachments` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `PageHelpers` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Code` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -138,6 +200,34 @@ CREATE TABLE `Reminders` (
     `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
     `IsDeleted` tinyint(1) NOT NULL,
     CONSTRAINT `PK_Reminders` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `RiskAttachmentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RiskAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    CONSTRAINT `PK_RiskAttachmentChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `RiskAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    CONSTRAINT `PK_RiskAttachments` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `StorageSettings` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `StorageType` int NOT NULL,
+    `JsonValue` longtext CHARACTER SET utf8mb4 NULL,
+    `EnableEncryption` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_StorageSettings` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -187,6 +277,52 @@ CREATE TABLE `AspNetUserTokens` (
     `Value` longtext CHARACTER SET utf8mb4 NULL,
     CONSTRAINT `PK_AspNetUserTokens` PRIMARY KEY (`UserId`, `LoginProvider`, `Name`),
     CONSTRAINT `FK_AspNetUserTokens_AspNetUsers_UserId` FOREIGN KEY (`UserId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentMetaDatas` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentMetaTagId` char(36) COLLATE ascii_general_ci NULL,
+    `Metatag` longtext CHARACTER SET utf8mb4 NULL,
+    `MetaTagDate` datetime(6) NULL,
+    CONSTRAINT `PK_DocumentMetaDatas` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentMetaDatas_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentRolePermissions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RoleId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsTimeBound` tinyint(1) NOT NULL,
+    `EndDate` datetime(6) NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_DocumentRolePermissions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentRolePermissions_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentUserPermissions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsTimeBound` tinyint(1) NOT NULL,
+    `EndDate` datetime(6) NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_DocumentUserPermissions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentUserPermissions_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `WorkflowInstances` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `WorkflowId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Status` int NOT NULL,
+    `UpdatedAt` datetime(6) NULL,
+    CONSTRAINT `PK_WorkflowInstances` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_WorkflowInstances_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
@@ -289,6 +425,15 @@ CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
 CREATE INDEX `IX_DailyReminders_ReminderId` ON `DailyReminders` (`ReminderId`);
 
 
+CREATE INDEX `IX_DocumentMetaDatas_DocumentId` ON `DocumentMetaDatas` (`DocumentId`);
+
+
+CREATE INDEX `IX_DocumentRolePermissions_DocumentId` ON `DocumentRolePermissions` (`DocumentId`);
+
+
+CREATE INDEX `IX_DocumentUserPermissions_DocumentId` ON `DocumentUserPermissions` (`DocumentId`);
+
+
 CREATE INDEX `IX_HalfYearlyReminders_ReminderId` ON `HalfYearlyReminders` (`ReminderId`);
 
 
@@ -305,5 +450,8 @@ CREATE INDEX `IX_ReminderUsers_ReminderId` ON `ReminderUsers` (`ReminderId`);
 
 
 CREATE INDEX `IX_ReminderUsers_UserId` ON `ReminderUsers` (`UserId`);
+
+
+CREATE INDEX `IX_WorkflowInstances_DocumentId` ON `WorkflowInstances` (`DocumentId`);
 
 

@@ -29,6 +29,17 @@ namespace QualityManagement.Domain
         public DbSet<HalfYearlyReminder> HalfYearlyReminders { get; set; }
         public DbSet<ReminderScheduler> ReminderSchedulers { get; set; }
         public DbSet<EmailSMTPSetting> EmailSMTPSettings { get; set; }
+        public DbSet<StorageSetting> StorageSettings { get; set; }
+        public DbSet<Document> Documents { get; set; }
+        public DbSet<DocumentToken> DocumentTokens { get; set; }
+        public DbSet<DocumentMetaData> DocumentMetaDatas { get; set; }
+        public DbSet<DocumentUserPermission> DocumentUserPermissions { get; set; }
+        public DbSet<DocumentRolePermission> DocumentRolePermissions { get; set; }
+        public DbSet<WorkflowInstance> WorkflowInstances { get; set; }
+        public DbSet<NonConformanceRespAttachment> NonConformanceRespAttachments { get; set; }
+        public DbSet<NonConformanceRespAttachmentChunk> NonConformanceRespAttachmentChunks { get; set; }
+        public DbSet<RiskAttachment> RiskAttachments { get; set; }
+        public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
