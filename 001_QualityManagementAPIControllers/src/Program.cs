@@ -4,6 +4,7 @@ using MediatR;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
+using QualityManagement.Common.GenericRepository;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data;
 using QualityManagement.Domain;
@@ -44,6 +45,7 @@ foreach (var repository in typeof(DepartmentRepository).Assembly.GetTypes().Wher
 // The hub's connection map lives as long as the program.
 services.AddSingleton<IConnectionMappingRepository, ConnectionMappingRepository>();
 services.AddSignalR();
+services.AddSingleton<IPropertyMappingService, PropertyMappingService>();
 
 services.AddMediatR(cfg =>
 {

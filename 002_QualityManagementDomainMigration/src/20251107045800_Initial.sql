@@ -117,6 +117,22 @@ CREATE TABLE [PageHelpers] (
 GO
 
 
+CREATE TABLE [SendEmails] (
+    [Id] uniqueidentifier NOT NULL,
+    [Subject] nvarchar(max) NOT NULL,
+    [Message] nvarchar(max) NOT NULL,
+    [FromEmail] nvarchar(max) NULL,
+    [FromName] nvarchar(max) NULL,
+    [Email] nvarchar(max) NOT NULL,
+    [ToName] nvarchar(max) NULL,
+    [IsSend] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_SendEmails] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [AspNetRoleClaims] (
     [Id] int NOT NULL IDENTITY,
     [RoleId] uniqueidentifier NOT NULL,

@@ -109,6 +109,21 @@ CREATE TABLE `PageHelpers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `SendEmails` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Subject` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Message` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `FromEmail` longtext CHARACTER SET utf8mb4 NULL,
+    `FromName` longtext CHARACTER SET utf8mb4 NULL,
+    `Email` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `ToName` longtext CHARACTER SET utf8mb4 NULL,
+    `IsSend` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_SendEmails` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `AspNetRoleClaims` (
     `Id` int NOT NULL AUTO_INCREMENT,
     `RoleId` char(36) COLLATE ascii_general_ci NOT NULL,

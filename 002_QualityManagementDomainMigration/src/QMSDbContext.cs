@@ -22,6 +22,7 @@ namespace QualityManagement.Domain
         public DbSet<AllowFileExtension> AllowFileExtensions { get; set; }
         public DbSet<AIPromptTemplate> AIPromptTemplates { get; set; }
         public DbSet<CompanyProfile> CompanyProfiles { get; set; }
+        public DbSet<SendEmail> SendEmails { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {

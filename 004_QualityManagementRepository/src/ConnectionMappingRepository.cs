@@ -19,5 +19,8 @@ namespace QualityManagement.Repository
         }
 
         public SignlarUser GetUserInfoById(Guid id) => _users.TryGetValue(id.ToString(), out var user) ? user : null;
+
+        public IEnumerable<SignlarUser> GetAllUsersExceptThis(SignlarUser user) =>
+            _users.Values.Where(c => !string.Equals(c.Id, user.Id, StringComparison.OrdinalIgnoreCase)).ToList();
     }
 }

@@ -8,5 +8,6 @@ namespace QualityManagement.Repository
         void AddUser(SignlarUser user);
         void RemoveUser(string connectionId);
         SignlarUser GetUserInfoById(Guid id);
+        IEnumerable<SignlarUser> GetAllUsersExceptThis(SignlarUser user);
     }
 }

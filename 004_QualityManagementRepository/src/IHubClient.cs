@@ -4,5 +4,13 @@ namespace QualityManagement.Repository
     public interface IHubClient
     {
         Task UpdateUserPermission(Guid id);
+        Task RefreshWorkflowSettings();
+        // Folder (category) changes: the clients reload the folder tree under the given parent.
+        Task AddEditFolder(Guid? parentId);
+        Task AddedNewFolder(Guid id);
+        Task DeleteFolder(Guid id);
+        Task ArchieveRestoreFolder(Guid? parentId);
+        Task SharedFolder(Guid? parentId);
+        Task SendNotificationFolderChange(Guid? id);
     }
 }

@@ -5,5 +5,6 @@ namespace QualityManagement.Repository
 {
     public interface IUserRepository : IGenericRepository<User>
     {
+        Task<List<User>> GetUsersByIds(List<Guid> ids);
     }
 }

@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using QualityManagement.Common.GenericRepository;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data;
@@ -10,5 +11,10 @@ public class UserRepository : GenericRepository<User, QMSDbContext>,
 {
     public UserRepository(IUnitOfWork<QMSDbContext> uow) : base(uow)
     {
+    }
+
+    public async Task<List<User>> GetUsersByIds(List<Guid> ids)
+    {
+        return await All.Where(c => ids.Contains(c.Id)).ToListAsync();
     }
 }
