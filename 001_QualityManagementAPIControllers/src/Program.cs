@@ -4,6 +4,7 @@ using MediatR;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
+using QualityManagement.API;
 using QualityManagement.Common.GenericRepository;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data;
@@ -71,6 +72,8 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
         };
     });
 services.AddControllers();
+// Sends the scheduler requests that nothing else starts.
+services.AddHostedService<ReminderBackgroundService>();
 
 var app = builder.Build();
 
