@@ -167,6 +167,19 @@ CREATE TABLE [SendEmails] (
 GO
 
 
+CREATE TABLE [UserNotifications] (
+    [Id] uniqueidentifier NOT NULL,
+    [UserId] uniqueidentifier NOT NULL,
+    [ReferenceId] uniqueidentifier NULL,
+    [NotificationsType] int NOT NULL,
+    [Message] nvarchar(max) NOT NULL,
+    [IsRead] bit NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_UserNotifications] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [AspNetRoleClaims] (
     [Id] int NOT NULL IDENTITY,
     [RoleId] uniqueidentifier NOT NULL,

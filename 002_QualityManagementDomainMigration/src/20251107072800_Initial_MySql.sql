@@ -156,6 +156,18 @@ CREATE TABLE `SendEmails` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `UserNotifications` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReferenceId` char(36) COLLATE ascii_general_ci NULL,
+    `NotificationsType` int NOT NULL,
+    `Message` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `IsRead` tinyint(1) NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_UserNotifications` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `AspNetRoleClaims` (
     `Id` int NOT NULL AUTO_INCREMENT,
     `RoleId` char(36) COLLATE ascii_general_ci NOT NULL,

@@ -30,6 +30,7 @@ namespace QualityManagement.Domain
         public DbSet<ReminderScheduler> ReminderSchedulers { get; set; }
         public DbSet<EmailSMTPSetting> EmailSMTPSettings { get; set; }
         public DbSet<SendEmail> SendEmails { get; set; }
+        public DbSet<UserNotification> UserNotifications { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {

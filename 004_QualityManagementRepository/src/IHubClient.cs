@@ -4,6 +4,8 @@ namespace QualityManagement.Repository
     public interface IHubClient
     {
         Task UpdateUserPermission(Guid id);
+        // The user has new notifications to show.
+        Task SendNotification(Guid id);
         Task RefreshWorkflowSettings();
         // Folder (category) changes: the clients reload the folder tree under the given parent.
         Task AddEditFolder(Guid? parentId);

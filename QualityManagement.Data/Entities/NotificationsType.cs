@@ -12,6 +12,8 @@ namespace QualityManagement.Data
         AssignedNonConformanceResponse,
         RiskAssigned,
         RiskAssignment,
-        ReviewAssigment
+        ReviewAssigment,
+        CourseAssignment,
+        SharedFolder
     }
 }
