@@ -238,12 +238,41 @@ CREATE TABLE [RiskAttachments] (
 GO
 
 
+CREATE TABLE [SendEmails] (
+    [Id] uniqueidentifier NOT NULL,
+    [Subject] nvarchar(max) NOT NULL,
+    [Message] nvarchar(max) NOT NULL,
+    [FromEmail] nvarchar(max) NULL,
+    [FromName] nvarchar(max) NULL,
+    [Email] nvarchar(max) NOT NULL,
+    [ToName] nvarchar(max) NULL,
+    [IsSend] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_SendEmails] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [StorageSettings] (
     [Id] uniqueidentifier NOT NULL,
     [StorageType] int NOT NULL,
     [JsonValue] nvarchar(max) NULL,
     [EnableEncryption] bit NOT NULL,
     CONSTRAINT [PK_StorageSettings] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [UserNotifications] (
+    [Id] uniqueidentifier NOT NULL,
+    [UserId] uniqueidentifier NOT NULL,
+    [ReferenceId] uniqueidentifier NULL,
+    [NotificationsType] int NOT NULL,
+    [Message] nvarchar(max) NOT NULL,
+    [IsRead] bit NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_UserNotifications] PRIMARY KEY ([Id])
 );
 GO
 

@@ -222,12 +222,39 @@ CREATE TABLE `RiskAttachments` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `SendEmails` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Subject` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Message` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `FromEmail` longtext CHARACTER SET utf8mb4 NULL,
+    `FromName` longtext CHARACTER SET utf8mb4 NULL,
+    `Email` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `ToName` longtext CHARACTER SET utf8mb4 NULL,
+    `IsSend` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_SendEmails` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `StorageSettings` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `StorageType` int NOT NULL,
     `JsonValue` longtext CHARACTER SET utf8mb4 NULL,
     `EnableEncryption` tinyint(1) NOT NULL,
     CONSTRAINT `PK_StorageSettings` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `UserNotifications` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReferenceId` char(36) COLLATE ascii_general_ci NULL,
+    `NotificationsType` int NOT NULL,
+    `Message` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `IsRead` tinyint(1) NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_UserNotifications` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 

@@ -40,6 +40,8 @@ namespace QualityManagement.Domain
         public DbSet<NonConformanceRespAttachmentChunk> NonConformanceRespAttachmentChunks { get; set; }
         public DbSet<RiskAttachment> RiskAttachments { get; set; }
         public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
+        public DbSet<SendEmail> SendEmails { get; set; }
+        public DbSet<UserNotification> UserNotifications { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
