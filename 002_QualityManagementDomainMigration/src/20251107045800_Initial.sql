@@ -125,6 +125,8 @@ CREATE TABLE [EmailSMTPSettings] (
     [FilterIpAddress] bit NOT NULL,
     [EmailServerUserName] nvarchar(max) NOT NULL,
     [EmailServerPassword] nvarchar(max) NOT NULL,
+    [FromEmail] nvarchar(max) NULL,
+    [FromName] nvarchar(max) NULL,
     [IsDefault] bit NOT NULL,
     [IsDeleted] bit NOT NULL,
     CONSTRAINT [PK_EmailSMTPSettings] PRIMARY KEY ([Id])

@@ -119,6 +119,8 @@ CREATE TABLE `EmailSMTPSettings` (
     `FilterIpAddress` tinyint(1) NOT NULL,
     `EmailServerUserName` longtext CHARACTER SET utf8mb4 NOT NULL,
     `EmailServerPassword` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `FromEmail` longtext CHARACTER SET utf8mb4 NULL,
+    `FromName` longtext CHARACTER SET utf8mb4 NULL,
     `IsDefault` tinyint(1) NOT NULL,
     `IsDeleted` tinyint(1) NOT NULL,
     CONSTRAINT `PK_EmailSMTPSettings` PRIMARY KEY (`Id`)

@@ -10,6 +10,8 @@ namespace QualityManagement.Data
         public bool FilterIpAddress { get; set; }
         public string EmailServerUserName { get; set; }
         public string EmailServerPassword { get; set; }
+        public string? FromEmail { get; set; }
+        public string? FromName { get; set; }
         public bool IsDefault { get; set; }
         public bool IsDeleted { get; set; }
     }
