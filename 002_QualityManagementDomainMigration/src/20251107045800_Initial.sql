@@ -67,6 +67,60 @@ CREATE TABLE [CompanyProfiles] (
 GO
 
 
+CREATE TABLE [ComplaintAttachmentChunks] (
+    [Id] uniqueidentifier NOT NULL,
+    [ComplaintAttachmentId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Size] bigint NOT NULL,
+    CONSTRAINT [PK_ComplaintAttachmentChunks] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [ComplaintAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [ComplaintId] uniqueidentifier NOT NULL,
+    [FileName] nvarchar(max) NULL,
+    [FileSize] bigint NOT NULL,
+    [Extension] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [TotalChunk] int NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [UploadedById] uniqueidentifier NOT NULL,
+    [UploadedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_ComplaintAttachments] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [ComplaintInvestigations] (
+    [Id] uniqueidentifier NOT NULL,
+    [ComplaintId] uniqueidentifier NOT NULL,
+    [InvestigatorId] uniqueidentifier NOT NULL,
+    [Findings] nvarchar(max) NOT NULL,
+    [Recommendations] nvarchar(max) NOT NULL,
+    [Status] int NOT NULL,
+    [FollowUpDate] datetime2 NULL,
+    [ActionRequired] bit NOT NULL,
+    CONSTRAINT [PK_ComplaintInvestigations] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [ComplaintTypes] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    CONSTRAINT [PK_ComplaintTypes] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [Departments] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
@@ -333,6 +387,87 @@ CREATE TABLE [AspNetUserTokens] (
 GO
 
 
+CREATE TABLE [ComplaintActions] (
+    [Id] uniqueidentifier NOT NULL,
+    [ComplaintId] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [ResponsibleId] uniqueidentifier NULL,
+    [DueDate] datetime2 NULL,
+    [Status] int NOT NULL,
+    [CompletedDate] datetime2 NULL,
+    CONSTRAINT [PK_ComplaintActions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_ComplaintActions_AspNetUsers_ResponsibleId] FOREIGN KEY ([ResponsibleId]) REFERENCES [AspNetUsers] ([Id])
+);
+GO
+
+
+CREATE TABLE [ComplaintComments] (
+    [Id] uniqueidentifier NOT NULL,
+    [ComplaintId] uniqueidentifier NOT NULL,
+    [CommentText] nvarchar(max) NOT NULL,
+    [CommentedAt] datetime2 NOT NULL,
+    [CommentedById] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_ComplaintComments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_ComplaintComments_AspNetUsers_CommentedById] FOREIGN KEY ([CommentedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [ComplaintRootCauses] (
+    [Id] uniqueidentifier NOT NULL,
+    [ComplaintId] uniqueidentifier NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [CreatedById] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_ComplaintRootCauses] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_ComplaintRootCauses_AspNetUsers_CreatedById] FOREIGN KEY ([CreatedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [ComplaintLogs] (
+    [Id] uniqueidentifier NOT NULL,
+    [ComplaintId] uniqueidentifier NOT NULL,
+    [LogStatus] int NOT NULL,
+    [ComplaintNo] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NOT NULL,
+    [ComplaintDate] datetime2 NOT NULL,
+    [ReportedBy] int NOT NULL,
+    [AssignedToId] uniqueidentifier NULL,
+    [ComplaintTypeId] uniqueidentifier NOT NULL,
+    [Priority] int NOT NULL,
+    [Status] int NOT NULL,
+    [ResolutionSummary] nvarchar(max) NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_ComplaintLogs] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_ComplaintLogs_AspNetUsers_AssignedToId] FOREIGN KEY ([AssignedToId]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_ComplaintLogs_ComplaintTypes_ComplaintTypeId] FOREIGN KEY ([ComplaintTypeId]) REFERENCES [ComplaintTypes] ([Id]) ON DELETE NO ACTION
+);
+GO
+
+
+CREATE TABLE [Complaints] (
+    [Id] uniqueidentifier NOT NULL,
+    [ComplaintNo] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NOT NULL,
+    [ComplaintDate] datetime2 NOT NULL,
+    [ReportedBy] int NOT NULL,
+    [AssignedToId] uniqueidentifier NULL,
+    [ComplaintTypeId] uniqueidentifier NOT NULL,
+    [Priority] int NOT NULL,
+    [Status] int NOT NULL,
+    [ResolutionSummary] nvarchar(max) NULL,
+    CONSTRAINT [PK_Complaints] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Complaints_AspNetUsers_AssignedToId] FOREIGN KEY ([AssignedToId]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_Complaints_ComplaintTypes_ComplaintTypeId] FOREIGN KEY ([ComplaintTypeId]) REFERENCES [ComplaintTypes] ([Id]) ON DELETE NO ACTION
+);
+GO
+
+
 CREATE TABLE [DocumentMetaDatas] (
     [Id] uniqueidentifier NOT NULL,
     [DocumentId] uniqueidentifier NOT NULL,
@@ -491,6 +626,34 @@ GO
 
 
 CREATE UNIQUE INDEX [UserNameIndex] ON [AspNetUsers] ([NormalizedUserName]) WHERE [NormalizedUserName] IS NOT NULL;
+GO
+
+
+CREATE INDEX [IX_ComplaintActions_ResponsibleId] ON [ComplaintActions] ([ResponsibleId]);
+GO
+
+
+CREATE INDEX [IX_ComplaintComments_CommentedById] ON [ComplaintComments] ([CommentedById]);
+GO
+
+
+CREATE INDEX [IX_ComplaintLogs_AssignedToId] ON [ComplaintLogs] ([AssignedToId]);
+GO
+
+
+CREATE INDEX [IX_ComplaintLogs_ComplaintTypeId] ON [ComplaintLogs] ([ComplaintTypeId]);
+GO
+
+
+CREATE INDEX [IX_ComplaintRootCauses_CreatedById] ON [ComplaintRootCauses] ([CreatedById]);
+GO
+
+
+CREATE INDEX [IX_Complaints_AssignedToId] ON [Complaints] ([AssignedToId]);
+GO
+
+
+CREATE INDEX [IX_Complaints_ComplaintTypeId] ON [Complaints] ([ComplaintTypeId]);
 GO
 
 

@@ -64,6 +64,56 @@ CREATE TABLE `CompanyProfiles` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `ComplaintAttachmentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ComplaintAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Size` bigint NOT NULL,
+    CONSTRAINT `PK_ComplaintAttachmentChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `ComplaintAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ComplaintId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NULL,
+    `FileSize` bigint NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `UploadedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UploadedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_ComplaintAttachments` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `ComplaintInvestigations` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ComplaintId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `InvestigatorId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Findings` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Recommendations` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Status` int NOT NULL,
+    `FollowUpDate` datetime(6) NULL,
+    `ActionRequired` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_ComplaintInvestigations` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `ComplaintTypes` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_ComplaintTypes` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Departments` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -309,6 +359,82 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `ComplaintActions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ComplaintId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `ResponsibleId` char(36) COLLATE ascii_general_ci NULL,
+    `DueDate` datetime(6) NULL,
+    `Status` int NOT NULL,
+    `CompletedDate` datetime(6) NULL,
+    CONSTRAINT `PK_ComplaintActions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_ComplaintActions_AspNetUsers_ResponsibleId` FOREIGN KEY (`ResponsibleId`) REFERENCES `AspNetUsers` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `ComplaintComments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ComplaintId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CommentText` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `CommentedAt` datetime(6) NOT NULL,
+    `CommentedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_ComplaintComments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_ComplaintComments_AspNetUsers_CommentedById` FOREIGN KEY (`CommentedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `ComplaintRootCauses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ComplaintId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `CreatedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_ComplaintRootCauses` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_ComplaintRootCauses_AspNetUsers_CreatedById` FOREIGN KEY (`CreatedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `ComplaintLogs` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ComplaintId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `LogStatus` int NOT NULL,
+    `ComplaintNo` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `ComplaintDate` datetime(6) NOT NULL,
+    `ReportedBy` int NOT NULL,
+    `AssignedToId` char(36) COLLATE ascii_general_ci NULL,
+    `ComplaintTypeId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Priority` int NOT NULL,
+    `Status` int NOT NULL,
+    `ResolutionSummary` longtext CHARACTER SET utf8mb4 NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_ComplaintLogs` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_ComplaintLogs_AspNetUsers_AssignedToId` FOREIGN KEY (`AssignedToId`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_ComplaintLogs_ComplaintTypes_ComplaintTypeId` FOREIGN KEY (`ComplaintTypeId`) REFERENCES `ComplaintTypes` (`Id`) ON DELETE RESTRICT
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `Complaints` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ComplaintNo` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `ComplaintDate` datetime(6) NOT NULL,
+    `ReportedBy` int NOT NULL,
+    `AssignedToId` char(36) COLLATE ascii_general_ci NULL,
+    `ComplaintTypeId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Priority` int NOT NULL,
+    `Status` int NOT NULL,
+    `ResolutionSummary` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_Complaints` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Complaints_AspNetUsers_AssignedToId` FOREIGN KEY (`AssignedToId`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_Complaints_ComplaintTypes_ComplaintTypeId` FOREIGN KEY (`ComplaintTypeId`) REFERENCES `ComplaintTypes` (`Id`) ON DELETE RESTRICT
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `DocumentMetaDatas` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -449,6 +575,27 @@ CREATE INDEX `EmailIndex` ON `AspNetUsers` (`NormalizedEmail`);
 
 
 CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
+
+
+CREATE INDEX `IX_ComplaintActions_ResponsibleId` ON `ComplaintActions` (`ResponsibleId`);
+
+
+CREATE INDEX `IX_ComplaintComments_CommentedById` ON `ComplaintComments` (`CommentedById`);
+
+
+CREATE INDEX `IX_ComplaintLogs_AssignedToId` ON `ComplaintLogs` (`AssignedToId`);
+
+
+CREATE INDEX `IX_ComplaintLogs_ComplaintTypeId` ON `ComplaintLogs` (`ComplaintTypeId`);
+
+
+CREATE INDEX `IX_ComplaintRootCauses_CreatedById` ON `ComplaintRootCauses` (`CreatedById`);
+
+
+CREATE INDEX `IX_Complaints_AssignedToId` ON `Complaints` (`AssignedToId`);
+
+
+CREATE INDEX `IX_Complaints_ComplaintTypeId` ON `Complaints` (`ComplaintTypeId`);
 
 
 CREATE INDEX `IX_DailyReminders_ReminderId` ON `DailyReminders` (`ReminderId`);

@@ -42,6 +42,15 @@ namespace QualityManagement.Domain
         public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
         public DbSet<SendEmail> SendEmails { get; set; }
         public DbSet<UserNotification> UserNotifications { get; set; }
+        public DbSet<Complaint> Complaints { get; set; }
+        public DbSet<ComplaintType> ComplaintTypes { get; set; }
+        public DbSet<ComplaintLog> ComplaintLogs { get; set; }
+        public DbSet<ComplaintAttachment> ComplaintAttachments { get; set; }
+        public DbSet<ComplaintAttachmentChunk> ComplaintAttachmentChunks { get; set; }
+        public DbSet<ComplaintComment> ComplaintComments { get; set; }
+        public DbSet<ComplaintInvestigation> ComplaintInvestigations { get; set; }
+        public DbSet<ComplaintRootCause> ComplaintRootCauses { get; set; }
+        public DbSet<ComplaintAction> ComplaintActions { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
@@ -51,6 +60,9 @@ namespace QualityManagement.Domain
             // Deleted reminders and SMTP settings are kept with IsDeleted set and left out of every query.
             builder.Entity<Reminder>().HasQueryFilter(c => !c.IsDeleted);
             builder.Entity<EmailSMTPSetting>().HasQueryFilter(c => !c.IsDeleted);
+            // A complaint type in use by a complaint or a log row is not deleted.
+            builder.Entity<Complaint>().HasOne(c => c.ComplaintType).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<ComplaintLog>().HasOne(c => c.ComplaintType).WithMany().OnDelete(DeleteBehavior.Restrict);
         }
     }
 }

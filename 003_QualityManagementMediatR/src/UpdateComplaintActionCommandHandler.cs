@@ -7,7 +7,6 @@ using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Domain;
 using QualityManagement.Helper;
-using QualityManagement.Helper.Exceptions;
 using QualityManagement.Repository;
 using System;
 using System.Linq;

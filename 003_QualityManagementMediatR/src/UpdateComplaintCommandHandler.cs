@@ -3,13 +3,11 @@ using MediatR;
 using Microsoft.EntityFrameworkCore;
 
 using Microsoft.Extensions.Logging;
-using QualityManagement.Common.Constants;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Domain;
-using QualityManagement.Domain.ViewModel;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
 using System;
@@ -91,9 +89,9 @@ namespace QualityManagement.MediatR
                     {
                         return ServiceResponse<ComplaintDto>.Return409("All Complaint actions must be closed or rejected first.");
                     }
-                    // Investigations use the action status enum and the same four unfinished
+                    // Investigations use the complaint status enum and the same four unfinished
                     // states.
-                    var countcomplaintInvestigations = await _complaintInvestigationRepository.All.Where(c => c.ComplaintId == request.Id && (c.Status == ComplaintActionStatusEnum.Open || c.Status == ComplaintActionStatusEnum.InProgress || c.Status == ComplaintActionStatusEnum.Overdue || c.Status == ComplaintActionStatusEnum.OverdueInProgress)).CountAsync();
+                    var countcomplaintInvestigations = await _complaintInvestigationRepository.All.Where(c => c.ComplaintId == request.Id && (c.Status == ComplaintStatusEnum.Open || c.Status == ComplaintStatusEnum.InProgress || c.Status == ComplaintStatusEnum.Overdue || c.Status == ComplaintStatusEnum.OverdueInProgress)).CountAsync();
                     if (countcomplaintInvestigations >= 1)
                     {
                         return ServiceResponse<ComplaintDto>.Return409("All Complaint investigation must be closed or rejected first.");

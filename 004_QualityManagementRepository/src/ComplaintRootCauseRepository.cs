@@ -5,7 +5,6 @@ using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Data.Resources;
 using QualityManagement.Domain;
-using QualityManagement.Common.CommonExtension;
 
 namespace QualityManagement.Repository
 {

@@ -1,0 +1,11 @@
+namespace QualityManagement.MediatR
+{
+    /// <summary>Checks that the validators share.</summary>
+    public static class Test
+    {
+        public static bool GuidNotEmpty(Guid id)
+        {
+            return id != Guid.Empty;
+        }
+    }
+}

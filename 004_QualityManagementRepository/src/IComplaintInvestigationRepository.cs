@@ -1,0 +1,9 @@
+using QualityManagement.Common.GenericRepository;
+using QualityManagement.Data.Entities;
+
+namespace QualityManagement.Repository
+{
+    public interface IComplaintInvestigationRepository : IGenericRepository<ComplaintInvestigation>
+    {
+    }
+}

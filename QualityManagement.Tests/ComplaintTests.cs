@@ -1,0 +1,223 @@
+using System.Net;
+using System.Net.Http.Json;
+using System.Text.Json;
+using MediatR;
+using Microsoft.AspNetCore.Http;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using QualityManagement.Data;
+using QualityManagement.Data.Dto;
+using QualityManagement.Data.Entities;
+using QualityManagement.Domain;
+using QualityManagement.Helper;
+using QualityManagement.MediatR;
+
+namespace QualityManagement.Tests
+{
+    [Collection("api")]
+    public class ComplaintTests
+    {
+        private static readonly Guid AdminId = Guid.Parse("487ae7c1-387c-47a5-a817-5ccea61d0906");
+        private readonly ApiFactory _factory;
+
+        public ComplaintTests(ApiFactory factory)
+        {
+            _factory = factory;
+        }
+
+        /// <summary>Sends the request as the program does for the administrator: in a scope of its own.</summary>
+        private async Task<T> SendAsync<T>(IRequest<T> request)
+        {
+            using var scope = _factory.Services.CreateScope();
+            scope.ServiceProvider.GetRequiredService<UserInfoToken>().Id = AdminId;
+            return await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request);
+        }
+
+        private async Task<TResult> WithContextAsync<TResult>(Func<QMSDbContext, Task<TResult>> work)
+        {
+            using var scope = _factory.Services.CreateScope();
+            return await work(scope.ServiceProvider.GetRequiredService<QMSDbContext>());
+        }
+
+        private async Task<ComplaintDto> AddComplaintAsync(string title)
+        {
+            var type = await SendAsync(new AddComplaintTypeCommand { Name = $"type {Guid.NewGuid():N}" });
+            var added = await SendAsync(new AddComplaintCommand { Title = title, Description = "made by a test", ComplaintDate = DateTime.UtcNow, AssignedToId = AdminId, ComplaintTypeId = type.Data.Id, Status = ComplaintStatusEnum.Open });
+            Assert.Equal(201, added.StatusCode);
+            return added.Data;
+        }
+
+        private static UpdateComplaintCommand Update(ComplaintDto complaint, ComplaintStatusEnum status) => new()
+        {
+            Id = complaint.Id, Title = complaint.Title, Description = complaint.Description, ComplaintDate = complaint.ComplaintDate,
+            AssignedToId = AdminId, ComplaintTypeId = complaint.ComplaintTypeId, Status = status
+        };
+
+        [Fact]
+        public async Task ComplaintTypeIsAddedReadChangedListedAndDeleted()
+        {
+            var client = await _factory.ClientForAsync();
+            var added = await client.PostAsJsonAsync("api/complaintType", new { name = "Billing", description = "invoices" });
+            Assert.Equal(HttpStatusCode.Created, added.StatusCode);
+            var id = (await added.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetString();
+
+            Assert.Equal(HttpStatusCode.Created, (await client.PutAsJsonAsync($"api/complaintType/{id}", new { name = "Invoicing", description = "invoices" })).StatusCode);
+            Assert.Equal("Invoicing", (await client.GetFromJsonAsync<JsonElement>($"api/complaintType/{id}")).GetProperty("name").GetString());
+            Assert.Contains((await client.GetFromJsonAsync<JsonElement>("api/complaintType")).EnumerateArray(), t => t.GetProperty("id").GetString() == id);
+            Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync($"api/complaintType/{id}")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"api/complaintType/{id}")).StatusCode);
+        }
+
+        [Fact]
+        public async Task ComplaintTypeNameInAnyCaseIsAConflictAndATypeInUseStays()
+        {
+            var client = await _factory.ClientForAsync();
+            var complaint = await AddComplaintAsync("Type in use");
+            var typeName = (await client.GetFromJsonAsync<JsonElement>($"api/complaintType/{complaint.ComplaintTypeId}")).GetProperty("name").GetString();
+
+            Assert.Equal(HttpStatusCode.Conflict, (await client.PostAsJsonAsync("api/complaintType", new { name = typeName.ToUpper(), description = "same name" })).StatusCode);
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, (await client.PostAsJsonAsync("api/complaintType", new { name = "", description = "no name" })).StatusCode);
+            Assert.Equal(HttpStatusCode.InternalServerError, (await client.DeleteAsync($"api/complaintType/{complaint.ComplaintTypeId}")).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"api/complaintType/{complaint.ComplaintTypeId}")).StatusCode);
+        }
+
+        [Fact]
+        public async Task AddedComplaintIsNumberedLoggedAndTheAssigneeIsNotified()
+        {
+            var first = await AddComplaintAsync("Late delivery");
+            var second = await AddComplaintAsync("Broken seal");
+
+            Assert.Matches($"^{DateTime.UtcNow.Year}-\\d{{5}}$", first.ComplaintNo);
+            Assert.Equal(int.Parse(first.ComplaintNo[5..]) + 1, int.Parse(second.ComplaintNo[5..]));
+            Assert.Equal(409, (await SendAsync(new AddComplaintCommand { Title = "LATE DELIVERY", ComplaintTypeId = first.ComplaintTypeId })).StatusCode);
+            await WithContextAsync(async context =>
+            {
+                Assert.Equal(LogStatus.NewRecord, (await context.ComplaintLogs.SingleAsync(l => l.ComplaintId == first.Id)).LogStatus);
+                Assert.True(await context.UserNotifications.AnyAsync(n => n.ReferenceId == first.Id && n.UserId == AdminId && n.NotificationsType == NotificationsType.AzoneAssignComplient));
+                return Assert.Single(await context.SendEmails.Where(e => e.Email == "admin@qms.local" && e.Message.Contains("Late delivery")).ToListAsync());
+            });
+        }
+
+        [Fact]
+        public async Task ComplaintLogListIsFilteredAndPaged()
+        {
+            var complaint = await AddComplaintAsync($"Logged {Guid.NewGuid():N}");
+            Assert.Equal(201, (await SendAsync(Update(complaint, ComplaintStatusEnum.InProgress))).StatusCode);
+            var client = await _factory.ClientForAsync();
+
+            var response = await client.GetAsync($"api/complaintLog?title={complaint.Title}&orderBy=logStatus");
+
+            var logs = await response.Content.ReadFromJsonAsync<JsonElement>();
+            Assert.Equal(new[] { (int)LogStatus.NewRecord, (int)LogStatus.Updated }, logs.EnumerateArray().Select(l => l.GetProperty("logStatus").GetInt32()));
+            Assert.Contains("\"totalCount\":2", response.Headers.GetValues("X-Pagination").Single());
+        }
+
+        [Fact]
+        public async Task ComplaintIsNotClosedWhileAnActionOrInvestigationIsOpen()
+        {
+            var complaint = await AddComplaintAsync("Closing rules");
+            var action = new ComplaintAction { Id = Guid.NewGuid(), ComplaintId = complaint.Id, Title = "Refund", Status = ComplaintActionStatusEnum.Open };
+            var investigation = new ComplaintInvestigation { Id = Guid.NewGuid(), ComplaintId = complaint.Id, Findings = "f", Recommendations = "r", Status = ComplaintStatusEnum.InProgress };
+            await WithContextAsync(context => { context.ComplaintActions.Add(action); context.ComplaintInvestigations.Add(investigation); return context.SaveChangesAsync(); });
+
+            var withAction = await SendAsync(Update(complaint, ComplaintStatusEnum.Closed));
+            var closedAction = await SendAsync(new UpdateComplaintActionCommand { Id = action.Id, ComplaintId = complaint.Id, Title = "Refund", Status = ComplaintStatusEnum.Closed });
+            await WithContextAsync(context => { context.ComplaintInvestigations.Find(investigation.Id).Status = ComplaintStatusEnum.Closed; return context.SaveChangesAsync(); });
+            var doneAction = await SendAsync(new UpdateComplaintActionCommand { Id = action.Id, ComplaintId = complaint.Id, Title = "Refund", ResponsibleId = AdminId, Status = ComplaintStatusEnum.Closed });
+
+            Assert.Equal(409, withAction.StatusCode);
+            Assert.Equal(409, closedAction.StatusCode);
+            Assert.Equal(200, doneAction.StatusCode);
+            Assert.Equal(ComplaintActionStatusEnum.Closed, doneAction.Data.Status);
+            Assert.NotNull(doneAction.Data.CompletedDate);
+            Assert.Equal("Admin Admin", doneAction.Data.ResponsibleName);
+            await WithContextAsync(context => { context.ComplaintInvestigations.Find(investigation.Id).Status = ComplaintStatusEnum.Open; return context.SaveChangesAsync(); });
+            Assert.Equal(409, (await SendAsync(Update(complaint, ComplaintStatusEnum.Rejected))).StatusCode);
+        }
+
+        [Fact]
+        public async Task CommentIsAddedListedAndDeleted()
+        {
+            var complaint = await AddComplaintAsync("Commented");
+            var client = await _factory.ClientForAsync();
+
+            var added = await client.PostAsJsonAsync("api/complaintComment", new { complaintId = complaint.Id, commentText = "called the customer" });
+            var comments = await client.GetFromJsonAsync<JsonElement>($"api/complaintComment/{complaint.Id}");
+
+            Assert.Equal(HttpStatusCode.Created, added.StatusCode);
+            Assert.Equal("Admin Admin", comments[0].GetProperty("commentedByName").GetString());
+            Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync($"api/complaintComment/{comments[0].GetProperty("id").GetString()}")).StatusCode);
+            Assert.Empty((await client.GetFromJsonAsync<JsonElement>($"api/complaintComment/{complaint.Id}")).EnumerateArray());
+            Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsJsonAsync("api/complaintComment", new { complaintId = Guid.NewGuid(), commentText = "x" })).StatusCode);
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, (await client.PostAsJsonAsync("api/complaintComment", new { complaintId = complaint.Id, commentText = "" })).StatusCode);
+        }
+
+        [Fact]
+        public async Task InvestigationIsAddedListedChangedAndDeleted()
+        {
+            var complaint = await AddComplaintAsync("Investigated");
+            var client = await _factory.ClientForAsync();
+
+            var added = await client.PostAsJsonAsync("api/complaintInvestigation", new { complaintId = complaint.Id, investigatorId = AdminId, findings = "seal", recommendations = "new supplier", status = (int)ComplaintStatusEnum.Open });
+            var id = (await added.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetString();
+            var changed = await client.PutAsJsonAsync($"api/complaintInvestigation/{id}", new { investigatorId = AdminId, findings = "seal glue", recommendations = "new supplier", status = (int)ComplaintStatusEnum.Closed });
+            var listed = await client.GetFromJsonAsync<JsonElement>($"api/complaintInvestigation/{complaint.Id}");
+
+            Assert.Equal(HttpStatusCode.Created, added.StatusCode);
+            Assert.Equal(HttpStatusCode.OK, changed.StatusCode);
+            Assert.Equal("seal glue", Assert.Single(listed.EnumerateArray()).GetProperty("findings").GetString());
+            Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync($"api/complaintInvestigation/{id}")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.DeleteAsync($"api/complaintInvestigation/{id}")).StatusCode);
+        }
+
+        [Fact]
+        public async Task RootCauseIsAddedAndListed()
+        {
+            var complaint = await AddComplaintAsync("Root caused");
+            var client = await _factory.ClientForAsync();
+
+            var added = await client.PostAsJsonAsync("api/complaintRootCause", new { complaintId = complaint.Id, description = "worn tool" });
+            var listed = await client.GetFromJsonAsync<JsonElement>($"api/complaintRootCause/{complaint.Id}");
+
+            Assert.Equal(HttpStatusCode.Created, added.StatusCode);
+            Assert.Equal("Admin Admin", Assert.Single(listed.EnumerateArray()).GetProperty("createdByName").GetString());
+            Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsJsonAsync("api/complaintRootCause", new { complaintId = Guid.NewGuid() })).StatusCode);
+        }
+
+        [Fact]
+        public async Task AttachmentIsUploadedInChunksListedDownloadedAndDeleted()
+        {
+            var complaint = await AddComplaintAsync("Attached");
+            var content = "photo of the damage"u8.ToArray();
+            var attachment = (await SendAsync(new AddComplaintAttachmentCommand { ComplaintId = complaint.Id, FileName = "damage.pdf", Extension = "pdf", FileSize = content.Length, TotalChunk = 1 })).Data;
+
+            var chunk = await SendAsync(new UploadComplaintAttachmentChunkCommand { ComplaintAttachmentId = attachment.Id, ChunkIndex = 0, Size = content.Length, Extension = "pdf", File = new FormFile(new MemoryStream(content), 0, content.Length, "file", "damage.pdf") });
+            var marked = await SendAsync(new MarkComplaintAttachmentChunksUploadedCommand { ComplaintAttachmentId = attachment.Id, Status = true });
+            var downloaded = await SendAsync(new DownloadComplaintAttachmentCommand { ComplaintAttachmentId = attachment.Id, ChunkIndex = 0 });
+            var listed = await SendAsync(new GetAllComplaintAttachmentCommand { ComplaintId = complaint.Id });
+
+            Assert.Equal(200, chunk.StatusCode);
+            Assert.True(marked.Data.Status);
+            Assert.Equal(content, Convert.FromBase64String(downloaded.Data.Data));
+            Assert.Equal("application/pdf", downloaded.Data.ContentType);
+            Assert.True(Assert.Single(listed.Data).IsAllChunkUploaded);
+            Assert.Equal(200, (await SendAsync(new DeleteComplaintAttachmentCommand { Id = attachment.Id })).StatusCode);
+            Assert.Equal(404, (await SendAsync(new DeleteComplaintAttachmentCommand { Id = attachment.Id })).StatusCode);
+        }
+
+        [Fact]
+        public async Task AttachmentWithMissingChunksIsDroppedWhenMarked()
+        {
+            var complaint = await AddComplaintAsync("Half attached");
+            var content = "part one"u8.ToArray();
+            var attachment = (await SendAsync(new AddComplaintAttachmentCommand { ComplaintId = complaint.Id, FileName = "log.txt", Extension = "txt", TotalChunk = 2 })).Data;
+            await SendAsync(new UploadComplaintAttachmentChunkCommand { ComplaintAttachmentId = attachment.Id, ChunkIndex = 0, Extension = "txt", File = new FormFile(new MemoryStream(content), 0, content.Length, "file", "log.txt") });
+
+            var marked = await SendAsync(new MarkComplaintAttachmentChunksUploadedCommand { ComplaintAttachmentId = attachment.Id, Status = true });
+
+            Assert.Equal(500, marked.StatusCode);
+            Assert.Empty((await SendAsync(new GetAllComplaintAttachmentCommand { ComplaintId = complaint.Id })).Data);
+            Assert.Equal(404, (await SendAsync(new AddComplaintAttachmentCommand { ComplaintId = Guid.NewGuid(), TotalChunk = 1 })).StatusCode);
+        }
+    }
+}
