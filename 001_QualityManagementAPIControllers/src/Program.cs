@@ -39,6 +39,7 @@ services.AddScoped<UserInfoToken>();
 services.AddSingleton<PathHelper>();
 services.AddSingleton<LocalStorageService>();
 services.AddSingleton<StorageServiceFactory>();
+services.AddSingleton<EmailHelper>();
 // Every repository X is registered for its interface IX.
 foreach (var repository in typeof(DepartmentRepository).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract))
 {
@@ -77,6 +78,7 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
 services.AddControllers();
 // Sends the scheduler requests that nothing else starts.
 services.AddHostedService<ReminderBackgroundService>();
+services.AddHostedService<AssignCourseEmailBackgroundService>();
 
 var app = builder.Build();
 

@@ -29,6 +29,8 @@ CREATE TABLE [AspNetUsers] (
     [IsSuperAdmin] bit NOT NULL,
     [IsActive] bit NOT NULL,
     [IsDeleted] bit NOT NULL,
+    [IsSignup] bit NOT NULL,
+    [Address] nvarchar(max) NULL,
     [UserName] nvarchar(256) NULL,
     [NormalizedUserName] nvarchar(256) NULL,
     [Email] nvarchar(256) NULL,
@@ -63,6 +65,58 @@ GO
 CREATE TABLE [CompanyProfiles] (
     [Id] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_CompanyProfiles] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [Courses] (
+    [Id] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [AutoAssignToNewEmployee] bit NOT NULL,
+    [CourseStatus] int NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_Courses] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CourseSessionMediaChunks] (
+    [Id] uniqueidentifier NOT NULL,
+    [CourseSessionMediaId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [TotalChunk] int NOT NULL,
+    [Size] bigint NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    CONSTRAINT [PK_CourseSessionMediaChunks] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CourseSessionMedias] (
+    [Id] uniqueidentifier NOT NULL,
+    [CourseSessionId] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [MediaType] nvarchar(max) NULL,
+    [IsChunk] bit NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    CONSTRAINT [PK_CourseSessionMedias] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CourseSessionMediaTokens] (
+    [Id] uniqueidentifier NOT NULL,
+    [CourseSessionMediaId] uniqueidentifier NOT NULL,
+    [Token] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CourseSessionMediaTokens] PRIMARY KEY ([Id])
 );
 GO
 
@@ -119,6 +173,7 @@ GO
 CREATE TABLE [EmailSMTPSettings] (
     [Id] uniqueidentifier NOT NULL,
     [UseHttpsProtocol] bit NOT NULL,
+    [EncryptionType] nvarchar(max) NULL,
     [Host] nvarchar(max) NOT NULL,
     [Port] int NOT NULL,
     [UseDefaultCredentials] bit NOT NULL,
@@ -130,6 +185,18 @@ CREATE TABLE [EmailSMTPSettings] (
     [IsDefault] bit NOT NULL,
     [IsDeleted] bit NOT NULL,
     CONSTRAINT [PK_EmailSMTPSettings] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [EmployeeCourseSessionQuizzes] (
+    [Id] uniqueidentifier NOT NULL,
+    [EmployeeCourseSessionId] uniqueidentifier NOT NULL,
+    [IsPassed] bit NOT NULL,
+    [ScorePercentage] decimal(18,2) NOT NULL,
+    [StartDate] datetime2 NOT NULL,
+    [SubmittedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_EmployeeCourseSessionQuizzes] PRIMARY KEY ([Id])
 );
 GO
 
@@ -333,6 +400,32 @@ CREATE TABLE [AspNetUserTokens] (
 GO
 
 
+CREATE TABLE [CourseSessions] (
+    [Id] uniqueidentifier NOT NULL,
+    [CourseId] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    CONSTRAINT [PK_CourseSessions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CourseSessions_Courses_CourseId] FOREIGN KEY ([CourseId]) REFERENCES [Courses] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [EmployeeCourses] (
+    [Id] uniqueidentifier NOT NULL,
+    [EmployeeId] uniqueidentifier NOT NULL,
+    [CourseId] uniqueidentifier NOT NULL,
+    [Status] int NOT NULL,
+    [EmailStatus] int NOT NULL,
+    [Link] nvarchar(max) NOT NULL,
+    [CompletedDate] datetime2 NULL,
+    CONSTRAINT [PK_EmployeeCourses] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_EmployeeCourses_AspNetUsers_EmployeeId] FOREIGN KEY ([EmployeeId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_EmployeeCourses_Courses_CourseId] FOREIGN KEY ([CourseId]) REFERENCES [Courses] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [DocumentMetaDatas] (
     [Id] uniqueidentifier NOT NULL,
     [DocumentId] uniqueidentifier NOT NULL,
@@ -379,6 +472,17 @@ CREATE TABLE [WorkflowInstances] (
     [UpdatedAt] datetime2 NULL,
     CONSTRAINT [PK_WorkflowInstances] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_WorkflowInstances_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [EmployeeCourseSessionQuizAnswers] (
+    [Id] uniqueidentifier NOT NULL,
+    [EmployeeCourseSessionQuizId] uniqueidentifier NOT NULL,
+    [QuestionId] uniqueidentifier NOT NULL,
+    [IsCorrect] bit NOT NULL,
+    CONSTRAINT [PK_EmployeeCourseSessionQuizAnswers] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_EmployeeCourseSessionQuizAnswers_EmployeeCourseSessionQuizzes_EmployeeCourseSessionQuizId] FOREIGN KEY ([EmployeeCourseSessionQuizId]) REFERENCES [EmployeeCourseSessionQuizzes] ([Id]) ON DELETE CASCADE
 );
 GO
 
@@ -451,6 +555,40 @@ CREATE TABLE [ReminderUsers] (
 GO
 
 
+CREATE TABLE [CourseSessionQuizzes] (
+    [Id] uniqueidentifier NOT NULL,
+    [CourseSessionId] uniqueidentifier NOT NULL,
+    [PassingScore] decimal(18,2) NOT NULL,
+    CONSTRAINT [PK_CourseSessionQuizzes] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CourseSessionQuizzes_CourseSessions_CourseSessionId] FOREIGN KEY ([CourseSessionId]) REFERENCES [CourseSessions] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [EmployeeCourseSessions] (
+    [Id] uniqueidentifier NOT NULL,
+    [EmployeeId] uniqueidentifier NOT NULL,
+    [EmployeeCourseId] uniqueidentifier NULL,
+    [CourseSessionId] uniqueidentifier NOT NULL,
+    [IsPassed] bit NOT NULL,
+    [CompletedDate] datetime2 NULL,
+    CONSTRAINT [PK_EmployeeCourseSessions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_EmployeeCourseSessions_CourseSessions_CourseSessionId] FOREIGN KEY ([CourseSessionId]) REFERENCES [CourseSessions] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_EmployeeCourseSessions_EmployeeCourses_EmployeeCourseId] FOREIGN KEY ([EmployeeCourseId]) REFERENCES [EmployeeCourses] ([Id])
+);
+GO
+
+
+CREATE TABLE [EmployeeCourseSessionQuizAnswerOptions] (
+    [Id] uniqueidentifier NOT NULL,
+    [EmployeeCourseSessionQuizAnswerId] uniqueidentifier NOT NULL,
+    [OptionId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_EmployeeCourseSessionQuizAnswerOptions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_EmployeeCourseSessionQuizAnswerOptions_EmployeeCourseSessionQuizAnswers_EmployeeCourseSessionQuizAnswerId] FOREIGN KEY ([EmployeeCourseSessionQuizAnswerId]) REFERENCES [EmployeeCourseSessionQuizAnswers] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [Actions] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
@@ -458,6 +596,42 @@ CREATE TABLE [Actions] (
     [PageId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_Actions] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_Actions_Pages_PageId] FOREIGN KEY ([PageId]) REFERENCES [Pages] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [QuizQuestions] (
+    [Id] uniqueidentifier NOT NULL,
+    [CourseSessionQuizId] uniqueidentifier NOT NULL,
+    [QuestionText] nvarchar(max) NOT NULL,
+    [QuestionType] int NOT NULL,
+    [OrderNo] int NOT NULL,
+    CONSTRAINT [PK_QuizQuestions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_QuizQuestions_CourseSessionQuizzes_CourseSessionQuizId] FOREIGN KEY ([CourseSessionQuizId]) REFERENCES [CourseSessionQuizzes] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [EmployeeCourseSessionMedias] (
+    [Id] uniqueidentifier NOT NULL,
+    [EmployeeCourseSessionId] uniqueidentifier NOT NULL,
+    [CourseSessionMediaId] uniqueidentifier NOT NULL,
+    [ModifiedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_EmployeeCourseSessionMedias] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_EmployeeCourseSessionMedias_EmployeeCourseSessions_EmployeeCourseSessionId] FOREIGN KEY ([EmployeeCourseSessionId]) REFERENCES [EmployeeCourseSessions] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [QuizQuestionOptions] (
+    [Id] uniqueidentifier NOT NULL,
+    [QuizQuestionId] uniqueidentifier NOT NULL,
+    [OptionText] nvarchar(max) NOT NULL,
+    [IsCorrect] bit NOT NULL,
+    [IsDeleted] bit NOT NULL,
+    [DeletedBy] uniqueidentifier NULL,
+    CONSTRAINT [PK_QuizQuestionOptions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_QuizQuestionOptions_QuizQuestions_QuizQuestionId] FOREIGN KEY ([QuizQuestionId]) REFERENCES [QuizQuestions] ([Id]) ON DELETE CASCADE
 );
 GO
 
@@ -494,6 +668,14 @@ CREATE UNIQUE INDEX [UserNameIndex] ON [AspNetUsers] ([NormalizedUserName]) WHER
 GO
 
 
+CREATE UNIQUE INDEX [IX_CourseSessionQuizzes_CourseSessionId] ON [CourseSessionQuizzes] ([CourseSessionId]);
+GO
+
+
+CREATE INDEX [IX_CourseSessions_CourseId] ON [CourseSessions] ([CourseId]);
+GO
+
+
 CREATE INDEX [IX_DailyReminders_ReminderId] ON [DailyReminders] ([ReminderId]);
 GO
 
@@ -510,6 +692,34 @@ CREATE INDEX [IX_DocumentUserPermissions_DocumentId] ON [DocumentUserPermissions
 GO
 
 
+CREATE INDEX [IX_EmployeeCourses_CourseId] ON [EmployeeCourses] ([CourseId]);
+GO
+
+
+CREATE INDEX [IX_EmployeeCourses_EmployeeId] ON [EmployeeCourses] ([EmployeeId]);
+GO
+
+
+CREATE INDEX [IX_EmployeeCourseSessionMedias_EmployeeCourseSessionId] ON [EmployeeCourseSessionMedias] ([EmployeeCourseSessionId]);
+GO
+
+
+CREATE INDEX [IX_EmployeeCourseSessionQuizAnswerOptions_EmployeeCourseSessionQuizAnswerId] ON [EmployeeCourseSessionQuizAnswerOptions] ([EmployeeCourseSessionQuizAnswerId]);
+GO
+
+
+CREATE INDEX [IX_EmployeeCourseSessionQuizAnswers_EmployeeCourseSessionQuizId] ON [EmployeeCourseSessionQuizAnswers] ([EmployeeCourseSessionQuizId]);
+GO
+
+
+CREATE INDEX [IX_EmployeeCourseSessions_CourseSessionId] ON [EmployeeCourseSessions] ([CourseSessionId]);
+GO
+
+
+CREATE INDEX [IX_EmployeeCourseSessions_EmployeeCourseId] ON [EmployeeCourseSessions] ([EmployeeCourseId]);
+GO
+
+
 CREATE INDEX [IX_HalfYearlyReminders_ReminderId] ON [HalfYearlyReminders] ([ReminderId]);
 GO
 
@@ -519,6 +729,14 @@ GO
 
 
 CREATE INDEX [IX_QuarterlyReminders_ReminderId] ON [QuarterlyReminders] ([ReminderId]);
+GO
+
+
+CREATE INDEX [IX_QuizQuestionOptions_QuizQuestionId] ON [QuizQuestionOptions] ([QuizQuestionId]);
+GO
+
+
+CREATE INDEX [IX_QuizQuestions_CourseSessionQuizId] ON [QuizQuestions] ([CourseSessionQuizId]);
 GO
 
 

@@ -29,6 +29,8 @@ CREATE TABLE `AspNetUsers` (
     `IsSuperAdmin` tinyint(1) NOT NULL,
     `IsActive` tinyint(1) NOT NULL,
     `IsDeleted` tinyint(1) NOT NULL,
+    `IsSignup` tinyint(1) NOT NULL,
+    `Address` longtext CHARACTER SET utf8mb4 NULL,
     `UserName` varchar(256) CHARACTER SET utf8mb4 NULL,
     `NormalizedUserName` varchar(256) CHARACTER SET utf8mb4 NULL,
     `Email` varchar(256) CHARACTER SET utf8mb4 NULL,
@@ -61,6 +63,54 @@ CREATE TABLE `Clients` (
 CREATE TABLE `CompanyProfiles` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     CONSTRAINT `PK_CompanyProfiles` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `Courses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `AutoAssignToNewEmployee` tinyint(1) NOT NULL,
+    `CourseStatus` int NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_Courses` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CourseSessionMediaChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CourseSessionMediaId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `TotalChunk` int NOT NULL,
+    `Size` bigint NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    CONSTRAINT `PK_CourseSessionMediaChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CourseSessionMedias` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CourseSessionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `MediaType` longtext CHARACTER SET utf8mb4 NULL,
+    `IsChunk` tinyint(1) NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    CONSTRAINT `PK_CourseSessionMedias` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CourseSessionMediaTokens` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CourseSessionMediaId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Token` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CourseSessionMediaTokens` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -113,6 +163,7 @@ CREATE TABLE `DocumentTokens` (
 CREATE TABLE `EmailSMTPSettings` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `UseHttpsProtocol` tinyint(1) NOT NULL,
+    `EncryptionType` longtext CHARACTER SET utf8mb4 NULL,
     `Host` longtext CHARACTER SET utf8mb4 NOT NULL,
     `Port` int NOT NULL,
     `UseDefaultCredentials` tinyint(1) NOT NULL,
@@ -124,6 +175,17 @@ CREATE TABLE `EmailSMTPSettings` (
     `IsDefault` tinyint(1) NOT NULL,
     `IsDeleted` tinyint(1) NOT NULL,
     CONSTRAINT `PK_EmailSMTPSettings` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `EmployeeCourseSessionQuizzes` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `EmployeeCourseSessionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsPassed` tinyint(1) NOT NULL,
+    `ScorePercentage` decimal(65,30) NOT NULL,
+    `StartDate` datetime(6) NOT NULL,
+    `SubmittedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_EmployeeCourseSessionQuizzes` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -309,6 +371,30 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `CourseSessions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CourseId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_CourseSessions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CourseSessions_Courses_CourseId` FOREIGN KEY (`CourseId`) REFERENCES `Courses` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `EmployeeCourses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `EmployeeId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CourseId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Status` int NOT NULL,
+    `EmailStatus` int NOT NULL,
+    `Link` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `CompletedDate` datetime(6) NULL,
+    CONSTRAINT `PK_EmployeeCourses` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_EmployeeCourses_AspNetUsers_EmployeeId` FOREIGN KEY (`EmployeeId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_EmployeeCourses_Courses_CourseId` FOREIGN KEY (`CourseId`) REFERENCES `Courses` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `DocumentMetaDatas` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -352,6 +438,16 @@ CREATE TABLE `WorkflowInstances` (
     `UpdatedAt` datetime(6) NULL,
     CONSTRAINT `PK_WorkflowInstances` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_WorkflowInstances_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `EmployeeCourseSessionQuizAnswers` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `EmployeeCourseSessionQuizId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `QuestionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsCorrect` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_EmployeeCourseSessionQuizAnswers` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_EmployeeCourseSessionQuizAnswers_EmployeeCourseSessionQuizze~` FOREIGN KEY (`EmployeeCourseSessionQuizId`) REFERENCES `EmployeeCourseSessionQuizzes` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
@@ -417,6 +513,37 @@ CREATE TABLE `ReminderUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `CourseSessionQuizzes` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CourseSessionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `PassingScore` decimal(65,30) NOT NULL,
+    CONSTRAINT `PK_CourseSessionQuizzes` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CourseSessionQuizzes_CourseSessions_CourseSessionId` FOREIGN KEY (`CourseSessionId`) REFERENCES `CourseSessions` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `EmployeeCourseSessions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `EmployeeId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `EmployeeCourseId` char(36) COLLATE ascii_general_ci NULL,
+    `CourseSessionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsPassed` tinyint(1) NOT NULL,
+    `CompletedDate` datetime(6) NULL,
+    CONSTRAINT `PK_EmployeeCourseSessions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_EmployeeCourseSessions_CourseSessions_CourseSessionId` FOREIGN KEY (`CourseSessionId`) REFERENCES `CourseSessions` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_EmployeeCourseSessions_EmployeeCourses_EmployeeCourseId` FOREIGN KEY (`EmployeeCourseId`) REFERENCES `EmployeeCourses` (`Id`) ON DELETE SET NULL
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `EmployeeCourseSessionQuizAnswerOptions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `EmployeeCourseSessionQuizAnswerId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `OptionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_EmployeeCourseSessionQuizAnswerOptions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_EmployeeCourseSessionQuizAnswerOptions_EmployeeCourseSession~` FOREIGN KEY (`EmployeeCourseSessionQuizAnswerId`) REFERENCES `EmployeeCourseSessionQuizAnswers` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Actions` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -424,6 +551,39 @@ CREATE TABLE `Actions` (
     `PageId` char(36) COLLATE ascii_general_ci NOT NULL,
     CONSTRAINT `PK_Actions` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_Actions_Pages_PageId` FOREIGN KEY (`PageId`) REFERENCES `Pages` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `QuizQuestions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CourseSessionQuizId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `QuestionText` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `QuestionType` int NOT NULL,
+    `OrderNo` int NOT NULL,
+    CONSTRAINT `PK_QuizQuestions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_QuizQuestions_CourseSessionQuizzes_CourseSessionQuizId` FOREIGN KEY (`CourseSessionQuizId`) REFERENCES `CourseSessionQuizzes` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `EmployeeCourseSessionMedias` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `EmployeeCourseSessionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CourseSessionMediaId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ModifiedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_EmployeeCourseSessionMedias` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_EmployeeCourseSessionMedias_EmployeeCourseSessions_EmployeeC~` FOREIGN KEY (`EmployeeCourseSessionId`) REFERENCES `EmployeeCourseSessions` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `QuizQuestionOptions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `QuizQuestionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `OptionText` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `IsCorrect` tinyint(1) NOT NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    `DeletedBy` char(36) COLLATE ascii_general_ci NULL,
+    CONSTRAINT `PK_QuizQuestionOptions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_QuizQuestionOptions_QuizQuestions_QuizQuestionId` FOREIGN KEY (`QuizQuestionId`) REFERENCES `QuizQuestions` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
@@ -451,6 +611,12 @@ CREATE INDEX `EmailIndex` ON `AspNetUsers` (`NormalizedEmail`);
 CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
 
 
+CREATE UNIQUE INDEX `IX_CourseSessionQuizzes_CourseSessionId` ON `CourseSessionQuizzes` (`CourseSessionId`);
+
+
+CREATE INDEX `IX_CourseSessions_CourseId` ON `CourseSessions` (`CourseId`);
+
+
 CREATE INDEX `IX_DailyReminders_ReminderId` ON `DailyReminders` (`ReminderId`);
 
 
@@ -463,6 +629,27 @@ CREATE INDEX `IX_DocumentRolePermissions_DocumentId` ON `DocumentRolePermissions
 CREATE INDEX `IX_DocumentUserPermissions_DocumentId` ON `DocumentUserPermissions` (`DocumentId`);
 
 
+CREATE INDEX `IX_EmployeeCourses_CourseId` ON `EmployeeCourses` (`CourseId`);
+
+
+CREATE INDEX `IX_EmployeeCourses_EmployeeId` ON `EmployeeCourses` (`EmployeeId`);
+
+
+CREATE INDEX `IX_EmployeeCourseSessionMedias_EmployeeCourseSessionId` ON `EmployeeCourseSessionMedias` (`EmployeeCourseSessionId`);
+
+
+CREATE INDEX `IX_EmployeeCourseSessionQuizAnswerOptions_EmployeeCourseSession~` ON `EmployeeCourseSessionQuizAnswerOptions` (`EmployeeCourseSessionQuizAnswerId`);
+
+
+CREATE INDEX `IX_EmployeeCourseSessionQuizAnswers_EmployeeCourseSessionQuizId` ON `EmployeeCourseSessionQuizAnswers` (`EmployeeCourseSessionQuizId`);
+
+
+CREATE INDEX `IX_EmployeeCourseSessions_CourseSessionId` ON `EmployeeCourseSessions` (`CourseSessionId`);
+
+
+CREATE INDEX `IX_EmployeeCourseSessions_EmployeeCourseId` ON `EmployeeCourseSessions` (`EmployeeCourseId`);
+
+
 CREATE INDEX `IX_HalfYearlyReminders_ReminderId` ON `HalfYearlyReminders` (`ReminderId`);
 
 
@@ -470,6 +657,12 @@ CREATE INDEX `IX_Pages_ModuleId` ON `Pages` (`ModuleId`);
 
 
 CREATE INDEX `IX_QuarterlyReminders_ReminderId` ON `QuarterlyReminders` (`ReminderId`);
+
+
+CREATE INDEX `IX_QuizQuestionOptions_QuizQuestionId` ON `QuizQuestionOptions` (`QuizQuestionId`);
+
+
+CREATE INDEX `IX_QuizQuestions_CourseSessionQuizId` ON `QuizQuestions` (`CourseSessionQuizId`);
 
 
 CREATE INDEX `IX_ReminderSchedulers_ReminderId` ON `ReminderSchedulers` (`ReminderId`);

@@ -1,7 +1,7 @@
 -- Seed of a fresh database: the administrator (admin@qms.local / Admin@123) and the claims that
 -- the ClaimCheck attributes of the controllers name, all granted to the administrator.
-INSERT INTO `AspNetUsers` (`Id`, `FirstName`, `LastName`, `IsSuperAdmin`, `IsActive`, `IsDeleted`, `UserName`, `NormalizedUserName`, `Email`, `NormalizedEmail`, `EmailConfirmed`, `PasswordHash`, `SecurityStamp`, `ConcurrencyStamp`, `PhoneNumberConfirmed`, `TwoFactorEnabled`, `LockoutEnabled`, `AccessFailedCount`)
-VALUES ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'Admin', 'Admin', 1, 1, 0, 'admin@qms.local', 'ADMIN@QMS.LOCAL', 'admin@qms.local', 'ADMIN@QMS.LOCAL', 1, 'AQAAAAIAAYagAAAAEIOW6p1yi7XT+w0uwVPHR74XFSOpEEG82syiI2QpnvaySIdIc1XxRC63etMkgfP7fg==', '49a6b2c8-66b0-4ba8-b8cf-99c18e2e63a8', '1c771e31-b698-4e5c-b661-daa063d91f8c', 0, 0, 0, 0);
+INSERT INTO `AspNetUsers` (`Id`, `FirstName`, `LastName`, `IsSuperAdmin`, `IsActive`, `IsDeleted`, `IsSignup`, `UserName`, `NormalizedUserName`, `Email`, `NormalizedEmail`, `EmailConfirmed`, `PasswordHash`, `SecurityStamp`, `ConcurrencyStamp`, `PhoneNumberConfirmed`, `TwoFactorEnabled`, `LockoutEnabled`, `AccessFailedCount`)
+VALUES ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'Admin', 'Admin', 1, 1, 0, 0, 'admin@qms.local', 'ADMIN@QMS.LOCAL', 'admin@qms.local', 'ADMIN@QMS.LOCAL', 1, 'AQAAAAIAAYagAAAAEIOW6p1yi7XT+w0uwVPHR74XFSOpEEG82syiI2QpnvaySIdIc1XxRC63etMkgfP7fg==', '49a6b2c8-66b0-4ba8-b8cf-99c18e2e63a8', '1c771e31-b698-4e5c-b661-daa063d91f8c', 0, 0, 0, 0);
 
 INSERT INTO `AspNetUserClaims` (`UserId`, `ClaimType`, `ClaimValue`) VALUES
 ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'ADD_CAPA_ACTION', ''),
@@ -54,3 +54,7 @@ INSERT INTO `AspNetUserClaims` (`UserId`, `ClaimType`, `ClaimValue`) VALUES
 -- The local storage setting: files go to the folder that PathHelper:DocumentPath names.
 INSERT INTO `StorageSettings` (`Id`, `StorageType`, `JsonValue`, `EnableEncryption`)
 VALUES ('0b3f4a2e-6f1d-4c7a-9e58-2d1c3b4a5f60', 0, NULL, 0);
+
+-- The role of the employees, which RegisterEmployeeUserCommand gives a user who signs up.
+INSERT INTO `AspNetRoles` (`Id`, `Name`, `NormalizedName`, `ConcurrencyStamp`)
+VALUES ('5d0c8a3e-2b7f-4e19-9a64-7c3e1f2d8b90', 'Employee', 'EMPLOYEE', '8f1e2d3c-4b5a-4978-8e6d-5c4b3a291807');

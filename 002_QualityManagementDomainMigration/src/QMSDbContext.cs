@@ -42,6 +42,20 @@ namespace QualityManagement.Domain
         public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
         public DbSet<SendEmail> SendEmails { get; set; }
         public DbSet<UserNotification> UserNotifications { get; set; }
+        public DbSet<Course> Courses { get; set; }
+        public DbSet<CourseSession> CourseSessions { get; set; }
+        public DbSet<CourseSessionMedia> CourseSessionMedias { get; set; }
+        public DbSet<CourseSessionMediaChunk> CourseSessionMediaChunks { get; set; }
+        public DbSet<CourseSessionMediaToken> CourseSessionMediaTokens { get; set; }
+        public DbSet<CourseSessionQuiz> CourseSessionQuizzes { get; set; }
+        public DbSet<QuizQuestion> QuizQuestions { get; set; }
+        public DbSet<QuizQuestionOption> QuizQuestionOptions { get; set; }
+        public DbSet<EmployeeCourse> EmployeeCourses { get; set; }
+        public DbSet<EmployeeCourseSession> EmployeeCourseSessions { get; set; }
+        public DbSet<EmployeeCourseSessionMedia> EmployeeCourseSessionMedias { get; set; }
+        public DbSet<EmployeeCourseSessionQuiz> EmployeeCourseSessionQuizzes { get; set; }
+        public DbSet<EmployeeCourseSessionQuizAnswer> EmployeeCourseSessionQuizAnswers { get; set; }
+        public DbSet<EmployeeCourseSessionQuizAnswerOption> EmployeeCourseSessionQuizAnswerOptions { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
@@ -51,6 +65,13 @@ namespace QualityManagement.Domain
             // Deleted reminders and SMTP settings are kept with IsDeleted set and left out of every query.
             builder.Entity<Reminder>().HasQueryFilter(c => !c.IsDeleted);
             builder.Entity<EmailSMTPSetting>().HasQueryFilter(c => !c.IsDeleted);
+            // A quiz option taken off a question is kept with IsDeleted set and left out of every query.
+            builder.Entity<QuizQuestionOption>().HasQueryFilter(c => !c.IsDeleted);
+            builder.Entity<CourseSession>().HasOne(c => c.CourseSessionQuiz).WithOne().HasForeignKey<CourseSessionQuiz>(c => c.CourseSessionId);
+            // Deleting a course reaches an employee's session through its course session and through the
+            // employee course; SQL Server allows only one of the two paths to act in the database.
+            builder.Entity<EmployeeCourse>().HasMany(c => c.EmployeeCourseSessions).WithOne().HasForeignKey(c => c.EmployeeCourseId)
+                .OnDelete(Database.IsSqlServer() ? DeleteBehavior.ClientSetNull : DeleteBehavior.SetNull);
         }
     }
 }

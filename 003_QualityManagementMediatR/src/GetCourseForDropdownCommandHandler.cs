@@ -1,6 +1,5 @@
 using AutoMapper;
 using MediatR;
-using Quality.MediatR.Shared;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;
 using QualityManagement.Repository;

@@ -14,8 +14,8 @@ public class GetEmployeeCourseByLinkCommand : IRequest<ServiceResponse<EmployeeC
 }
 public class GetEmployeeCourseByLinkCommandHandler : IRequestHandler<GetEmployeeCourseByLinkCommand, ServiceResponse<EmployeeCourseDetailDto>>
 {
-    IEmployeeCourseRepository _employeeCourseRepository; private readonly ILogger<GetEmployeeCourseSessionByLinkCommandHandler> _logger;
-    public GetEmployeeCourseByLinkCommandHandler(IEmployeeCourseRepository employeeCourseRepository, ILogger<GetEmployeeCourseSessionByLinkCommandHandler> logger)
+    IEmployeeCourseRepository _employeeCourseRepository; private readonly ILogger<GetEmployeeCourseByLinkCommandHandler> _logger;
+    public GetEmployeeCourseByLinkCommandHandler(IEmployeeCourseRepository employeeCourseRepository, ILogger<GetEmployeeCourseByLinkCommandHandler> logger)
     {
         this._employeeCourseRepository = employeeCourseRepository;
         _logger = logger;

@@ -2,7 +2,6 @@ using AutoMapper;
 using MediatR;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
-using Quality.MediatR.Shared;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;

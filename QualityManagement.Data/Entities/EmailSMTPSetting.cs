@@ -4,6 +4,7 @@ namespace QualityManagement.Data
     {
         public Guid Id { get; set; }
         public bool UseHttpsProtocol { get; set; }
+        public string? EncryptionType { get; set; }
         public string Host { get; set; }
         public int Port { get; set; }
         public bool UseDefaultCredentials { get; set; }

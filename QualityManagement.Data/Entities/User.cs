@@ -9,6 +9,8 @@ namespace QualityManagement.Data
         public bool IsSuperAdmin { get; set; }
         public bool IsActive { get; set; }
         public bool IsDeleted { get; set; }
+        public bool IsSignup { get; set; }
+        public string? Address { get; set; }
     }
 
     public class Role : IdentityRole<Guid>

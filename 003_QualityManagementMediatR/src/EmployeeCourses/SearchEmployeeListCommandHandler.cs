@@ -1,14 +1,9 @@
 using MediatR;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.Extensions.Configuration;
-using QualityManagement.Common.AwsS3;
-using QualityManagement.Data.Data;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Domain;
-using QualityManagement.Domain.Emails;
-using QualityManagement.Domain.Notifications;
-using QualityManagement.Domain.Security;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
 

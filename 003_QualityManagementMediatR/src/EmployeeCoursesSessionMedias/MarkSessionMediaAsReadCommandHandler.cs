@@ -6,7 +6,6 @@ using Microsoft.Extensions.Logging;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data;
 using QualityManagement.Data.Entities;
-using QualityManagement.Data.Dto.Validators;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
 using QualityManagement.Domain;

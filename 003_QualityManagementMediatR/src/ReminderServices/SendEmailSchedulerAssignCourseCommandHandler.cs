@@ -71,8 +71,8 @@ namespace QualityManagement.MediatR.ReminderServices
                         {
                             SendEmailSpecification sendEmailSpecification = new SendEmailSpecification()
                             {
-                                UserName = emailSMTPSetting.UserName,
-                                Password = emailSMTPSetting.Password, //Email Password
+                                UserName = emailSMTPSetting.EmailServerUserName,
+                                Password = emailSMTPSetting.EmailServerPassword, //Email Password
                                 FromAddress = emailSMTPSetting.FromEmail, //From email id
                                 ToAddress = entity.Employee.Email,
                                 Body = template,

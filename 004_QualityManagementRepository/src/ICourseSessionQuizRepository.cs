@@ -1,0 +1,9 @@
+using QualityManagement.Common.GenericRepository;
+using QualityManagement.Data;
+
+namespace QualityManagement.Repository
+{
+    public interface ICourseSessionQuizRepository : IGenericRepository<CourseSessionQuiz>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace QualityManagement.Data.Dto
+{
+    public class CompanyProfileDto
+    {
+        public Guid Id { get; set; }
+    }
+}
