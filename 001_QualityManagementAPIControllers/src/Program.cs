@@ -2,6 +2,7 @@ using System.Text;
 using FluentValidation;
 using MediatR;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
 using QualityManagement.API;
@@ -32,7 +33,8 @@ services.AddDbContext<QMSDbContext>(options =>
 });
 services.AddIdentityCore<User>()
     .AddRoles<Role>()
-    .AddEntityFrameworkStores<QMSDbContext>();
+    .AddEntityFrameworkStores<QMSDbContext>()
+    .AddDefaultTokenProviders();
 
 services.AddScoped(typeof(IUnitOfWork<>), typeof(UnitOfWork<>));
 services.AddScoped<UserInfoToken>();

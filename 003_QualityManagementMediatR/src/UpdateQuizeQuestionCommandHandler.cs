@@ -90,7 +90,7 @@ public class UpdateQuizeQuestionCommandHandler : IRequestHandler<UpdateQuizeQues
                 return ServiceResponse<QuizQuestionDto>.Return500("Error while updating quiz question");
             }
 
-            question = await _quizQuestionRepository.All.Include(c => c.QuizQuestionOptions)
+            question = await _quizQuestionRepository.All.AsNoTracking().Include(c => c.QuizQuestionOptions)
                 .FirstOrDefaultAsync(c => c.Id == request.Id);
             return ServiceResponse<QuizQuestionDto>.ReturnResultWith200(_mapper.Map<QuizQuestionDto>(question));
         }

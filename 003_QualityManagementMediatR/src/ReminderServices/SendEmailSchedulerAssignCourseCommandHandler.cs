@@ -48,7 +48,7 @@ namespace QualityManagement.MediatR.ReminderServices
         public async Task<bool> Handle(SendEmailSchedulerAssignCourseCommand request, CancellationToken cancellationToken)
         {
 
-            var entities = await _employeeCourseRepository.All.Where(c=>c.EmailStatus == EmailStatus.Pending).Include(c => c.Employee).Include(c => c.Course).ToListAsync();
+            var entities = await _employeeCourseRepository.All.AsNoTracking().Where(c=>c.EmailStatus == EmailStatus.Pending).Include(c => c.Employee).Include(c => c.Course).ToListAsync();
             var WebUrl = _pathHelper.WebUrl;
 
             if (entities.Count > 0)
