@@ -130,7 +130,7 @@ namespace QualityManagement.Tests
         [Fact]
         public async Task QuizQuestionsShareTheSessionQuizAndAreUpdatedOrderedAndDeleted()
         {
-            var (course, session) = await AddCourseWithSessionAsync();
+            var (_, session) = await AddCourseWithSessionAsync();
             var second = (await SendAsync(new CreateQuizQuestionCommand { CourseSessionId = session, QuestionText = "Second?", OrderNo = 2, QuizQuestionOptions = [Option("Yes", true), Option("No", false)] })).Data;
             var first = (await SendAsync(new CreateQuizQuestionCommand { CourseSessionId = session, QuestionText = "First?", OrderNo = 1, QuizQuestionOptions = [Option("A", true)] })).Data;
             var yes = second.QuizQuestionOptions.Single(o => o.OptionText == "Yes");
@@ -249,6 +249,7 @@ namespace QualityManagement.Tests
             Assert.False((await SendAsync(Answers())).Data.IsPassed);
             Assert.Equal(EmployeeCourseStatus.Pending, (await EmployeeCourseAsync(course, employee.Id)).Status);
             Assert.Equal(409, (await SendAsync(new CreateEmployeeCourseSessionQuizAnswerCommand { Link = "unknown", CourseSessionId = session })).StatusCode);
+            Assert.Equal(204, (await SendAsync(new DeleteCourseCommand { Id = course })).StatusCode);
         }
 
         [Fact]
