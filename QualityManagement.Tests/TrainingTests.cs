@@ -295,19 +295,20 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
-        public async Task AssignmentEmailsGoOutThroughTheDefaultSmtpSettingOnce()
+        public async Task AssignmentEmailsGoOutThroughTheDefaultSmtpSettingAndAreMarkedSent()
         {
             using var smtp = new SmtpServer();
             Assert.True(await EventuallyAsync(smtp.ListensAsync));
+            var (course, _) = await AddCourseWithSessionAsync();
+            var employee = await AddUserAsync();
+            await SendAsync(new AssignCourseToEmployeeCommand { CourseId = course, EmployeeIds = [employee.Id] });
             await WithContextAsync(async context =>
             {
+                await context.EmployeeCourses.Where(c => c.EmployeeId != employee.Id).ExecuteUpdateAsync(c => c.SetProperty(e => e.EmailStatus, EmailStatus.Sent));
                 await context.EmailSMTPSettings.ForEachAsync(s => s.IsDefault = false);
                 context.EmailSMTPSettings.Add(new EmailSMTPSetting { Host = "127.0.0.1", Port = smtp.Port, EmailServerUserName = "", EmailServerPassword = "", FromEmail = "training@qms.local", FromName = "Training", IsDefault = true });
                 return await context.SaveChangesAsync();
             });
-            var (course, _) = await AddCourseWithSessionAsync();
-            var employee = await AddUserAsync();
-            await SendAsync(new AssignCourseToEmployeeCommand { CourseId = course, EmployeeIds = [employee.Id] });
 
             Assert.True(await SendAsync(new SendEmailSchedulerAssignCourseCommand()));
 
