@@ -2,6 +2,7 @@ using System.Text;
 using FluentValidation;
 using MediatR;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
 using QualityManagement.API;
@@ -32,13 +33,15 @@ services.AddDbContext<QMSDbContext>(options =>
 });
 services.AddIdentityCore<User>()
     .AddRoles<Role>()
-    .AddEntityFrameworkStores<QMSDbContext>();
+    .AddEntityFrameworkStores<QMSDbContext>()
+    .AddDefaultTokenProviders();
 
 services.AddScoped(typeof(IUnitOfWork<>), typeof(UnitOfWork<>));
 services.AddScoped<UserInfoToken>();
 services.AddSingleton<PathHelper>();
 services.AddSingleton<LocalStorageService>();
 services.AddSingleton<StorageServiceFactory>();
+services.AddSingleton<EmailHelper>();
 // Every repository X is registered for its interface IX.
 foreach (var repository in typeof(DepartmentRepository).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract))
 {
@@ -77,6 +80,7 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
 services.AddControllers();
 // Sends the scheduler requests that nothing else starts.
 services.AddHostedService<ReminderBackgroundService>();
+services.AddHostedService<AssignCourseEmailBackgroundService>();
 
 var app = builder.Build();
 

@@ -51,6 +51,20 @@ namespace QualityManagement.Domain
         public DbSet<ComplaintInvestigation> ComplaintInvestigations { get; set; }
         public DbSet<ComplaintRootCause> ComplaintRootCauses { get; set; }
         public DbSet<ComplaintAction> ComplaintActions { get; set; }
+        public DbSet<Course> Courses { get; set; }
+        public DbSet<CourseSession> CourseSessions { get; set; }
+        public DbSet<CourseSessionMedia> CourseSessionMedias { get; set; }
+        public DbSet<CourseSessionMediaChunk> CourseSessionMediaChunks { get; set; }
+        public DbSet<CourseSessionMediaToken> CourseSessionMediaTokens { get; set; }
+        public DbSet<CourseSessionQuiz> CourseSessionQuizzes { get; set; }
+        public DbSet<QuizQuestion> QuizQuestions { get; set; }
+        public DbSet<QuizQuestionOption> QuizQuestionOptions { get; set; }
+        public DbSet<EmployeeCourse> EmployeeCourses { get; set; }
+        public DbSet<EmployeeCourseSession> EmployeeCourseSessions { get; set; }
+        public DbSet<EmployeeCourseSessionMedia> EmployeeCourseSessionMedias { get; set; }
+        public DbSet<EmployeeCourseSessionQuiz> EmployeeCourseSessionQuizzes { get; set; }
+        public DbSet<EmployeeCourseSessionQuizAnswer> EmployeeCourseSessionQuizAnswers { get; set; }
+        public DbSet<EmployeeCourseSessionQuizAnswerOption> EmployeeCourseSessionQuizAnswerOptions { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
@@ -63,6 +77,13 @@ namespace QualityManagement.Domain
             // A complaint type in use by a complaint or a log row is not deleted.
             builder.Entity<Complaint>().HasOne(c => c.ComplaintType).WithMany().OnDelete(DeleteBehavior.Restrict);
             builder.Entity<ComplaintLog>().HasOne(c => c.ComplaintType).WithMany().OnDelete(DeleteBehavior.Restrict);
+            // A quiz option taken off a question is kept with IsDeleted set and left out of every query.
+            builder.Entity<QuizQuestionOption>().HasQueryFilter(c => !c.IsDeleted);
+            builder.Entity<CourseSession>().HasOne(c => c.CourseSessionQuiz).WithOne().HasForeignKey<CourseSessionQuiz>(c => c.CourseSessionId);
+            // Deleting a course reaches an employee's session through its course session and through the
+            // employee course; SQL Server allows only one of the two paths to act in the database.
+            builder.Entity<EmployeeCourse>().HasMany(c => c.EmployeeCourseSessions).WithOne().HasForeignKey(c => c.EmployeeCourseId)
+                .OnDelete(Database.IsSqlServer() ? DeleteBehavior.ClientSetNull : DeleteBehavior.SetNull);
         }
     }
 }
