@@ -165,6 +165,26 @@ CREATE TABLE [NLog] (
 GO
 
 
+CREATE TABLE [NonConformanceLogs] (
+    [Id] uniqueidentifier NOT NULL,
+    [NonConformanceId] uniqueidentifier NOT NULL,
+    [NCNumber] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [ReportedById] uniqueidentifier NOT NULL,
+    [DepartmentId] uniqueidentifier NULL,
+    [Severity] int NOT NULL,
+    [Status] int NOT NULL,
+    [ClosedDate] datetime2 NULL,
+    [AuditId] uniqueidentifier NULL,
+    [LogStatus] int NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_NonConformanceLogs] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [NonConformanceRespAttachmentChunks] (
     [Id] uniqueidentifier NOT NULL,
     [NonConformanceRespAttachmentId] uniqueidentifier NOT NULL,
@@ -177,16 +197,11 @@ CREATE TABLE [NonConformanceRespAttachmentChunks] (
 GO
 
 
-CREATE TABLE [NonConformanceRespAttachments] (
+CREATE TABLE [NonConformanceResponseTypes] (
     [Id] uniqueidentifier NOT NULL,
-    [FileName] nvarchar(max) NOT NULL,
-    [Extension] nvarchar(max) NOT NULL,
-    [StorageSettingId] uniqueidentifier NULL,
-    [Key] varbinary(max) NULL,
-    [IV] varbinary(max) NULL,
-    [TotalChunk] int NOT NULL,
-    [IsAllChunkUploaded] bit NOT NULL,
-    CONSTRAINT [PK_NonConformanceRespAttachments] PRIMARY KEY ([Id])
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    CONSTRAINT [PK_NonConformanceResponseTypes] PRIMARY KEY ([Id])
 );
 GO
 
@@ -333,6 +348,23 @@ CREATE TABLE [AspNetUserTokens] (
 GO
 
 
+CREATE TABLE [Audits] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditNumber] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [AuditTemplateId] uniqueidentifier NOT NULL,
+    [AuditorId] uniqueidentifier NOT NULL,
+    [Status] int NOT NULL,
+    [TotalScore] decimal(18,2) NOT NULL,
+    [EffectiveScore] decimal(18,2) NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [IsDeleted] bit NOT NULL,
+    CONSTRAINT [PK_Audits] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Audits_AspNetUsers_AuditorId] FOREIGN KEY ([AuditorId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [DocumentMetaDatas] (
     [Id] uniqueidentifier NOT NULL,
     [DocumentId] uniqueidentifier NOT NULL,
@@ -451,6 +483,28 @@ CREATE TABLE [ReminderUsers] (
 GO
 
 
+CREATE TABLE [NonConformances] (
+    [Id] uniqueidentifier NOT NULL,
+    [NCNumber] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [ReportedById] uniqueidentifier NOT NULL,
+    [DepartmentId] uniqueidentifier NULL,
+    [Severity] int NOT NULL,
+    [Status] int NOT NULL,
+    [ClosedDate] datetime2 NULL,
+    [AuditId] uniqueidentifier NULL,
+    [AuditResponseId] uniqueidentifier NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [IsDeleted] bit NOT NULL,
+    CONSTRAINT [PK_NonConformances] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_NonConformances_AspNetUsers_ReportedById] FOREIGN KEY ([ReportedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_NonConformances_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]),
+    CONSTRAINT [FK_NonConformances_Departments_DepartmentId] FOREIGN KEY ([DepartmentId]) REFERENCES [Departments] ([Id])
+);
+GO
+
+
 CREATE TABLE [Actions] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
@@ -458,6 +512,43 @@ CREATE TABLE [Actions] (
     [PageId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_Actions] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_Actions_Pages_PageId] FOREIGN KEY ([PageId]) REFERENCES [Pages] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [NonConformanceResponses] (
+    [Id] uniqueidentifier NOT NULL,
+    [NonConformanceId] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [NonConformanceResponseTypeId] uniqueidentifier NULL,
+    [ResponseDescription] nvarchar(max) NULL,
+    [ResponsiblePersonId] uniqueidentifier NULL,
+    [DueDate] datetime2 NULL,
+    [CompletionDate] datetime2 NULL,
+    [IsEffective] bit NOT NULL,
+    [VerifiedById] uniqueidentifier NULL,
+    [VerificationDate] datetime2 NULL,
+    CONSTRAINT [PK_NonConformanceResponses] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_NonConformanceResponses_AspNetUsers_ResponsiblePersonId] FOREIGN KEY ([ResponsiblePersonId]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_NonConformanceResponses_AspNetUsers_VerifiedById] FOREIGN KEY ([VerifiedById]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_NonConformanceResponses_NonConformanceResponseTypes_NonConformanceResponseTypeId] FOREIGN KEY ([NonConformanceResponseTypeId]) REFERENCES [NonConformanceResponseTypes] ([Id]),
+    CONSTRAINT [FK_NonConformanceResponses_NonConformances_NonConformanceId] FOREIGN KEY ([NonConformanceId]) REFERENCES [NonConformances] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [NonConformanceRespAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [NonConformanceResponseId] uniqueidentifier NOT NULL,
+    [FileName] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [TotalChunk] int NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    CONSTRAINT [PK_NonConformanceRespAttachments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_NonConformanceRespAttachments_NonConformanceResponses_NonConformanceResponseId] FOREIGN KEY ([NonConformanceResponseId]) REFERENCES [NonConformanceResponses] ([Id]) ON DELETE CASCADE
 );
 GO
 
@@ -494,6 +585,10 @@ CREATE UNIQUE INDEX [UserNameIndex] ON [AspNetUsers] ([NormalizedUserName]) WHER
 GO
 
 
+CREATE INDEX [IX_Audits_AuditorId] ON [Audits] ([AuditorId]);
+GO
+
+
 CREATE INDEX [IX_DailyReminders_ReminderId] ON [DailyReminders] ([ReminderId]);
 GO
 
@@ -511,6 +606,38 @@ GO
 
 
 CREATE INDEX [IX_HalfYearlyReminders_ReminderId] ON [HalfYearlyReminders] ([ReminderId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceRespAttachments_NonConformanceResponseId] ON [NonConformanceRespAttachments] ([NonConformanceResponseId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceResponses_NonConformanceId] ON [NonConformanceResponses] ([NonConformanceId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceResponses_NonConformanceResponseTypeId] ON [NonConformanceResponses] ([NonConformanceResponseTypeId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceResponses_ResponsiblePersonId] ON [NonConformanceResponses] ([ResponsiblePersonId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceResponses_VerifiedById] ON [NonConformanceResponses] ([VerifiedById]);
+GO
+
+
+CREATE INDEX [IX_NonConformances_AuditId] ON [NonConformances] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_NonConformances_DepartmentId] ON [NonConformances] ([DepartmentId]);
+GO
+
+
+CREATE INDEX [IX_NonConformances_ReportedById] ON [NonConformances] ([ReportedById]);
 GO
 
 

@@ -155,6 +155,25 @@ CREATE TABLE `NLog` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `NonConformanceLogs` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NonConformanceId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NCNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `ReportedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DepartmentId` char(36) COLLATE ascii_general_ci NULL,
+    `Severity` int NOT NULL,
+    `Status` int NOT NULL,
+    `ClosedDate` datetime(6) NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NULL,
+    `LogStatus` int NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_NonConformanceLogs` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `NonConformanceRespAttachmentChunks` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `NonConformanceRespAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -166,16 +185,11 @@ CREATE TABLE `NonConformanceRespAttachmentChunks` (
 ) CHARACTER SET=utf8mb4;
 
 
-CREATE TABLE `NonConformanceRespAttachments` (
+CREATE TABLE `NonConformanceResponseTypes` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
-    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
-    `Key` longblob NULL,
-    `IV` longblob NULL,
-    `TotalChunk` int NOT NULL,
-    `IsAllChunkUploaded` tinyint(1) NOT NULL,
-    CONSTRAINT `PK_NonConformanceRespAttachments` PRIMARY KEY (`Id`)
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_NonConformanceResponseTypes` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -309,6 +323,22 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `Audits` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `AuditTemplateId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditorId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Status` int NOT NULL,
+    `TotalScore` decimal(65,30) NOT NULL,
+    `EffectiveScore` decimal(65,30) NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_Audits` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Audits_AspNetUsers_AuditorId` FOREIGN KEY (`AuditorId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `DocumentMetaDatas` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -417,6 +447,27 @@ CREATE TABLE `ReminderUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `NonConformances` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NCNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `ReportedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DepartmentId` char(36) COLLATE ascii_general_ci NULL,
+    `Severity` int NOT NULL,
+    `Status` int NOT NULL,
+    `ClosedDate` datetime(6) NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NULL,
+    `AuditResponseId` char(36) COLLATE ascii_general_ci NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_NonConformances` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_NonConformances_AspNetUsers_ReportedById` FOREIGN KEY (`ReportedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_NonConformances_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`),
+    CONSTRAINT `FK_NonConformances_Departments_DepartmentId` FOREIGN KEY (`DepartmentId`) REFERENCES `Departments` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Actions` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -424,6 +475,41 @@ CREATE TABLE `Actions` (
     `PageId` char(36) COLLATE ascii_general_ci NOT NULL,
     CONSTRAINT `PK_Actions` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_Actions_Pages_PageId` FOREIGN KEY (`PageId`) REFERENCES `Pages` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `NonConformanceResponses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NonConformanceId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `NonConformanceResponseTypeId` char(36) COLLATE ascii_general_ci NULL,
+    `ResponseDescription` longtext CHARACTER SET utf8mb4 NULL,
+    `ResponsiblePersonId` char(36) COLLATE ascii_general_ci NULL,
+    `DueDate` datetime(6) NULL,
+    `CompletionDate` datetime(6) NULL,
+    `IsEffective` tinyint(1) NOT NULL,
+    `VerifiedById` char(36) COLLATE ascii_general_ci NULL,
+    `VerificationDate` datetime(6) NULL,
+    CONSTRAINT `PK_NonConformanceResponses` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_NonConformanceResponses_AspNetUsers_ResponsiblePersonId` FOREIGN KEY (`ResponsiblePersonId`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_NonConformanceResponses_AspNetUsers_VerifiedById` FOREIGN KEY (`VerifiedById`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_NonConformanceResponses_NonConformanceResponseTypes_NonConfo~` FOREIGN KEY (`NonConformanceResponseTypeId`) REFERENCES `NonConformanceResponseTypes` (`Id`),
+    CONSTRAINT `FK_NonConformanceResponses_NonConformances_NonConformanceId` FOREIGN KEY (`NonConformanceId`) REFERENCES `NonConformances` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `NonConformanceRespAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NonConformanceResponseId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_NonConformanceRespAttachments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_NonConformanceRespAttachments_NonConformanceResponses_NonCon~` FOREIGN KEY (`NonConformanceResponseId`) REFERENCES `NonConformanceResponses` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
@@ -451,6 +537,9 @@ CREATE INDEX `EmailIndex` ON `AspNetUsers` (`NormalizedEmail`);
 CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
 
 
+CREATE INDEX `IX_Audits_AuditorId` ON `Audits` (`AuditorId`);
+
+
 CREATE INDEX `IX_DailyReminders_ReminderId` ON `DailyReminders` (`ReminderId`);
 
 
@@ -464,6 +553,30 @@ CREATE INDEX `IX_DocumentUserPermissions_DocumentId` ON `DocumentUserPermissions
 
 
 CREATE INDEX `IX_HalfYearlyReminders_ReminderId` ON `HalfYearlyReminders` (`ReminderId`);
+
+
+CREATE INDEX `IX_NonConformanceRespAttachments_NonConformanceResponseId` ON `NonConformanceRespAttachments` (`NonConformanceResponseId`);
+
+
+CREATE INDEX `IX_NonConformanceResponses_NonConformanceId` ON `NonConformanceResponses` (`NonConformanceId`);
+
+
+CREATE INDEX `IX_NonConformanceResponses_NonConformanceResponseTypeId` ON `NonConformanceResponses` (`NonConformanceResponseTypeId`);
+
+
+CREATE INDEX `IX_NonConformanceResponses_ResponsiblePersonId` ON `NonConformanceResponses` (`ResponsiblePersonId`);
+
+
+CREATE INDEX `IX_NonConformanceResponses_VerifiedById` ON `NonConformanceResponses` (`VerifiedById`);
+
+
+CREATE INDEX `IX_NonConformances_AuditId` ON `NonConformances` (`AuditId`);
+
+
+CREATE INDEX `IX_NonConformances_DepartmentId` ON `NonConformances` (`DepartmentId`);
+
+
+CREATE INDEX `IX_NonConformances_ReportedById` ON `NonConformances` (`ReportedById`);
 
 
 CREATE INDEX `IX_Pages_ModuleId` ON `Pages` (`ModuleId`);

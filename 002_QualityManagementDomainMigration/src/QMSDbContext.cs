@@ -42,6 +42,11 @@ namespace QualityManagement.Domain
         public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
         public DbSet<SendEmail> SendEmails { get; set; }
         public DbSet<UserNotification> UserNotifications { get; set; }
+        public DbSet<NonConformance> NonConformances { get; set; }
+        public DbSet<NonConformanceLog> NonConformanceLogs { get; set; }
+        public DbSet<NonConformanceResponse> NonConformanceResponses { get; set; }
+        public DbSet<NonConformanceResponseType> NonConformanceResponseTypes { get; set; }
+        public DbSet<Audit> Audits { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
@@ -51,6 +56,9 @@ namespace QualityManagement.Domain
             // Deleted reminders and SMTP settings are kept with IsDeleted set and left out of every query.
             builder.Entity<Reminder>().HasQueryFilter(c => !c.IsDeleted);
             builder.Entity<EmailSMTPSetting>().HasQueryFilter(c => !c.IsDeleted);
+            // Deleted non-conformances and audits are kept with IsDeleted set.
+            builder.Entity<NonConformance>().HasQueryFilter(c => !c.IsDeleted);
+            builder.Entity<Audit>().HasQueryFilter(c => !c.IsDeleted);
         }
     }
 }

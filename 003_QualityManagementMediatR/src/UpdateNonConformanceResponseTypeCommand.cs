@@ -54,7 +54,7 @@ namespace QualityManagement.MediatR
                 {
                     return ServiceResponse<NonConformanceResponseTypeDto>.Return404();
                 }
-                var entity = _mapper.Map<NonConformanceResponseType>(request);
+                var entity = _mapper.Map(request, entity1);
                 _nonConformanceResponseTypeRepository.Update(entity);
                 if (await _uow.SaveAsync(cancellationToken) < 0)
                 {

@@ -1,8 +1,6 @@
 using QualityManagement.Common.GenericRepository;
 using QualityManagement.Data.Entities;
-using QualityManagement.Data.Entities.QMDocument;
 using QualityManagement.Data.Resources;
-using QualityManagement.Data.Resources.QMDocument;
 using QualityManagement.Domain;
 
 namespace QualityManagement.Repository

@@ -6,6 +6,7 @@ namespace QualityManagement.Data.Entities
     public class NonConformanceRespAttachment
     {
         public Guid Id { get; set; }
+        public Guid NonConformanceResponseId { get; set; }
         public string FileName { get; set; }
         public string Extension { get; set; }
         public Guid? StorageSettingId { get; set; }
