@@ -48,6 +48,47 @@ CREATE TABLE [AspNetUsers] (
 GO
 
 
+CREATE TABLE [CapaAttachmentChunks] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaAttachmentId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Size] bigint NOT NULL,
+    CONSTRAINT [PK_CapaAttachmentChunks] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CapaRequestLogs] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [ReferenceNo] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [RaisedById] uniqueidentifier NULL,
+    [NonConformanceId] uniqueidentifier NULL,
+    [AuditId] uniqueidentifier NULL,
+    [CapaRequestStatus] int NOT NULL,
+    [Priority] int NOT NULL,
+    [DueDate] datetime2 NULL,
+    [LogStatus] int NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CapaRequestLogs] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CapaRootCauseMethodologies] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    CONSTRAINT [PK_CapaRootCauseMethodologies] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [Clients] (
     [Id] uniqueidentifier NOT NULL,
     [CompanyName] nvarchar(max) NOT NULL,
@@ -516,6 +557,28 @@ CREATE TABLE [Actions] (
 GO
 
 
+CREATE TABLE [CapaRequests] (
+    [Id] uniqueidentifier NOT NULL,
+    [ReferenceNo] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [RaisedById] uniqueidentifier NULL,
+    [NonConformanceId] uniqueidentifier NULL,
+    [AuditId] uniqueidentifier NULL,
+    [AuditResponseId] uniqueidentifier NULL,
+    [CapaRequestStatus] int NOT NULL,
+    [Priority] int NOT NULL,
+    [DueDate] datetime2 NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [ModifiedDate] datetime2 NULL,
+    CONSTRAINT [PK_CapaRequests] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaRequests_AspNetUsers_RaisedById] FOREIGN KEY ([RaisedById]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_CapaRequests_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]),
+    CONSTRAINT [FK_CapaRequests_NonConformances_NonConformanceId] FOREIGN KEY ([NonConformanceId]) REFERENCES [NonConformances] ([Id])
+);
+GO
+
+
 CREATE TABLE [NonConformanceResponses] (
     [Id] uniqueidentifier NOT NULL,
     [NonConformanceId] uniqueidentifier NOT NULL,
@@ -533,6 +596,72 @@ CREATE TABLE [NonConformanceResponses] (
     CONSTRAINT [FK_NonConformanceResponses_AspNetUsers_VerifiedById] FOREIGN KEY ([VerifiedById]) REFERENCES [AspNetUsers] ([Id]),
     CONSTRAINT [FK_NonConformanceResponses_NonConformanceResponseTypes_NonConformanceResponseTypeId] FOREIGN KEY ([NonConformanceResponseTypeId]) REFERENCES [NonConformanceResponseTypes] ([Id]),
     CONSTRAINT [FK_NonConformanceResponses_NonConformances_NonConformanceId] FOREIGN KEY ([NonConformanceId]) REFERENCES [NonConformances] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaActions] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [ActionDescription] nvarchar(max) NULL,
+    [AssignToId] uniqueidentifier NULL,
+    [DueDate] datetime2 NULL,
+    [Status] int NOT NULL,
+    [CompletedDate] datetime2 NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CapaActions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaActions_AspNetUsers_AssignToId] FOREIGN KEY ([AssignToId]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_CapaActions_AspNetUsers_CreatedBy] FOREIGN KEY ([CreatedBy]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_CapaActions_CapaRequests_CapaRequestId] FOREIGN KEY ([CapaRequestId]) REFERENCES [CapaRequests] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [FileName] nvarchar(max) NOT NULL,
+    [FileSize] bigint NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [IsChunk] bit NOT NULL,
+    [TotalChunk] int NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    CONSTRAINT [PK_CapaAttachments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaAttachments_CapaRequests_CapaRequestId] FOREIGN KEY ([CapaRequestId]) REFERENCES [CapaRequests] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaReviews] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [ReviewedById] uniqueidentifier NOT NULL,
+    [ReviewComment] nvarchar(max) NULL,
+    [Status] int NOT NULL,
+    [ReviewedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CapaReviews] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaReviews_AspNetUsers_ReviewedById] FOREIGN KEY ([ReviewedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_CapaReviews_CapaRequests_CapaRequestId] FOREIGN KEY ([CapaRequestId]) REFERENCES [CapaRequests] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaRootCauses] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [MethodologyId] uniqueidentifier NULL,
+    [Description] nvarchar(max) NULL,
+    [CreatedById] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CapaRootCauses] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaRootCauses_AspNetUsers_CreatedById] FOREIGN KEY ([CreatedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_CapaRootCauses_CapaRequests_CapaRequestId] FOREIGN KEY ([CapaRequestId]) REFERENCES [CapaRequests] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_CapaRootCauses_CapaRootCauseMethodologies_MethodologyId] FOREIGN KEY ([MethodologyId]) REFERENCES [CapaRootCauseMethodologies] ([Id])
 );
 GO
 
@@ -586,6 +715,54 @@ GO
 
 
 CREATE INDEX [IX_Audits_AuditorId] ON [Audits] ([AuditorId]);
+GO
+
+
+CREATE INDEX [IX_CapaActions_AssignToId] ON [CapaActions] ([AssignToId]);
+GO
+
+
+CREATE INDEX [IX_CapaActions_CapaRequestId] ON [CapaActions] ([CapaRequestId]);
+GO
+
+
+CREATE INDEX [IX_CapaActions_CreatedBy] ON [CapaActions] ([CreatedBy]);
+GO
+
+
+CREATE INDEX [IX_CapaAttachments_CapaRequestId] ON [CapaAttachments] ([CapaRequestId]);
+GO
+
+
+CREATE INDEX [IX_CapaRequests_AuditId] ON [CapaRequests] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_CapaRequests_NonConformanceId] ON [CapaRequests] ([NonConformanceId]);
+GO
+
+
+CREATE INDEX [IX_CapaRequests_RaisedById] ON [CapaRequests] ([RaisedById]);
+GO
+
+
+CREATE INDEX [IX_CapaReviews_CapaRequestId] ON [CapaReviews] ([CapaRequestId]);
+GO
+
+
+CREATE INDEX [IX_CapaReviews_ReviewedById] ON [CapaReviews] ([ReviewedById]);
+GO
+
+
+CREATE INDEX [IX_CapaRootCauses_CapaRequestId] ON [CapaRootCauses] ([CapaRequestId]);
+GO
+
+
+CREATE INDEX [IX_CapaRootCauses_CreatedById] ON [CapaRootCauses] ([CreatedById]);
+GO
+
+
+CREATE INDEX [IX_CapaRootCauses_MethodologyId] ON [CapaRootCauses] ([MethodologyId]);
 GO
 
 

@@ -47,6 +47,44 @@ CREATE TABLE `AspNetUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `CapaAttachmentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Size` bigint NOT NULL,
+    CONSTRAINT `PK_CapaAttachmentChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaRequestLogs` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReferenceNo` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `RaisedById` char(36) COLLATE ascii_general_ci NULL,
+    `NonConformanceId` char(36) COLLATE ascii_general_ci NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NULL,
+    `CapaRequestStatus` int NOT NULL,
+    `Priority` int NOT NULL,
+    `DueDate` datetime(6) NULL,
+    `LogStatus` int NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CapaRequestLogs` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaRootCauseMethodologies` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_CapaRootCauseMethodologies` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Clients` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `CompanyName` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -478,6 +516,27 @@ CREATE TABLE `Actions` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `CapaRequests` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReferenceNo` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `RaisedById` char(36) COLLATE ascii_general_ci NULL,
+    `NonConformanceId` char(36) COLLATE ascii_general_ci NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NULL,
+    `AuditResponseId` char(36) COLLATE ascii_general_ci NULL,
+    `CapaRequestStatus` int NOT NULL,
+    `Priority` int NOT NULL,
+    `DueDate` datetime(6) NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `ModifiedDate` datetime(6) NULL,
+    CONSTRAINT `PK_CapaRequests` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaRequests_AspNetUsers_RaisedById` FOREIGN KEY (`RaisedById`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_CapaRequests_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`),
+    CONSTRAINT `FK_CapaRequests_NonConformances_NonConformanceId` FOREIGN KEY (`NonConformanceId`) REFERENCES `NonConformances` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `NonConformanceResponses` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `NonConformanceId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -495,6 +554,68 @@ CREATE TABLE `NonConformanceResponses` (
     CONSTRAINT `FK_NonConformanceResponses_AspNetUsers_VerifiedById` FOREIGN KEY (`VerifiedById`) REFERENCES `AspNetUsers` (`Id`),
     CONSTRAINT `FK_NonConformanceResponses_NonConformanceResponseTypes_NonConfo~` FOREIGN KEY (`NonConformanceResponseTypeId`) REFERENCES `NonConformanceResponseTypes` (`Id`),
     CONSTRAINT `FK_NonConformanceResponses_NonConformances_NonConformanceId` FOREIGN KEY (`NonConformanceId`) REFERENCES `NonConformances` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaActions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ActionDescription` longtext CHARACTER SET utf8mb4 NULL,
+    `AssignToId` char(36) COLLATE ascii_general_ci NULL,
+    `DueDate` datetime(6) NULL,
+    `Status` int NOT NULL,
+    `CompletedDate` datetime(6) NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CapaActions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaActions_AspNetUsers_AssignToId` FOREIGN KEY (`AssignToId`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_CapaActions_AspNetUsers_CreatedBy` FOREIGN KEY (`CreatedBy`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_CapaActions_CapaRequests_CapaRequestId` FOREIGN KEY (`CapaRequestId`) REFERENCES `CapaRequests` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `FileSize` bigint NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `IsChunk` tinyint(1) NOT NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    CONSTRAINT `PK_CapaAttachments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaAttachments_CapaRequests_CapaRequestId` FOREIGN KEY (`CapaRequestId`) REFERENCES `CapaRequests` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaReviews` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReviewedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReviewComment` longtext CHARACTER SET utf8mb4 NULL,
+    `Status` int NOT NULL,
+    `ReviewedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CapaReviews` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaReviews_AspNetUsers_ReviewedById` FOREIGN KEY (`ReviewedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_CapaReviews_CapaRequests_CapaRequestId` FOREIGN KEY (`CapaRequestId`) REFERENCES `CapaRequests` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaRootCauses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `MethodologyId` char(36) COLLATE ascii_general_ci NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `CreatedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CapaRootCauses` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaRootCauses_AspNetUsers_CreatedById` FOREIGN KEY (`CreatedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_CapaRootCauses_CapaRequests_CapaRequestId` FOREIGN KEY (`CapaRequestId`) REFERENCES `CapaRequests` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_CapaRootCauses_CapaRootCauseMethodologies_MethodologyId` FOREIGN KEY (`MethodologyId`) REFERENCES `CapaRootCauseMethodologies` (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -538,6 +659,42 @@ CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
 
 
 CREATE INDEX `IX_Audits_AuditorId` ON `Audits` (`AuditorId`);
+
+
+CREATE INDEX `IX_CapaActions_AssignToId` ON `CapaActions` (`AssignToId`);
+
+
+CREATE INDEX `IX_CapaActions_CapaRequestId` ON `CapaActions` (`CapaRequestId`);
+
+
+CREATE INDEX `IX_CapaActions_CreatedBy` ON `CapaActions` (`CreatedBy`);
+
+
+CREATE INDEX `IX_CapaAttachments_CapaRequestId` ON `CapaAttachments` (`CapaRequestId`);
+
+
+CREATE INDEX `IX_CapaRequests_AuditId` ON `CapaRequests` (`AuditId`);
+
+
+CREATE INDEX `IX_CapaRequests_NonConformanceId` ON `CapaRequests` (`NonConformanceId`);
+
+
+CREATE INDEX `IX_CapaRequests_RaisedById` ON `CapaRequests` (`RaisedById`);
+
+
+CREATE INDEX `IX_CapaReviews_CapaRequestId` ON `CapaReviews` (`CapaRequestId`);
+
+
+CREATE INDEX `IX_CapaReviews_ReviewedById` ON `CapaReviews` (`ReviewedById`);
+
+
+CREATE INDEX `IX_CapaRootCauses_CapaRequestId` ON `CapaRootCauses` (`CapaRequestId`);
+
+
+CREATE INDEX `IX_CapaRootCauses_CreatedById` ON `CapaRootCauses` (`CreatedById`);
+
+
+CREATE INDEX `IX_CapaRootCauses_MethodologyId` ON `CapaRootCauses` (`MethodologyId`);
 
 
 CREATE INDEX `IX_DailyReminders_ReminderId` ON `DailyReminders` (`ReminderId`);

@@ -47,6 +47,14 @@ namespace QualityManagement.Domain
         public DbSet<NonConformanceResponse> NonConformanceResponses { get; set; }
         public DbSet<NonConformanceResponseType> NonConformanceResponseTypes { get; set; }
         public DbSet<Audit> Audits { get; set; }
+        public DbSet<CapaRequest> CapaRequests { get; set; }
+        public DbSet<CapaRequestLog> CapaRequestLogs { get; set; }
+        public DbSet<CapaAction> CapaActions { get; set; }
+        public DbSet<CapaReview> CapaReviews { get; set; }
+        public DbSet<CapaRootCause> CapaRootCauses { get; set; }
+        public DbSet<CapaRootCauseMethodology> CapaRootCauseMethodologies { get; set; }
+        public DbSet<CapaAttachment> CapaAttachments { get; set; }
+        public DbSet<CapaAttachmentChunk> CapaAttachmentChunks { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {

@@ -1,7 +1,6 @@
 using MediatR;
 using Microsoft.EntityFrameworkCore;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Dto.Document;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
 

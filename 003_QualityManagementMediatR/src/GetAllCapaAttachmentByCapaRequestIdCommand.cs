@@ -15,11 +15,11 @@ public class GetAllCapaAttachmentByCapaRequestIdCommand : IRequest<ServiceRespon
 {
     public Guid CapaRequestId { get; set; }
 }
-public class GetAllCapaAttachmentByCapaRequestIdCommandHandler(ICapaAttachmentRepository capaAttachmentRepository, IMapper _mapper, ILogger<GetActionQueryHandlerHandler> _logger) : IRequestHandler<GetAllCapaAttachmentByCapaRequestIdCommand, ServiceResponse<List<CapaAttachmentDto>>>
+public class GetAllCapaAttachmentByCapaRequestIdCommandHandler(ICapaAttachmentRepository capaAttachmentRepository, IMapper _mapper, ILogger<GetAllCapaAttachmentByCapaRequestIdCommandHandler> _logger) : IRequestHandler<GetAllCapaAttachmentByCapaRequestIdCommand, ServiceResponse<List<CapaAttachmentDto>>>
 {
     private readonly ICapaAttachmentRepository _capaAttachmentRepository = capaAttachmentRepository;
     private readonly IMapper mapper = _mapper;
-    private readonly ILogger<GetActionQueryHandlerHandler> logger = _logger;
+    private readonly ILogger<GetAllCapaAttachmentByCapaRequestIdCommandHandler> logger = _logger;
 
     public async Task<ServiceResponse<List<CapaAttachmentDto>>> Handle(GetAllCapaAttachmentByCapaRequestIdCommand request, CancellationToken cancellationToken)
     {

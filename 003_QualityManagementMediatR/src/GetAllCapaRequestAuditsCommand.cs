@@ -4,7 +4,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
-using QualityManagement.Data.Enum;
 using QualityManagement.Repository;
 
 namespace QualityManagement.MediatR

@@ -2,7 +2,6 @@ using AutoMapper;
 using MediatR;
 using Microsoft.Extensions.Logging;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.ModelView;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
 

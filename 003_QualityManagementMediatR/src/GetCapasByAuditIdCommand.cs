@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MediatR;
 using QualityManagement.Common.GenericRepository;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Enums;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
 using Microsoft.EntityFrameworkCore;

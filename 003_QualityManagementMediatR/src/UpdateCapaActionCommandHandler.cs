@@ -31,6 +31,7 @@ public class UpdateCapaActionCommandHandler(ICapaActionRepository _capaActionRep
             {
                 return ServiceResponse<CapaActionDto>.Return404("capa action not found");
             }
+            var previousAssignToId = entity.AssignToId;
             mapper.Map(request, entity);
             if (request.Status == CapaActionStatus.Completed)
             {
@@ -48,7 +49,7 @@ public class UpdateCapaActionCommandHandler(ICapaActionRepository _capaActionRep
             {
                 if (defaultSmtp != null && assignedUser != null)
                 {
-                    if (entity.AssignToId != request.AssignToId)
+                    if (previousAssignToId != request.AssignToId)
                     {
                         string mailBody = "You have been assigned a new Corrective and Preventive Action (CAPA).";
                         string subject = "Corrective and Preventive Action (CAPA)Assignment";

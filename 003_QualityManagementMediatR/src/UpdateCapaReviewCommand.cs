@@ -14,5 +14,5 @@ public class UpdateCapaReviewCommand : IRequest<ServiceResponse<CapaReviewDto>>
 	public required Guid CapaRequestId { get; set; }
 	public Guid ReviewedById { get; set; }
 	public string ReviewComment { get; set; }
-	public ReviewStatus Status { get; set; }
+	public CapaReviewStatus Status { get; set; }
 }

@@ -36,7 +36,7 @@ namespace QualityManagement.MediatR
                 if (await _capaRootCauseMethodologyRepository.FindAsync(request.Id) == null)
                 { return ServiceResponse<CapaRootCauseMethodologyDto>.Return409("CapaRootCauseMethodology does not exists."); }
 
-                var capaRootCauseMethodology = _mapper.Map<CapaRootCauseMethodology>(request);
+                var capaRootCauseMethodology = _mapper.Map(request, await _capaRootCauseMethodologyRepository.FindAsync(request.Id));
                 _capaRootCauseMethodologyRepository.Update(capaRootCauseMethodology);
 
                 if (await _uow.SaveAsync(cancellationToken) <= 0)

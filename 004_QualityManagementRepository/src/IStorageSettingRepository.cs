@@ -5,6 +5,6 @@ namespace QualityManagement.Repository
 {
     public interface IStorageSettingRepository : IGenericRepository<StorageSetting>
     {
-        Task<StorageSetting> GetStorageSettingByIdOrLocal(Guid? id);
+        Task<StorageSetting> GetStorageSettingByIdOrLocal(Guid? id = null);
     }
 }

@@ -32,5 +32,6 @@ namespace QualityManagement.Data.Entities
         public DateTime CreatedDate { get; set; } = DateTime.UtcNow;
         public bool IsDeleted { get; set; }
         public List<NonConformance> NonConformances { get; set; } = new();
+        public List<CapaRequest> CapaRequests { get; set; } = new();
     }
 }

@@ -2,7 +2,6 @@ using MediatR;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using QualityManagement.Data.Dto;
-using QualityManagement.Domain.Model;
 using QualityManagement.Helper;
 using QualityManagement.MediatR;
 using AuthChecker;

@@ -1,7 +1,6 @@
 using MediatR;
 using Microsoft.EntityFrameworkCore;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Dto.DashBoard;
 using QualityManagement.Data.Entities;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
