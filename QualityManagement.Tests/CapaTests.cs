@@ -207,7 +207,9 @@ namespace QualityManagement.Tests
         {
             using var scope = _factory.Services.CreateScope();
             var context = scope.ServiceProvider.GetRequiredService<QMSDbContext>();
-            var audit = new Audit { Id = Guid.NewGuid(), AuditNumber = "AUD-T-0001", Title = "Line audit", AuditorId = await AdminIdAsync() };
+            var template = new AuditTemplate { Id = Guid.NewGuid(), Name = "Line " + Guid.NewGuid() };
+            var audit = new Audit { Id = Guid.NewGuid(), AuditNumber = "AUD-T-0001", Title = "Line audit", AuditTemplateId = template.Id, AuditorId = await AdminIdAsync() };
+            context.AuditTemplates.Add(template);
             context.Audits.Add(audit);
             context.CapaRequests.Add(new CapaRequest { Id = Guid.NewGuid(), ReferenceNo = "CAPA-T-0001", Title = "From audit " + Guid.NewGuid(), AuditId = audit.Id });
             await context.SaveChangesAsync();

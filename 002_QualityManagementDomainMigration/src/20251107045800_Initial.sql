@@ -48,6 +48,22 @@ CREATE TABLE [AspNetUsers] (
 GO
 
 
+CREATE TABLE [AuditResponseLogs] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditId] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [Status] int NOT NULL,
+    [QuestionId] uniqueidentifier NULL,
+    [Response] nvarchar(max) NULL,
+    [Score] int NULL,
+    [LogStatus] int NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_AuditResponseLogs] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [CapaAttachmentChunks] (
     [Id] uniqueidentifier NOT NULL,
     [CapaAttachmentId] uniqueidentifier NOT NULL,
@@ -389,19 +405,16 @@ CREATE TABLE [AspNetUserTokens] (
 GO
 
 
-CREATE TABLE [Audits] (
+CREATE TABLE [AuditTemplates] (
     [Id] uniqueidentifier NOT NULL,
-    [AuditNumber] nvarchar(max) NOT NULL,
-    [Title] nvarchar(max) NULL,
-    [AuditTemplateId] uniqueidentifier NOT NULL,
-    [AuditorId] uniqueidentifier NOT NULL,
-    [Status] int NOT NULL,
-    [TotalScore] decimal(18,2) NOT NULL,
-    [EffectiveScore] decimal(18,2) NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [IconName] nvarchar(max) NULL,
+    [AuditType] int NOT NULL,
+    [DepartmentId] uniqueidentifier NULL,
     [CreatedDate] datetime2 NOT NULL,
-    [IsDeleted] bit NOT NULL,
-    CONSTRAINT [PK_Audits] PRIMARY KEY ([Id]),
-    CONSTRAINT [FK_Audits_AspNetUsers_AuditorId] FOREIGN KEY ([AuditorId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE
+    CONSTRAINT [PK_AuditTemplates] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditTemplates_Departments_DepartmentId] FOREIGN KEY ([DepartmentId]) REFERENCES [Departments] ([Id])
 );
 GO
 
@@ -524,6 +537,107 @@ CREATE TABLE [ReminderUsers] (
 GO
 
 
+CREATE TABLE [Audits] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditNumber] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [AuditTemplateId] uniqueidentifier NOT NULL,
+    [AuditorId] uniqueidentifier NOT NULL,
+    [Status] int NOT NULL,
+    [TotalScore] decimal(18,2) NOT NULL,
+    [EffectiveScore] decimal(18,2) NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [IsDeleted] bit NOT NULL,
+    CONSTRAINT [PK_Audits] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Audits_AspNetUsers_AuditorId] FOREIGN KEY ([AuditorId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_Audits_AuditTemplates_AuditTemplateId] FOREIGN KEY ([AuditTemplateId]) REFERENCES [AuditTemplates] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditTemplateQuestions] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditTemplateId] uniqueidentifier NOT NULL,
+    [Question] nvarchar(max) NOT NULL,
+    [InputType] int NOT NULL,
+    [MaxScore] int NOT NULL,
+    [OrderNo] int NOT NULL,
+    CONSTRAINT [PK_AuditTemplateQuestions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditTemplateQuestions_AuditTemplates_AuditTemplateId] FOREIGN KEY ([AuditTemplateId]) REFERENCES [AuditTemplates] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [Actions] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Order] int NOT NULL,
+    [PageId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_Actions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Actions_Pages_PageId] FOREIGN KEY ([PageId]) REFERENCES [Pages] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditResponses] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditId] uniqueidentifier NOT NULL,
+    [QuestionId] uniqueidentifier NOT NULL,
+    [Response] nvarchar(max) NULL,
+    [Score] int NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_AuditResponses] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditResponses_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditReviewers] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditId] uniqueidentifier NOT NULL,
+    [ReviewerId] uniqueidentifier NULL,
+    [SubmitterId] uniqueidentifier NOT NULL,
+    [Comments] nvarchar(max) NULL,
+    [AuditStatus] int NOT NULL,
+    [ReviewedOn] datetime2 NOT NULL,
+    CONSTRAINT [PK_AuditReviewers] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditReviewers_AspNetUsers_ReviewerId] FOREIGN KEY ([ReviewerId]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_AuditReviewers_AspNetUsers_SubmitterId] FOREIGN KEY ([SubmitterId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_AuditReviewers_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditTemplateQuestionOptions] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditTemplateQuestionId] uniqueidentifier NOT NULL,
+    [OptionText] nvarchar(max) NOT NULL,
+    [OrderNo] int NOT NULL,
+    CONSTRAINT [PK_AuditTemplateQuestionOptions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditTemplateQuestionOptions_AuditTemplateQuestions_AuditTemplateQuestionId] FOREIGN KEY ([AuditTemplateQuestionId]) REFERENCES [AuditTemplateQuestions] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditResponseAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditResponseId] uniqueidentifier NOT NULL,
+    [FileName] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [FileSize] bigint NOT NULL,
+    [TotalChunk] int NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [IsDeleted] bit NOT NULL,
+    [ModifiedBy] uniqueidentifier NULL,
+    CONSTRAINT [PK_AuditResponseAttachments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditResponseAttachments_AuditResponses_AuditResponseId] FOREIGN KEY ([AuditResponseId]) REFERENCES [AuditResponses] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [NonConformances] (
     [Id] uniqueidentifier NOT NULL,
     [NCNumber] nvarchar(max) NOT NULL,
@@ -540,19 +654,22 @@ CREATE TABLE [NonConformances] (
     [IsDeleted] bit NOT NULL,
     CONSTRAINT [PK_NonConformances] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_NonConformances_AspNetUsers_ReportedById] FOREIGN KEY ([ReportedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_NonConformances_AuditResponses_AuditResponseId] FOREIGN KEY ([AuditResponseId]) REFERENCES [AuditResponses] ([Id]),
     CONSTRAINT [FK_NonConformances_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]),
     CONSTRAINT [FK_NonConformances_Departments_DepartmentId] FOREIGN KEY ([DepartmentId]) REFERENCES [Departments] ([Id])
 );
 GO
 
 
-CREATE TABLE [Actions] (
+CREATE TABLE [AuditResponseAttachmentChunks] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Order] int NOT NULL,
-    [PageId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_Actions] PRIMARY KEY ([Id]),
-    CONSTRAINT [FK_Actions_Pages_PageId] FOREIGN KEY ([PageId]) REFERENCES [Pages] ([Id]) ON DELETE CASCADE
+    [AuditResponseAttachmentId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Size] bigint NOT NULL,
+    CONSTRAINT [PK_AuditResponseAttachmentChunks] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditResponseAttachmentChunks_AuditResponseAttachments_AuditResponseAttachmentId] FOREIGN KEY ([AuditResponseAttachmentId]) REFERENCES [AuditResponseAttachments] ([Id]) ON DELETE CASCADE
 );
 GO
 
@@ -573,6 +690,7 @@ CREATE TABLE [CapaRequests] (
     [ModifiedDate] datetime2 NULL,
     CONSTRAINT [PK_CapaRequests] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_CapaRequests_AspNetUsers_RaisedById] FOREIGN KEY ([RaisedById]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_CapaRequests_AuditResponses_AuditResponseId] FOREIGN KEY ([AuditResponseId]) REFERENCES [AuditResponses] ([Id]),
     CONSTRAINT [FK_CapaRequests_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]),
     CONSTRAINT [FK_CapaRequests_NonConformances_NonConformanceId] FOREIGN KEY ([NonConformanceId]) REFERENCES [NonConformances] ([Id])
 );
@@ -714,7 +832,47 @@ CREATE UNIQUE INDEX [UserNameIndex] ON [AspNetUsers] ([NormalizedUserName]) WHER
 GO
 
 
+CREATE INDEX [IX_AuditResponseAttachmentChunks_AuditResponseAttachmentId] ON [AuditResponseAttachmentChunks] ([AuditResponseAttachmentId]);
+GO
+
+
+CREATE INDEX [IX_AuditResponseAttachments_AuditResponseId] ON [AuditResponseAttachments] ([AuditResponseId]);
+GO
+
+
+CREATE INDEX [IX_AuditResponses_AuditId] ON [AuditResponses] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_AuditReviewers_AuditId] ON [AuditReviewers] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_AuditReviewers_ReviewerId] ON [AuditReviewers] ([ReviewerId]);
+GO
+
+
+CREATE INDEX [IX_AuditReviewers_SubmitterId] ON [AuditReviewers] ([SubmitterId]);
+GO
+
+
 CREATE INDEX [IX_Audits_AuditorId] ON [Audits] ([AuditorId]);
+GO
+
+
+CREATE INDEX [IX_Audits_AuditTemplateId] ON [Audits] ([AuditTemplateId]);
+GO
+
+
+CREATE INDEX [IX_AuditTemplateQuestionOptions_AuditTemplateQuestionId] ON [AuditTemplateQuestionOptions] ([AuditTemplateQuestionId]);
+GO
+
+
+CREATE INDEX [IX_AuditTemplateQuestions_AuditTemplateId] ON [AuditTemplateQuestions] ([AuditTemplateId]);
+GO
+
+
+CREATE INDEX [IX_AuditTemplates_DepartmentId] ON [AuditTemplates] ([DepartmentId]);
 GO
 
 
@@ -735,6 +893,10 @@ GO
 
 
 CREATE INDEX [IX_CapaRequests_AuditId] ON [CapaRequests] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_CapaRequests_AuditResponseId] ON [CapaRequests] ([AuditResponseId]);
 GO
 
 
@@ -807,6 +969,10 @@ GO
 
 
 CREATE INDEX [IX_NonConformances_AuditId] ON [NonConformances] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_NonConformances_AuditResponseId] ON [NonConformances] ([AuditResponseId]);
 GO
 
 

@@ -47,6 +47,21 @@ CREATE TABLE `AspNetUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `AuditResponseLogs` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `Status` int NOT NULL,
+    `QuestionId` char(36) COLLATE ascii_general_ci NULL,
+    `Response` longtext CHARACTER SET utf8mb4 NULL,
+    `Score` int NULL,
+    `LogStatus` int NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_AuditResponseLogs` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `CapaAttachmentChunks` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `CapaAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -361,19 +376,16 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
-CREATE TABLE `Audits` (
+CREATE TABLE `AuditTemplates` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
-    `AuditNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `Title` longtext CHARACTER SET utf8mb4 NULL,
-    `AuditTemplateId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `AuditorId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `Status` int NOT NULL,
-    `TotalScore` decimal(65,30) NOT NULL,
-    `EffectiveScore` decimal(65,30) NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `IconName` longtext CHARACTER SET utf8mb4 NULL,
+    `AuditType` int NOT NULL,
+    `DepartmentId` char(36) COLLATE ascii_general_ci NULL,
     `CreatedDate` datetime(6) NOT NULL,
-    `IsDeleted` tinyint(1) NOT NULL,
-    CONSTRAINT `PK_Audits` PRIMARY KEY (`Id`),
-    CONSTRAINT `FK_Audits_AspNetUsers_AuditorId` FOREIGN KEY (`AuditorId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
+    CONSTRAINT `PK_AuditTemplates` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditTemplates_Departments_DepartmentId` FOREIGN KEY (`DepartmentId`) REFERENCES `Departments` (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -485,6 +497,100 @@ CREATE TABLE `ReminderUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `Audits` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `AuditTemplateId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditorId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Status` int NOT NULL,
+    `TotalScore` decimal(65,30) NOT NULL,
+    `EffectiveScore` decimal(65,30) NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_Audits` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Audits_AspNetUsers_AuditorId` FOREIGN KEY (`AuditorId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_Audits_AuditTemplates_AuditTemplateId` FOREIGN KEY (`AuditTemplateId`) REFERENCES `AuditTemplates` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditTemplateQuestions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditTemplateId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Question` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `InputType` int NOT NULL,
+    `MaxScore` int NOT NULL,
+    `OrderNo` int NOT NULL,
+    CONSTRAINT `PK_AuditTemplateQuestions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditTemplateQuestions_AuditTemplates_AuditTemplateId` FOREIGN KEY (`AuditTemplateId`) REFERENCES `AuditTemplates` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `Actions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Order` int NOT NULL,
+    `PageId` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_Actions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Actions_Pages_PageId` FOREIGN KEY (`PageId`) REFERENCES `Pages` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditResponses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `QuestionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Response` longtext CHARACTER SET utf8mb4 NULL,
+    `Score` int NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_AuditResponses` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditResponses_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditReviewers` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReviewerId` char(36) COLLATE ascii_general_ci NULL,
+    `SubmitterId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Comments` longtext CHARACTER SET utf8mb4 NULL,
+    `AuditStatus` int NOT NULL,
+    `ReviewedOn` datetime(6) NOT NULL,
+    CONSTRAINT `PK_AuditReviewers` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditReviewers_AspNetUsers_ReviewerId` FOREIGN KEY (`ReviewerId`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_AuditReviewers_AspNetUsers_SubmitterId` FOREIGN KEY (`SubmitterId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_AuditReviewers_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditTemplateQuestionOptions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditTemplateQuestionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `OptionText` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `OrderNo` int NOT NULL,
+    CONSTRAINT `PK_AuditTemplateQuestionOptions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditTemplateQuestionOptions_AuditTemplateQuestions_AuditTem~` FOREIGN KEY (`AuditTemplateQuestionId`) REFERENCES `AuditTemplateQuestions` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditResponseAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditResponseId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `FileSize` bigint NOT NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    `ModifiedBy` char(36) COLLATE ascii_general_ci NULL,
+    CONSTRAINT `PK_AuditResponseAttachments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditResponseAttachments_AuditResponses_AuditResponseId` FOREIGN KEY (`AuditResponseId`) REFERENCES `AuditResponses` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `NonConformances` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `NCNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -501,18 +607,21 @@ CREATE TABLE `NonConformances` (
     `IsDeleted` tinyint(1) NOT NULL,
     CONSTRAINT `PK_NonConformances` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_NonConformances_AspNetUsers_ReportedById` FOREIGN KEY (`ReportedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_NonConformances_AuditResponses_AuditResponseId` FOREIGN KEY (`AuditResponseId`) REFERENCES `AuditResponses` (`Id`),
     CONSTRAINT `FK_NonConformances_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`),
     CONSTRAINT `FK_NonConformances_Departments_DepartmentId` FOREIGN KEY (`DepartmentId`) REFERENCES `Departments` (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
-CREATE TABLE `Actions` (
+CREATE TABLE `AuditResponseAttachmentChunks` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
-    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `Order` int NOT NULL,
-    `PageId` char(36) COLLATE ascii_general_ci NOT NULL,
-    CONSTRAINT `PK_Actions` PRIMARY KEY (`Id`),
-    CONSTRAINT `FK_Actions_Pages_PageId` FOREIGN KEY (`PageId`) REFERENCES `Pages` (`Id`) ON DELETE CASCADE
+    `AuditResponseAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Size` bigint NOT NULL,
+    CONSTRAINT `PK_AuditResponseAttachmentChunks` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditResponseAttachmentChunks_AuditResponseAttachments_Audit~` FOREIGN KEY (`AuditResponseAttachmentId`) REFERENCES `AuditResponseAttachments` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
@@ -532,6 +641,7 @@ CREATE TABLE `CapaRequests` (
     `ModifiedDate` datetime(6) NULL,
     CONSTRAINT `PK_CapaRequests` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_CapaRequests_AspNetUsers_RaisedById` FOREIGN KEY (`RaisedById`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_CapaRequests_AuditResponses_AuditResponseId` FOREIGN KEY (`AuditResponseId`) REFERENCES `AuditResponses` (`Id`),
     CONSTRAINT `FK_CapaRequests_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`),
     CONSTRAINT `FK_CapaRequests_NonConformances_NonConformanceId` FOREIGN KEY (`NonConformanceId`) REFERENCES `NonConformances` (`Id`)
 ) CHARACTER SET=utf8mb4;
@@ -658,7 +768,37 @@ CREATE INDEX `EmailIndex` ON `AspNetUsers` (`NormalizedEmail`);
 CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
 
 
+CREATE INDEX `IX_AuditResponseAttachmentChunks_AuditResponseAttachmentId` ON `AuditResponseAttachmentChunks` (`AuditResponseAttachmentId`);
+
+
+CREATE INDEX `IX_AuditResponseAttachments_AuditResponseId` ON `AuditResponseAttachments` (`AuditResponseId`);
+
+
+CREATE INDEX `IX_AuditResponses_AuditId` ON `AuditResponses` (`AuditId`);
+
+
+CREATE INDEX `IX_AuditReviewers_AuditId` ON `AuditReviewers` (`AuditId`);
+
+
+CREATE INDEX `IX_AuditReviewers_ReviewerId` ON `AuditReviewers` (`ReviewerId`);
+
+
+CREATE INDEX `IX_AuditReviewers_SubmitterId` ON `AuditReviewers` (`SubmitterId`);
+
+
 CREATE INDEX `IX_Audits_AuditorId` ON `Audits` (`AuditorId`);
+
+
+CREATE INDEX `IX_Audits_AuditTemplateId` ON `Audits` (`AuditTemplateId`);
+
+
+CREATE INDEX `IX_AuditTemplateQuestionOptions_AuditTemplateQuestionId` ON `AuditTemplateQuestionOptions` (`AuditTemplateQuestionId`);
+
+
+CREATE INDEX `IX_AuditTemplateQuestions_AuditTemplateId` ON `AuditTemplateQuestions` (`AuditTemplateId`);
+
+
+CREATE INDEX `IX_AuditTemplates_DepartmentId` ON `AuditTemplates` (`DepartmentId`);
 
 
 CREATE INDEX `IX_CapaActions_AssignToId` ON `CapaActions` (`AssignToId`);
@@ -674,6 +814,9 @@ CREATE INDEX `IX_CapaAttachments_CapaRequestId` ON `CapaAttachments` (`CapaReque
 
 
 CREATE INDEX `IX_CapaRequests_AuditId` ON `CapaRequests` (`AuditId`);
+
+
+CREATE INDEX `IX_CapaRequests_AuditResponseId` ON `CapaRequests` (`AuditResponseId`);
 
 
 CREATE INDEX `IX_CapaRequests_NonConformanceId` ON `CapaRequests` (`NonConformanceId`);
@@ -728,6 +871,9 @@ CREATE INDEX `IX_NonConformanceResponses_VerifiedById` ON `NonConformanceRespons
 
 
 CREATE INDEX `IX_NonConformances_AuditId` ON `NonConformances` (`AuditId`);
+
+
+CREATE INDEX `IX_NonConformances_AuditResponseId` ON `NonConformances` (`AuditResponseId`);
 
 
 CREATE INDEX `IX_NonConformances_DepartmentId` ON `NonConformances` (`DepartmentId`);

@@ -47,6 +47,14 @@ namespace QualityManagement.Domain
         public DbSet<NonConformanceResponse> NonConformanceResponses { get; set; }
         public DbSet<NonConformanceResponseType> NonConformanceResponseTypes { get; set; }
         public DbSet<Audit> Audits { get; set; }
+        public DbSet<AuditTemplate> AuditTemplates { get; set; }
+        public DbSet<AuditTemplateQuestion> AuditTemplateQuestions { get; set; }
+        public DbSet<AuditTemplateQuestionOption> AuditTemplateQuestionOptions { get; set; }
+        public DbSet<AuditResponse> AuditResponses { get; set; }
+        public DbSet<AuditResponseLog> AuditResponseLogs { get; set; }
+        public DbSet<AuditReviewer> AuditReviewers { get; set; }
+        public DbSet<AuditResponseAttachment> AuditResponseAttachments { get; set; }
+        public DbSet<AuditResponseAttachmentChunk> AuditResponseAttachmentChunks { get; set; }
         public DbSet<CapaRequest> CapaRequests { get; set; }
         public DbSet<CapaRequestLog> CapaRequestLogs { get; set; }
         public DbSet<CapaAction> CapaActions { get; set; }

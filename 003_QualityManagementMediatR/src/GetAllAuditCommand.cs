@@ -1,7 +1,6 @@
 using AutoMapper;
 using MediatR;
 using QualityManagement.Data.Resources;
-using QualityManagement.Helper.CustomQuery;
 using QualityManagement.Repository;
 
 namespace QualityManagement.MediatR

@@ -33,7 +33,7 @@ namespace QualityManagement.MediatR
 
             try
             {
-                var allAudits = await _auditRepository.All.Where(c=>c.Status== Data.Enums.AuditStatus.Reported || c.Status==Data.Enums.AuditStatus.Started  ).Select(d=>new IdNameDto()
+                var allAudits = await _auditRepository.All.Where(c=>c.Status == Data.Entities.AUDIT_STATUS.Submitted || c.Status == Data.Entities.AUDIT_STATUS.InProgress).Select(d=>new IdNameDto()
                 {
                      Id=d.Id,
                       Name=d.Title

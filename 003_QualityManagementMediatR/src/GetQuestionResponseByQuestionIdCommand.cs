@@ -8,7 +8,6 @@ using Microsoft.EntityFrameworkCore;
 using QualityManagement.Common.GenericRepository;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
-using QualityManagement.Data.Enums;
 using QualityManagement.Repository;
 
 namespace QualityManagement.MediatR

@@ -8,7 +8,6 @@ using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Domain;
 using QualityManagement.Helper;
-using QualityManagement.Helper.Attachment;
 using QualityManagement.Repository;
 using Microsoft.EntityFrameworkCore;
 using System;

@@ -11,6 +11,7 @@ namespace QualityManagement.Repository
     public interface IUserNotificationRepository : IGenericRepository<UserNotification>
     {
         void AddAssigmentNotifcation(UserNotificationDto userNotificationDto);
+        void AddUserNotificationByAudit(NotificationAuditDto notificationAuditDto);
         void AddUserAsignedNewCourseNotification(Guid courseId, Guid userId, string courseTitle);
         void CreateUsersCategoryNotifiction(List<Guid> userIds, Guid categoryId, string sharedByUserName, string categoryName);
         Task<List<User>> CreateRolesCategoryNotifiction(List<Guid> roleIds, Guid categoryId, string sharedByUserName, string categoryName);

@@ -29,6 +29,11 @@ namespace QualityManagement.Repository
                 $"You have been assigned \"{userNotificationDto.Title}\".");
         }
 
+        public void AddUserNotificationByAudit(NotificationAuditDto notificationAuditDto)
+        {
+            Notify(notificationAuditDto.UserId, notificationAuditDto.AuditId, notificationAuditDto.NotificationsType, notificationAuditDto.Message);
+        }
+
         public void AddUserAsignedNewCourseNotification(Guid courseId, Guid userId, string courseTitle)
         {
             Notify(userId, courseId, NotificationsType.CourseAssignment, $"You have been assigned the course \"{courseTitle}\".");
