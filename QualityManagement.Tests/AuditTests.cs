@@ -130,6 +130,10 @@ namespace QualityManagement.Tests
             Assert.Equal(409, twice.StatusCode);
             Assert.Equal("Yes", found.Response);
             Assert.Equal(10, (await mediator.Send(new GetAuditCommand { Id = audit.Id })).Data.EffectiveScore);
+            var changed = await mediator.Send(new UpdateAuditResponseCommand { Id = text.Data.Id, AuditId = audit.Id, QuestionId = questions[0].Id, Response = "Mostly", Score = 2 });
+            Assert.Equal("Mostly", changed.Data.Response);
+            Assert.Equal(8, (await mediator.Send(new GetAuditCommand { Id = audit.Id })).Data.EffectiveScore);
+            Assert.Equal(404, (await mediator.Send(new UpdateAuditResponseCommand { Id = Guid.NewGuid(), Response = "x" })).StatusCode);
             Assert.Contains(log, l => l.LogStatus == LogStatus.LogCreated && l.Response == "Front, Back");
             Assert.Equal(2, report.Data.AuditQuestionResponses.Count);
             Assert.Contains(report.Data.AuditQuestionResponses, r => r.Response == "Yes" && r.TotalScore == 5);

@@ -547,7 +547,6 @@ CREATE TABLE [Audits] (
     [TotalScore] decimal(18,2) NOT NULL,
     [EffectiveScore] decimal(18,2) NOT NULL,
     [CreatedDate] datetime2 NOT NULL,
-    [IsDeleted] bit NOT NULL,
     CONSTRAINT [PK_Audits] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_Audits_AspNetUsers_AuditorId] FOREIGN KEY ([AuditorId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
     CONSTRAINT [FK_Audits_AuditTemplates_AuditTemplateId] FOREIGN KEY ([AuditTemplateId]) REFERENCES [AuditTemplates] ([Id]) ON DELETE CASCADE

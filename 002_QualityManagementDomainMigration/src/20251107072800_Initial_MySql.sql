@@ -507,7 +507,6 @@ CREATE TABLE `Audits` (
     `TotalScore` decimal(65,30) NOT NULL,
     `EffectiveScore` decimal(65,30) NOT NULL,
     `CreatedDate` datetime(6) NOT NULL,
-    `IsDeleted` tinyint(1) NOT NULL,
     CONSTRAINT `PK_Audits` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_Audits_AspNetUsers_AuditorId` FOREIGN KEY (`AuditorId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
     CONSTRAINT `FK_Audits_AuditTemplates_AuditTemplateId` FOREIGN KEY (`AuditTemplateId`) REFERENCES `AuditTemplates` (`Id`) ON DELETE CASCADE

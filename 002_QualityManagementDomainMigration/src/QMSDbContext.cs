@@ -72,9 +72,8 @@ namespace QualityManagement.Domain
             // Deleted reminders and SMTP settings are kept with IsDeleted set and left out of every query.
             builder.Entity<Reminder>().HasQueryFilter(c => !c.IsDeleted);
             builder.Entity<EmailSMTPSetting>().HasQueryFilter(c => !c.IsDeleted);
-            // Deleted non-conformances and audits are kept with IsDeleted set.
+            // Deleted non-conformances are kept with IsDeleted set.
             builder.Entity<NonConformance>().HasQueryFilter(c => !c.IsDeleted);
-            builder.Entity<Audit>().HasQueryFilter(c => !c.IsDeleted);
         }
     }
 }

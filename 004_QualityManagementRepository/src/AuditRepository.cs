@@ -20,7 +20,7 @@ namespace QualityManagement.Repository
         /// <summary>Generates the next audit number in the form AUD-[YEAR]-[0000].</summary>
         public async Task<string> GenerateAuditNumberAsync()
         {
-            var last = await All.IgnoreQueryFilters().OrderByDescending(c => c.CreatedDate).FirstOrDefaultAsync();
+            var last = await All.OrderByDescending(c => c.CreatedDate).FirstOrDefaultAsync();
             var sequence = 1;
             if (last?.AuditNumber is { } lastNumber)
             {

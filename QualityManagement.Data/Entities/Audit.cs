@@ -68,8 +68,7 @@ namespace QualityManagement.Data.Entities
     }
 
     /// <summary>
-    /// An audit made from a template by an auditor; its number is AUD-[year]-[0000]; deleted ones
-    /// are kept with IsDeleted set.
+    /// An audit made from a template by an auditor; its number is AUD-[year]-[0000].
     /// </summary>
     public class Audit
     {
@@ -84,7 +83,6 @@ namespace QualityManagement.Data.Entities
         public decimal TotalScore { get; set; }
         public decimal EffectiveScore { get; set; }
         public DateTime CreatedDate { get; set; } = DateTime.UtcNow;
-        public bool IsDeleted { get; set; }
         public List<NonConformance> NonConformances { get; set; } = new();
         public List<CapaRequest> CapaRequests { get; set; } = new();
         public List<AuditReviewer> AuditReviewers { get; set; } = new();
