@@ -601,7 +601,7 @@ CREATE TABLE [AuditReviewers] (
     [ReviewedOn] datetime2 NOT NULL,
     CONSTRAINT [PK_AuditReviewers] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_AuditReviewers_AspNetUsers_ReviewerId] FOREIGN KEY ([ReviewerId]) REFERENCES [AspNetUsers] ([Id]),
-    CONSTRAINT [FK_AuditReviewers_AspNetUsers_SubmitterId] FOREIGN KEY ([SubmitterId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_AuditReviewers_AspNetUsers_SubmitterId] FOREIGN KEY ([SubmitterId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE NO ACTION,
     CONSTRAINT [FK_AuditReviewers_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]) ON DELETE CASCADE
 );
 GO

@@ -557,7 +557,7 @@ CREATE TABLE `AuditReviewers` (
     `ReviewedOn` datetime(6) NOT NULL,
     CONSTRAINT `PK_AuditReviewers` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_AuditReviewers_AspNetUsers_ReviewerId` FOREIGN KEY (`ReviewerId`) REFERENCES `AspNetUsers` (`Id`),
-    CONSTRAINT `FK_AuditReviewers_AspNetUsers_SubmitterId` FOREIGN KEY (`SubmitterId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_AuditReviewers_AspNetUsers_SubmitterId` FOREIGN KEY (`SubmitterId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE RESTRICT,
     CONSTRAINT `FK_AuditReviewers_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 

@@ -74,6 +74,8 @@ namespace QualityManagement.Domain
             builder.Entity<EmailSMTPSetting>().HasQueryFilter(c => !c.IsDeleted);
             // Deleted non-conformances are kept with IsDeleted set.
             builder.Entity<NonConformance>().HasQueryFilter(c => !c.IsDeleted);
+            // The audit already removes its reviewer rows; a second cascade from the submitter is one SQL Server refuses.
+            builder.Entity<AuditReviewer>().HasOne(c => c.Submitter).WithMany().HasForeignKey(c => c.SubmitterId).OnDelete(DeleteBehavior.Restrict);
         }
     }
 }
