@@ -50,6 +50,63 @@ CREATE TABLE [AspNetUsers] (
 GO
 
 
+CREATE TABLE [AuditResponseLogs] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditId] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [Status] int NOT NULL,
+    [QuestionId] uniqueidentifier NULL,
+    [Response] nvarchar(max) NULL,
+    [Score] int NULL,
+    [LogStatus] int NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_AuditResponseLogs] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CapaAttachmentChunks] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaAttachmentId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Size] bigint NOT NULL,
+    CONSTRAINT [PK_CapaAttachmentChunks] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CapaRequestLogs] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [ReferenceNo] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [RaisedById] uniqueidentifier NULL,
+    [NonConformanceId] uniqueidentifier NULL,
+    [AuditId] uniqueidentifier NULL,
+    [CapaRequestStatus] int NOT NULL,
+    [Priority] int NOT NULL,
+    [DueDate] datetime2 NULL,
+    [LogStatus] int NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CapaRequestLogs] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CapaRootCauseMethodologies] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    CONSTRAINT [PK_CapaRootCauseMethodologies] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [Clients] (
     [Id] uniqueidentifier NOT NULL,
     [CompanyName] nvarchar(max) NOT NULL,
@@ -286,6 +343,26 @@ CREATE TABLE [NLog] (
 GO
 
 
+CREATE TABLE [NonConformanceLogs] (
+    [Id] uniqueidentifier NOT NULL,
+    [NonConformanceId] uniqueidentifier NOT NULL,
+    [NCNumber] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [ReportedById] uniqueidentifier NOT NULL,
+    [DepartmentId] uniqueidentifier NULL,
+    [Severity] int NOT NULL,
+    [Status] int NOT NULL,
+    [ClosedDate] datetime2 NULL,
+    [AuditId] uniqueidentifier NULL,
+    [LogStatus] int NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_NonConformanceLogs] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [NonConformanceRespAttachmentChunks] (
     [Id] uniqueidentifier NOT NULL,
     [NonConformanceRespAttachmentId] uniqueidentifier NOT NULL,
@@ -298,16 +375,11 @@ CREATE TABLE [NonConformanceRespAttachmentChunks] (
 GO
 
 
-CREATE TABLE [NonConformanceRespAttachments] (
+CREATE TABLE [NonConformanceResponseTypes] (
     [Id] uniqueidentifier NOT NULL,
-    [FileName] nvarchar(max) NOT NULL,
-    [Extension] nvarchar(max) NOT NULL,
-    [StorageSettingId] uniqueidentifier NULL,
-    [Key] varbinary(max) NULL,
-    [IV] varbinary(max) NULL,
-    [TotalChunk] int NOT NULL,
-    [IsAllChunkUploaded] bit NOT NULL,
-    CONSTRAINT [PK_NonConformanceRespAttachments] PRIMARY KEY ([Id])
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    CONSTRAINT [PK_NonConformanceResponseTypes] PRIMARY KEY ([Id])
 );
 GO
 
@@ -561,6 +633,20 @@ CREATE TABLE [EmployeeCourses] (
 GO
 
 
+CREATE TABLE [AuditTemplates] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [IconName] nvarchar(max) NULL,
+    [AuditType] int NOT NULL,
+    [DepartmentId] uniqueidentifier NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_AuditTemplates] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditTemplates_Departments_DepartmentId] FOREIGN KEY ([DepartmentId]) REFERENCES [Departments] ([Id])
+);
+GO
+
+
 CREATE TABLE [DocumentMetaDatas] (
     [Id] uniqueidentifier NOT NULL,
     [DocumentId] uniqueidentifier NOT NULL,
@@ -714,6 +800,36 @@ CREATE TABLE [EmployeeCourseSessions] (
 GO
 
 
+CREATE TABLE [Audits] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditNumber] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [AuditTemplateId] uniqueidentifier NOT NULL,
+    [AuditorId] uniqueidentifier NOT NULL,
+    [Status] int NOT NULL,
+    [TotalScore] decimal(18,2) NOT NULL,
+    [EffectiveScore] decimal(18,2) NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_Audits] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Audits_AspNetUsers_AuditorId] FOREIGN KEY ([AuditorId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_Audits_AuditTemplates_AuditTemplateId] FOREIGN KEY ([AuditTemplateId]) REFERENCES [AuditTemplates] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditTemplateQuestions] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditTemplateId] uniqueidentifier NOT NULL,
+    [Question] nvarchar(max) NOT NULL,
+    [InputType] int NOT NULL,
+    [MaxScore] int NOT NULL,
+    [OrderNo] int NOT NULL,
+    CONSTRAINT [PK_AuditTemplateQuestions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditTemplateQuestions_AuditTemplates_AuditTemplateId] FOREIGN KEY ([AuditTemplateId]) REFERENCES [AuditTemplates] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [EmployeeCourseSessionQuizAnswerOptions] (
     [Id] uniqueidentifier NOT NULL,
     [EmployeeCourseSessionQuizAnswerId] uniqueidentifier NOT NULL,
@@ -758,6 +874,46 @@ CREATE TABLE [EmployeeCourseSessionMedias] (
 GO
 
 
+CREATE TABLE [AuditResponses] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditId] uniqueidentifier NOT NULL,
+    [QuestionId] uniqueidentifier NOT NULL,
+    [Response] nvarchar(max) NULL,
+    [Score] int NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_AuditResponses] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditResponses_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditReviewers] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditId] uniqueidentifier NOT NULL,
+    [ReviewerId] uniqueidentifier NULL,
+    [SubmitterId] uniqueidentifier NOT NULL,
+    [Comments] nvarchar(max) NULL,
+    [AuditStatus] int NOT NULL,
+    [ReviewedOn] datetime2 NOT NULL,
+    CONSTRAINT [PK_AuditReviewers] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditReviewers_AspNetUsers_ReviewerId] FOREIGN KEY ([ReviewerId]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_AuditReviewers_AspNetUsers_SubmitterId] FOREIGN KEY ([SubmitterId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE NO ACTION,
+    CONSTRAINT [FK_AuditReviewers_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditTemplateQuestionOptions] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditTemplateQuestionId] uniqueidentifier NOT NULL,
+    [OptionText] nvarchar(max) NOT NULL,
+    [OrderNo] int NOT NULL,
+    CONSTRAINT [PK_AuditTemplateQuestionOptions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditTemplateQuestionOptions_AuditTemplateQuestions_AuditTemplateQuestionId] FOREIGN KEY ([AuditTemplateQuestionId]) REFERENCES [AuditTemplateQuestions] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [QuizQuestionOptions] (
     [Id] uniqueidentifier NOT NULL,
     [QuizQuestionId] uniqueidentifier NOT NULL,
@@ -767,6 +923,187 @@ CREATE TABLE [QuizQuestionOptions] (
     [DeletedBy] uniqueidentifier NULL,
     CONSTRAINT [PK_QuizQuestionOptions] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_QuizQuestionOptions_QuizQuestions_QuizQuestionId] FOREIGN KEY ([QuizQuestionId]) REFERENCES [QuizQuestions] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [AuditResponseAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditResponseId] uniqueidentifier NOT NULL,
+    [FileName] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [FileSize] bigint NOT NULL,
+    [TotalChunk] int NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [IsDeleted] bit NOT NULL,
+    [ModifiedBy] uniqueidentifier NULL,
+    CONSTRAINT [PK_AuditResponseAttachments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditResponseAttachments_AuditResponses_AuditResponseId] FOREIGN KEY ([AuditResponseId]) REFERENCES [AuditResponses] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [NonConformances] (
+    [Id] uniqueidentifier NOT NULL,
+    [NCNumber] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [ReportedById] uniqueidentifier NOT NULL,
+    [DepartmentId] uniqueidentifier NULL,
+    [Severity] int NOT NULL,
+    [Status] int NOT NULL,
+    [ClosedDate] datetime2 NULL,
+    [AuditId] uniqueidentifier NULL,
+    [AuditResponseId] uniqueidentifier NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [IsDeleted] bit NOT NULL,
+    CONSTRAINT [PK_NonConformances] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_NonConformances_AspNetUsers_ReportedById] FOREIGN KEY ([ReportedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_NonConformances_AuditResponses_AuditResponseId] FOREIGN KEY ([AuditResponseId]) REFERENCES [AuditResponses] ([Id]),
+    CONSTRAINT [FK_NonConformances_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]),
+    CONSTRAINT [FK_NonConformances_Departments_DepartmentId] FOREIGN KEY ([DepartmentId]) REFERENCES [Departments] ([Id])
+);
+GO
+
+
+CREATE TABLE [AuditResponseAttachmentChunks] (
+    [Id] uniqueidentifier NOT NULL,
+    [AuditResponseAttachmentId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Size] bigint NOT NULL,
+    CONSTRAINT [PK_AuditResponseAttachmentChunks] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_AuditResponseAttachmentChunks_AuditResponseAttachments_AuditResponseAttachmentId] FOREIGN KEY ([AuditResponseAttachmentId]) REFERENCES [AuditResponseAttachments] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaRequests] (
+    [Id] uniqueidentifier NOT NULL,
+    [ReferenceNo] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [RaisedById] uniqueidentifier NULL,
+    [NonConformanceId] uniqueidentifier NULL,
+    [AuditId] uniqueidentifier NULL,
+    [AuditResponseId] uniqueidentifier NULL,
+    [CapaRequestStatus] int NOT NULL,
+    [Priority] int NOT NULL,
+    [DueDate] datetime2 NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [ModifiedDate] datetime2 NULL,
+    CONSTRAINT [PK_CapaRequests] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaRequests_AspNetUsers_RaisedById] FOREIGN KEY ([RaisedById]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_CapaRequests_AuditResponses_AuditResponseId] FOREIGN KEY ([AuditResponseId]) REFERENCES [AuditResponses] ([Id]),
+    CONSTRAINT [FK_CapaRequests_Audits_AuditId] FOREIGN KEY ([AuditId]) REFERENCES [Audits] ([Id]),
+    CONSTRAINT [FK_CapaRequests_NonConformances_NonConformanceId] FOREIGN KEY ([NonConformanceId]) REFERENCES [NonConformances] ([Id])
+);
+GO
+
+
+CREATE TABLE [NonConformanceResponses] (
+    [Id] uniqueidentifier NOT NULL,
+    [NonConformanceId] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [NonConformanceResponseTypeId] uniqueidentifier NULL,
+    [ResponseDescription] nvarchar(max) NULL,
+    [ResponsiblePersonId] uniqueidentifier NULL,
+    [DueDate] datetime2 NULL,
+    [CompletionDate] datetime2 NULL,
+    [IsEffective] bit NOT NULL,
+    [VerifiedById] uniqueidentifier NULL,
+    [VerificationDate] datetime2 NULL,
+    CONSTRAINT [PK_NonConformanceResponses] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_NonConformanceResponses_AspNetUsers_ResponsiblePersonId] FOREIGN KEY ([ResponsiblePersonId]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_NonConformanceResponses_AspNetUsers_VerifiedById] FOREIGN KEY ([VerifiedById]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_NonConformanceResponses_NonConformanceResponseTypes_NonConformanceResponseTypeId] FOREIGN KEY ([NonConformanceResponseTypeId]) REFERENCES [NonConformanceResponseTypes] ([Id]),
+    CONSTRAINT [FK_NonConformanceResponses_NonConformances_NonConformanceId] FOREIGN KEY ([NonConformanceId]) REFERENCES [NonConformances] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaActions] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [ActionDescription] nvarchar(max) NULL,
+    [AssignToId] uniqueidentifier NULL,
+    [DueDate] datetime2 NULL,
+    [Status] int NOT NULL,
+    [CompletedDate] datetime2 NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CapaActions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaActions_AspNetUsers_AssignToId] FOREIGN KEY ([AssignToId]) REFERENCES [AspNetUsers] ([Id]),
+    CONSTRAINT [FK_CapaActions_AspNetUsers_CreatedBy] FOREIGN KEY ([CreatedBy]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_CapaActions_CapaRequests_CapaRequestId] FOREIGN KEY ([CapaRequestId]) REFERENCES [CapaRequests] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [FileName] nvarchar(max) NOT NULL,
+    [FileSize] bigint NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [IsChunk] bit NOT NULL,
+    [TotalChunk] int NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    CONSTRAINT [PK_CapaAttachments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaAttachments_CapaRequests_CapaRequestId] FOREIGN KEY ([CapaRequestId]) REFERENCES [CapaRequests] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaReviews] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [ReviewedById] uniqueidentifier NOT NULL,
+    [ReviewComment] nvarchar(max) NULL,
+    [Status] int NOT NULL,
+    [ReviewedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CapaReviews] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaReviews_AspNetUsers_ReviewedById] FOREIGN KEY ([ReviewedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_CapaReviews_CapaRequests_CapaRequestId] FOREIGN KEY ([CapaRequestId]) REFERENCES [CapaRequests] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [CapaRootCauses] (
+    [Id] uniqueidentifier NOT NULL,
+    [CapaRequestId] uniqueidentifier NOT NULL,
+    [MethodologyId] uniqueidentifier NULL,
+    [Description] nvarchar(max) NULL,
+    [CreatedById] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CapaRootCauses] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_CapaRootCauses_AspNetUsers_CreatedById] FOREIGN KEY ([CreatedById]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_CapaRootCauses_CapaRequests_CapaRequestId] FOREIGN KEY ([CapaRequestId]) REFERENCES [CapaRequests] ([Id]) ON DELETE CASCADE,
+    CONSTRAINT [FK_CapaRootCauses_CapaRootCauseMethodologies_MethodologyId] FOREIGN KEY ([MethodologyId]) REFERENCES [CapaRootCauseMethodologies] ([Id])
+);
+GO
+
+
+CREATE TABLE [NonConformanceRespAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [NonConformanceResponseId] uniqueidentifier NOT NULL,
+    [FileName] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [TotalChunk] int NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    CONSTRAINT [PK_NonConformanceRespAttachments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_NonConformanceRespAttachments_NonConformanceResponses_NonConformanceResponseId] FOREIGN KEY ([NonConformanceResponseId]) REFERENCES [NonConformanceResponses] ([Id]) ON DELETE CASCADE
 );
 GO
 
@@ -800,6 +1137,102 @@ GO
 
 
 CREATE UNIQUE INDEX [UserNameIndex] ON [AspNetUsers] ([NormalizedUserName]) WHERE [NormalizedUserName] IS NOT NULL;
+GO
+
+
+CREATE INDEX [IX_AuditResponseAttachmentChunks_AuditResponseAttachmentId] ON [AuditResponseAttachmentChunks] ([AuditResponseAttachmentId]);
+GO
+
+
+CREATE INDEX [IX_AuditResponseAttachments_AuditResponseId] ON [AuditResponseAttachments] ([AuditResponseId]);
+GO
+
+
+CREATE INDEX [IX_AuditResponses_AuditId] ON [AuditResponses] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_AuditReviewers_AuditId] ON [AuditReviewers] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_AuditReviewers_ReviewerId] ON [AuditReviewers] ([ReviewerId]);
+GO
+
+
+CREATE INDEX [IX_AuditReviewers_SubmitterId] ON [AuditReviewers] ([SubmitterId]);
+GO
+
+
+CREATE INDEX [IX_Audits_AuditorId] ON [Audits] ([AuditorId]);
+GO
+
+
+CREATE INDEX [IX_Audits_AuditTemplateId] ON [Audits] ([AuditTemplateId]);
+GO
+
+
+CREATE INDEX [IX_AuditTemplateQuestionOptions_AuditTemplateQuestionId] ON [AuditTemplateQuestionOptions] ([AuditTemplateQuestionId]);
+GO
+
+
+CREATE INDEX [IX_AuditTemplateQuestions_AuditTemplateId] ON [AuditTemplateQuestions] ([AuditTemplateId]);
+GO
+
+
+CREATE INDEX [IX_AuditTemplates_DepartmentId] ON [AuditTemplates] ([DepartmentId]);
+GO
+
+
+CREATE INDEX [IX_CapaActions_AssignToId] ON [CapaActions] ([AssignToId]);
+GO
+
+
+CREATE INDEX [IX_CapaActions_CapaRequestId] ON [CapaActions] ([CapaRequestId]);
+GO
+
+
+CREATE INDEX [IX_CapaActions_CreatedBy] ON [CapaActions] ([CreatedBy]);
+GO
+
+
+CREATE INDEX [IX_CapaAttachments_CapaRequestId] ON [CapaAttachments] ([CapaRequestId]);
+GO
+
+
+CREATE INDEX [IX_CapaRequests_AuditId] ON [CapaRequests] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_CapaRequests_AuditResponseId] ON [CapaRequests] ([AuditResponseId]);
+GO
+
+
+CREATE INDEX [IX_CapaRequests_NonConformanceId] ON [CapaRequests] ([NonConformanceId]);
+GO
+
+
+CREATE INDEX [IX_CapaRequests_RaisedById] ON [CapaRequests] ([RaisedById]);
+GO
+
+
+CREATE INDEX [IX_CapaReviews_CapaRequestId] ON [CapaReviews] ([CapaRequestId]);
+GO
+
+
+CREATE INDEX [IX_CapaReviews_ReviewedById] ON [CapaReviews] ([ReviewedById]);
+GO
+
+
+CREATE INDEX [IX_CapaRootCauses_CapaRequestId] ON [CapaRootCauses] ([CapaRequestId]);
+GO
+
+
+CREATE INDEX [IX_CapaRootCauses_CreatedById] ON [CapaRootCauses] ([CreatedById]);
+GO
+
+
+CREATE INDEX [IX_CapaRootCauses_MethodologyId] ON [CapaRootCauses] ([MethodologyId]);
 GO
 
 
@@ -884,6 +1317,42 @@ GO
 
 
 CREATE INDEX [IX_HalfYearlyReminders_ReminderId] ON [HalfYearlyReminders] ([ReminderId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceRespAttachments_NonConformanceResponseId] ON [NonConformanceRespAttachments] ([NonConformanceResponseId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceResponses_NonConformanceId] ON [NonConformanceResponses] ([NonConformanceId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceResponses_NonConformanceResponseTypeId] ON [NonConformanceResponses] ([NonConformanceResponseTypeId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceResponses_ResponsiblePersonId] ON [NonConformanceResponses] ([ResponsiblePersonId]);
+GO
+
+
+CREATE INDEX [IX_NonConformanceResponses_VerifiedById] ON [NonConformanceResponses] ([VerifiedById]);
+GO
+
+
+CREATE INDEX [IX_NonConformances_AuditId] ON [NonConformances] ([AuditId]);
+GO
+
+
+CREATE INDEX [IX_NonConformances_AuditResponseId] ON [NonConformances] ([AuditResponseId]);
+GO
+
+
+CREATE INDEX [IX_NonConformances_DepartmentId] ON [NonConformances] ([DepartmentId]);
+GO
+
+
+CREATE INDEX [IX_NonConformances_ReportedById] ON [NonConformances] ([ReportedById]);
 GO
 
 

@@ -49,6 +49,59 @@ CREATE TABLE `AspNetUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `AuditResponseLogs` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `Status` int NOT NULL,
+    `QuestionId` char(36) COLLATE ascii_general_ci NULL,
+    `Response` longtext CHARACTER SET utf8mb4 NULL,
+    `Score` int NULL,
+    `LogStatus` int NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_AuditResponseLogs` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaAttachmentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Size` bigint NOT NULL,
+    CONSTRAINT `PK_CapaAttachmentChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaRequestLogs` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReferenceNo` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `RaisedById` char(36) COLLATE ascii_general_ci NULL,
+    `NonConformanceId` char(36) COLLATE ascii_general_ci NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NULL,
+    `CapaRequestStatus` int NOT NULL,
+    `Priority` int NOT NULL,
+    `DueDate` datetime(6) NULL,
+    `LogStatus` int NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CapaRequestLogs` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaRootCauseMethodologies` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_CapaRootCauseMethodologies` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Clients` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `CompanyName` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -267,6 +320,25 @@ CREATE TABLE `NLog` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `NonConformanceLogs` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NonConformanceId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NCNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `ReportedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DepartmentId` char(36) COLLATE ascii_general_ci NULL,
+    `Severity` int NOT NULL,
+    `Status` int NOT NULL,
+    `ClosedDate` datetime(6) NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NULL,
+    `LogStatus` int NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_NonConformanceLogs` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `NonConformanceRespAttachmentChunks` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `NonConformanceRespAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -278,16 +350,11 @@ CREATE TABLE `NonConformanceRespAttachmentChunks` (
 ) CHARACTER SET=utf8mb4;
 
 
-CREATE TABLE `NonConformanceRespAttachments` (
+CREATE TABLE `NonConformanceResponseTypes` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
-    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
-    `Key` longblob NULL,
-    `IV` longblob NULL,
-    `TotalChunk` int NOT NULL,
-    `IsAllChunkUploaded` tinyint(1) NOT NULL,
-    CONSTRAINT `PK_NonConformanceRespAttachments` PRIMARY KEY (`Id`)
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_NonConformanceResponseTypes` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -521,6 +588,19 @@ CREATE TABLE `EmployeeCourses` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `AuditTemplates` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `IconName` longtext CHARACTER SET utf8mb4 NULL,
+    `AuditType` int NOT NULL,
+    `DepartmentId` char(36) COLLATE ascii_general_ci NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_AuditTemplates` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditTemplates_Departments_DepartmentId` FOREIGN KEY (`DepartmentId`) REFERENCES `Departments` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `DocumentMetaDatas` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -661,6 +741,34 @@ CREATE TABLE `EmployeeCourseSessions` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `Audits` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `AuditTemplateId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditorId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Status` int NOT NULL,
+    `TotalScore` decimal(65,30) NOT NULL,
+    `EffectiveScore` decimal(65,30) NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_Audits` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Audits_AspNetUsers_AuditorId` FOREIGN KEY (`AuditorId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_Audits_AuditTemplates_AuditTemplateId` FOREIGN KEY (`AuditTemplateId`) REFERENCES `AuditTemplates` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditTemplateQuestions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditTemplateId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Question` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `InputType` int NOT NULL,
+    `MaxScore` int NOT NULL,
+    `OrderNo` int NOT NULL,
+    CONSTRAINT `PK_AuditTemplateQuestions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditTemplateQuestions_AuditTemplates_AuditTemplateId` FOREIGN KEY (`AuditTemplateId`) REFERENCES `AuditTemplates` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `EmployeeCourseSessionQuizAnswerOptions` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `EmployeeCourseSessionQuizAnswerId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -701,6 +809,43 @@ CREATE TABLE `EmployeeCourseSessionMedias` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `AuditResponses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `QuestionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Response` longtext CHARACTER SET utf8mb4 NULL,
+    `Score` int NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_AuditResponses` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditResponses_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditReviewers` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReviewerId` char(36) COLLATE ascii_general_ci NULL,
+    `SubmitterId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Comments` longtext CHARACTER SET utf8mb4 NULL,
+    `AuditStatus` int NOT NULL,
+    `ReviewedOn` datetime(6) NOT NULL,
+    CONSTRAINT `PK_AuditReviewers` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditReviewers_AspNetUsers_ReviewerId` FOREIGN KEY (`ReviewerId`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_AuditReviewers_AspNetUsers_SubmitterId` FOREIGN KEY (`SubmitterId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE RESTRICT,
+    CONSTRAINT `FK_AuditReviewers_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditTemplateQuestionOptions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditTemplateQuestionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `OptionText` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `OrderNo` int NOT NULL,
+    CONSTRAINT `PK_AuditTemplateQuestionOptions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditTemplateQuestionOptions_AuditTemplateQuestions_AuditTem~` FOREIGN KEY (`AuditTemplateQuestionId`) REFERENCES `AuditTemplateQuestions` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `QuizQuestionOptions` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `QuizQuestionId` char(36) COLLATE ascii_general_ci NOT NULL,
@@ -710,6 +855,177 @@ CREATE TABLE `QuizQuestionOptions` (
     `DeletedBy` char(36) COLLATE ascii_general_ci NULL,
     CONSTRAINT `PK_QuizQuestionOptions` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_QuizQuestionOptions_QuizQuestions_QuizQuestionId` FOREIGN KEY (`QuizQuestionId`) REFERENCES `QuizQuestions` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditResponseAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditResponseId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `FileSize` bigint NOT NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    `ModifiedBy` char(36) COLLATE ascii_general_ci NULL,
+    CONSTRAINT `PK_AuditResponseAttachments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditResponseAttachments_AuditResponses_AuditResponseId` FOREIGN KEY (`AuditResponseId`) REFERENCES `AuditResponses` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `NonConformances` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NCNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `ReportedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DepartmentId` char(36) COLLATE ascii_general_ci NULL,
+    `Severity` int NOT NULL,
+    `Status` int NOT NULL,
+    `ClosedDate` datetime(6) NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NULL,
+    `AuditResponseId` char(36) COLLATE ascii_general_ci NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_NonConformances` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_NonConformances_AspNetUsers_ReportedById` FOREIGN KEY (`ReportedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_NonConformances_AuditResponses_AuditResponseId` FOREIGN KEY (`AuditResponseId`) REFERENCES `AuditResponses` (`Id`),
+    CONSTRAINT `FK_NonConformances_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`),
+    CONSTRAINT `FK_NonConformances_Departments_DepartmentId` FOREIGN KEY (`DepartmentId`) REFERENCES `Departments` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `AuditResponseAttachmentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AuditResponseAttachmentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Size` bigint NOT NULL,
+    CONSTRAINT `PK_AuditResponseAttachmentChunks` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_AuditResponseAttachmentChunks_AuditResponseAttachments_Audit~` FOREIGN KEY (`AuditResponseAttachmentId`) REFERENCES `AuditResponseAttachments` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaRequests` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReferenceNo` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `RaisedById` char(36) COLLATE ascii_general_ci NULL,
+    `NonConformanceId` char(36) COLLATE ascii_general_ci NULL,
+    `AuditId` char(36) COLLATE ascii_general_ci NULL,
+    `AuditResponseId` char(36) COLLATE ascii_general_ci NULL,
+    `CapaRequestStatus` int NOT NULL,
+    `Priority` int NOT NULL,
+    `DueDate` datetime(6) NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `ModifiedDate` datetime(6) NULL,
+    CONSTRAINT `PK_CapaRequests` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaRequests_AspNetUsers_RaisedById` FOREIGN KEY (`RaisedById`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_CapaRequests_AuditResponses_AuditResponseId` FOREIGN KEY (`AuditResponseId`) REFERENCES `AuditResponses` (`Id`),
+    CONSTRAINT `FK_CapaRequests_Audits_AuditId` FOREIGN KEY (`AuditId`) REFERENCES `Audits` (`Id`),
+    CONSTRAINT `FK_CapaRequests_NonConformances_NonConformanceId` FOREIGN KEY (`NonConformanceId`) REFERENCES `NonConformances` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `NonConformanceResponses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NonConformanceId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NULL,
+    `NonConformanceResponseTypeId` char(36) COLLATE ascii_general_ci NULL,
+    `ResponseDescription` longtext CHARACTER SET utf8mb4 NULL,
+    `ResponsiblePersonId` char(36) COLLATE ascii_general_ci NULL,
+    `DueDate` datetime(6) NULL,
+    `CompletionDate` datetime(6) NULL,
+    `IsEffective` tinyint(1) NOT NULL,
+    `VerifiedById` char(36) COLLATE ascii_general_ci NULL,
+    `VerificationDate` datetime(6) NULL,
+    CONSTRAINT `PK_NonConformanceResponses` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_NonConformanceResponses_AspNetUsers_ResponsiblePersonId` FOREIGN KEY (`ResponsiblePersonId`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_NonConformanceResponses_AspNetUsers_VerifiedById` FOREIGN KEY (`VerifiedById`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_NonConformanceResponses_NonConformanceResponseTypes_NonConfo~` FOREIGN KEY (`NonConformanceResponseTypeId`) REFERENCES `NonConformanceResponseTypes` (`Id`),
+    CONSTRAINT `FK_NonConformanceResponses_NonConformances_NonConformanceId` FOREIGN KEY (`NonConformanceId`) REFERENCES `NonConformances` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaActions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ActionDescription` longtext CHARACTER SET utf8mb4 NULL,
+    `AssignToId` char(36) COLLATE ascii_general_ci NULL,
+    `DueDate` datetime(6) NULL,
+    `Status` int NOT NULL,
+    `CompletedDate` datetime(6) NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CapaActions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaActions_AspNetUsers_AssignToId` FOREIGN KEY (`AssignToId`) REFERENCES `AspNetUsers` (`Id`),
+    CONSTRAINT `FK_CapaActions_AspNetUsers_CreatedBy` FOREIGN KEY (`CreatedBy`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_CapaActions_CapaRequests_CapaRequestId` FOREIGN KEY (`CapaRequestId`) REFERENCES `CapaRequests` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `FileSize` bigint NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `IsChunk` tinyint(1) NOT NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    CONSTRAINT `PK_CapaAttachments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaAttachments_CapaRequests_CapaRequestId` FOREIGN KEY (`CapaRequestId`) REFERENCES `CapaRequests` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaReviews` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReviewedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReviewComment` longtext CHARACTER SET utf8mb4 NULL,
+    `Status` int NOT NULL,
+    `ReviewedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CapaReviews` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaReviews_AspNetUsers_ReviewedById` FOREIGN KEY (`ReviewedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_CapaReviews_CapaRequests_CapaRequestId` FOREIGN KEY (`CapaRequestId`) REFERENCES `CapaRequests` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CapaRootCauses` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CapaRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `MethodologyId` char(36) COLLATE ascii_general_ci NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `CreatedById` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CapaRootCauses` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_CapaRootCauses_AspNetUsers_CreatedById` FOREIGN KEY (`CreatedById`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_CapaRootCauses_CapaRequests_CapaRequestId` FOREIGN KEY (`CapaRequestId`) REFERENCES `CapaRequests` (`Id`) ON DELETE CASCADE,
+    CONSTRAINT `FK_CapaRootCauses_CapaRootCauseMethodologies_MethodologyId` FOREIGN KEY (`MethodologyId`) REFERENCES `CapaRootCauseMethodologies` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `NonConformanceRespAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `NonConformanceResponseId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `TotalChunk` int NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_NonConformanceRespAttachments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_NonConformanceRespAttachments_NonConformanceResponses_NonCon~` FOREIGN KEY (`NonConformanceResponseId`) REFERENCES `NonConformanceResponses` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
@@ -735,6 +1051,78 @@ CREATE INDEX `EmailIndex` ON `AspNetUsers` (`NormalizedEmail`);
 
 
 CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
+
+
+CREATE INDEX `IX_AuditResponseAttachmentChunks_AuditResponseAttachmentId` ON `AuditResponseAttachmentChunks` (`AuditResponseAttachmentId`);
+
+
+CREATE INDEX `IX_AuditResponseAttachments_AuditResponseId` ON `AuditResponseAttachments` (`AuditResponseId`);
+
+
+CREATE INDEX `IX_AuditResponses_AuditId` ON `AuditResponses` (`AuditId`);
+
+
+CREATE INDEX `IX_AuditReviewers_AuditId` ON `AuditReviewers` (`AuditId`);
+
+
+CREATE INDEX `IX_AuditReviewers_ReviewerId` ON `AuditReviewers` (`ReviewerId`);
+
+
+CREATE INDEX `IX_AuditReviewers_SubmitterId` ON `AuditReviewers` (`SubmitterId`);
+
+
+CREATE INDEX `IX_Audits_AuditorId` ON `Audits` (`AuditorId`);
+
+
+CREATE INDEX `IX_Audits_AuditTemplateId` ON `Audits` (`AuditTemplateId`);
+
+
+CREATE INDEX `IX_AuditTemplateQuestionOptions_AuditTemplateQuestionId` ON `AuditTemplateQuestionOptions` (`AuditTemplateQuestionId`);
+
+
+CREATE INDEX `IX_AuditTemplateQuestions_AuditTemplateId` ON `AuditTemplateQuestions` (`AuditTemplateId`);
+
+
+CREATE INDEX `IX_AuditTemplates_DepartmentId` ON `AuditTemplates` (`DepartmentId`);
+
+
+CREATE INDEX `IX_CapaActions_AssignToId` ON `CapaActions` (`AssignToId`);
+
+
+CREATE INDEX `IX_CapaActions_CapaRequestId` ON `CapaActions` (`CapaRequestId`);
+
+
+CREATE INDEX `IX_CapaActions_CreatedBy` ON `CapaActions` (`CreatedBy`);
+
+
+CREATE INDEX `IX_CapaAttachments_CapaRequestId` ON `CapaAttachments` (`CapaRequestId`);
+
+
+CREATE INDEX `IX_CapaRequests_AuditId` ON `CapaRequests` (`AuditId`);
+
+
+CREATE INDEX `IX_CapaRequests_AuditResponseId` ON `CapaRequests` (`AuditResponseId`);
+
+
+CREATE INDEX `IX_CapaRequests_NonConformanceId` ON `CapaRequests` (`NonConformanceId`);
+
+
+CREATE INDEX `IX_CapaRequests_RaisedById` ON `CapaRequests` (`RaisedById`);
+
+
+CREATE INDEX `IX_CapaReviews_CapaRequestId` ON `CapaReviews` (`CapaRequestId`);
+
+
+CREATE INDEX `IX_CapaReviews_ReviewedById` ON `CapaReviews` (`ReviewedById`);
+
+
+CREATE INDEX `IX_CapaRootCauses_CapaRequestId` ON `CapaRootCauses` (`CapaRequestId`);
+
+
+CREATE INDEX `IX_CapaRootCauses_CreatedById` ON `CapaRootCauses` (`CreatedById`);
+
+
+CREATE INDEX `IX_CapaRootCauses_MethodologyId` ON `CapaRootCauses` (`MethodologyId`);
 
 
 CREATE INDEX `IX_ComplaintActions_ResponsibleId` ON `ComplaintActions` (`ResponsibleId`);
@@ -798,6 +1186,33 @@ CREATE INDEX `IX_EmployeeCourseSessions_EmployeeCourseId` ON `EmployeeCourseSess
 
 
 CREATE INDEX `IX_HalfYearlyReminders_ReminderId` ON `HalfYearlyReminders` (`ReminderId`);
+
+
+CREATE INDEX `IX_NonConformanceRespAttachments_NonConformanceResponseId` ON `NonConformanceRespAttachments` (`NonConformanceResponseId`);
+
+
+CREATE INDEX `IX_NonConformanceResponses_NonConformanceId` ON `NonConformanceResponses` (`NonConformanceId`);
+
+
+CREATE INDEX `IX_NonConformanceResponses_NonConformanceResponseTypeId` ON `NonConformanceResponses` (`NonConformanceResponseTypeId`);
+
+
+CREATE INDEX `IX_NonConformanceResponses_ResponsiblePersonId` ON `NonConformanceResponses` (`ResponsiblePersonId`);
+
+
+CREATE INDEX `IX_NonConformanceResponses_VerifiedById` ON `NonConformanceResponses` (`VerifiedById`);
+
+
+CREATE INDEX `IX_NonConformances_AuditId` ON `NonConformances` (`AuditId`);
+
+
+CREATE INDEX `IX_NonConformances_AuditResponseId` ON `NonConformances` (`AuditResponseId`);
+
+
+CREATE INDEX `IX_NonConformances_DepartmentId` ON `NonConformances` (`DepartmentId`);
+
+
+CREATE INDEX `IX_NonConformances_ReportedById` ON `NonConformances` (`ReportedById`);
 
 
 CREATE INDEX `IX_Pages_ModuleId` ON `Pages` (`ModuleId`);

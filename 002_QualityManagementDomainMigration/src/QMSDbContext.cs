@@ -65,6 +65,27 @@ namespace QualityManagement.Domain
         public DbSet<EmployeeCourseSessionQuiz> EmployeeCourseSessionQuizzes { get; set; }
         public DbSet<EmployeeCourseSessionQuizAnswer> EmployeeCourseSessionQuizAnswers { get; set; }
         public DbSet<EmployeeCourseSessionQuizAnswerOption> EmployeeCourseSessionQuizAnswerOptions { get; set; }
+        public DbSet<NonConformance> NonConformances { get; set; }
+        public DbSet<NonConformanceLog> NonConformanceLogs { get; set; }
+        public DbSet<NonConformanceResponse> NonConformanceResponses { get; set; }
+        public DbSet<NonConformanceResponseType> NonConformanceResponseTypes { get; set; }
+        public DbSet<Audit> Audits { get; set; }
+        public DbSet<AuditTemplate> AuditTemplates { get; set; }
+        public DbSet<AuditTemplateQuestion> AuditTemplateQuestions { get; set; }
+        public DbSet<AuditTemplateQuestionOption> AuditTemplateQuestionOptions { get; set; }
+        public DbSet<AuditResponse> AuditResponses { get; set; }
+        public DbSet<AuditResponseLog> AuditResponseLogs { get; set; }
+        public DbSet<AuditReviewer> AuditReviewers { get; set; }
+        public DbSet<AuditResponseAttachment> AuditResponseAttachments { get; set; }
+        public DbSet<AuditResponseAttachmentChunk> AuditResponseAttachmentChunks { get; set; }
+        public DbSet<CapaRequest> CapaRequests { get; set; }
+        public DbSet<CapaRequestLog> CapaRequestLogs { get; set; }
+        public DbSet<CapaAction> CapaActions { get; set; }
+        public DbSet<CapaReview> CapaReviews { get; set; }
+        public DbSet<CapaRootCause> CapaRootCauses { get; set; }
+        public DbSet<CapaRootCauseMethodology> CapaRootCauseMethodologies { get; set; }
+        public DbSet<CapaAttachment> CapaAttachments { get; set; }
+        public DbSet<CapaAttachmentChunk> CapaAttachmentChunks { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
@@ -84,6 +105,10 @@ namespace QualityManagement.Domain
             // employee course; SQL Server allows only one of the two paths to act in the database.
             builder.Entity<EmployeeCourse>().HasMany(c => c.EmployeeCourseSessions).WithOne().HasForeignKey(c => c.EmployeeCourseId)
                 .OnDelete(Database.IsSqlServer() ? DeleteBehavior.ClientSetNull : DeleteBehavior.SetNull);
+            // Deleted non-conformances are kept with IsDeleted set.
+            builder.Entity<NonConformance>().HasQueryFilter(c => !c.IsDeleted);
+            // The audit already removes its reviewer rows; a second cascade from the submitter is one SQL Server refuses.
+            builder.Entity<AuditReviewer>().HasOne(c => c.Submitter).WithMany().HasForeignKey(c => c.SubmitterId).OnDelete(DeleteBehavior.Restrict);
         }
     }
 }
