@@ -127,13 +127,11 @@ namespace QualityManagement.Tests
         public async Task RootCausesAndMethodologiesAreKeptPerCapa()
         {
             var (client, id) = await AddCapaAsync("Leaking valve");
-            var methodology = new CapaRootCauseMethodology { Id = Guid.NewGuid(), Name = "Five whys " + Guid.NewGuid() };
-            using (var scope = _factory.Services.CreateScope())
-            {
-                var context = scope.ServiceProvider.GetRequiredService<QMSDbContext>();
-                context.CapaRootCauseMethodologies.Add(methodology);
-                await context.SaveChangesAsync();
-            }
+            var name = "Five whys " + Guid.NewGuid();
+            var created = await client.PostAsJsonAsync("api/caparootcausemethodology", new { name });
+            Assert.Equal(HttpStatusCode.Created, created.StatusCode);
+            Assert.Equal(HttpStatusCode.Conflict, (await client.PostAsJsonAsync("api/caparootcausemethodology", new { name = name.ToUpper() })).StatusCode);
+            var methodology = new { Id = Guid.Parse((await created.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetString()), Name = name };
 
             var renamed = await client.PutAsJsonAsync($"api/caparootcausemethodology/{methodology.Id}", new { name = methodology.Name + " (5W)" });
             var read = await client.GetFromJsonAsync<JsonElement>($"api/caparootcausemethodology/{methodology.Id}");

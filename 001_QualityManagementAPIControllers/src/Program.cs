@@ -77,7 +77,8 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
             IssuerSigningKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(jwtSettings.Key))
         };
     });
-services.AddControllers();
+// A request field is required where its validator or [Required] says so, not by its nullability.
+services.AddControllers(options => options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true);
 // Sends the scheduler requests that nothing else starts.
 services.AddHostedService<ReminderBackgroundService>();
 services.AddHostedService<AssignCourseEmailBackgroundService>();
