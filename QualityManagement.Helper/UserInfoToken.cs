@@ -5,5 +5,6 @@ namespace QualityManagement.Helper
     {
         public Guid Id { get; set; }
         public string Email { get; set; }
+        public bool IsSuperAdmin { get; set; }
     }
 }

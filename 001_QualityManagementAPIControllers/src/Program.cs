@@ -77,6 +77,7 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
 services.AddControllers();
 // Sends the scheduler requests that nothing else starts.
 services.AddHostedService<ReminderBackgroundService>();
+services.AddHostedService<DocumentBackgroundService>();
 
 var app = builder.Build();
 

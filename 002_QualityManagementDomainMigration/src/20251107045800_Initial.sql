@@ -12,6 +12,15 @@ CREATE TABLE [AllowFileExtensions] (
 GO
 
 
+CREATE TABLE [ArchiveRetentions] (
+    [Id] uniqueidentifier NOT NULL,
+    [RetentionPeriodInDays] int NULL,
+    [IsEnabled] bit NOT NULL,
+    CONSTRAINT [PK_ArchiveRetentions] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [AspNetRoles] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(256) NULL,
@@ -29,6 +38,7 @@ CREATE TABLE [AspNetUsers] (
     [IsSuperAdmin] bit NOT NULL,
     [IsActive] bit NOT NULL,
     [IsDeleted] bit NOT NULL,
+    [IsSystemUser] bit NOT NULL,
     [UserName] nvarchar(256) NULL,
     [NormalizedUserName] nvarchar(256) NULL,
     [Email] nvarchar(256) NULL,
@@ -44,6 +54,57 @@ CREATE TABLE [AspNetUsers] (
     [LockoutEnabled] bit NOT NULL,
     [AccessFailedCount] int NOT NULL,
     CONSTRAINT [PK_AspNetUsers] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [Categories] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [ParentId] uniqueidentifier NULL,
+    [IsArchive] bit NOT NULL,
+    [ArchiveById] uniqueidentifier NULL,
+    [ArchiveParentId] uniqueidentifier NULL,
+    [IsDeleted] bit NOT NULL,
+    [DeletedBy] uniqueidentifier NULL,
+    [DeletedDate] datetime2 NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [ModifiedDate] datetime2 NULL,
+    CONSTRAINT [PK_Categories] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CategoryRolePermissions] (
+    [Id] uniqueidentifier NOT NULL,
+    [CategoryId] uniqueidentifier NOT NULL,
+    [RoleId] uniqueidentifier NOT NULL,
+    [ParentId] uniqueidentifier NULL,
+    [StartDate] datetime2 NULL,
+    [EndDate] datetime2 NULL,
+    [IsTimeBound] bit NOT NULL,
+    [IsAllowDownload] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CategoryRolePermissions] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [CategoryUserPermissions] (
+    [Id] uniqueidentifier NOT NULL,
+    [CategoryId] uniqueidentifier NOT NULL,
+    [UserId] uniqueidentifier NOT NULL,
+    [ParentId] uniqueidentifier NULL,
+    [StartDate] datetime2 NULL,
+    [EndDate] datetime2 NULL,
+    [IsTimeBound] bit NOT NULL,
+    [IsAllowDownload] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_CategoryUserPermissions] PRIMARY KEY ([Id])
 );
 GO
 
@@ -76,32 +137,31 @@ CREATE TABLE [Departments] (
 GO
 
 
-CREATE TABLE [Documents] (
+CREATE TABLE [DocumentChunks] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentVersionId] uniqueidentifier NOT NULL,
+    [ChunkIndex] int NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    CONSTRAINT [PK_DocumentChunks] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [DocumentIndexes] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentVersionId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_DocumentIndexes] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [DocumentMetaTags] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
-    [DocumentNumber] nvarchar(max) NOT NULL,
-    [CategoryId] uniqueidentifier NOT NULL,
-    [Url] nvarchar(max) NOT NULL,
-    [Extension] nvarchar(max) NOT NULL,
-    [StorageSettingId] uniqueidentifier NULL,
-    [StorageType] int NOT NULL,
-    [Key] varbinary(max) NULL,
-    [IV] varbinary(max) NULL,
-    [IsChunk] bit NOT NULL,
-    [IsAllChunkUploaded] bit NOT NULL,
-    [IsAddedPageIndxing] bit NOT NULL,
-    [IsShared] bit NOT NULL,
-    [IsArchive] bit NOT NULL,
-    [SignById] uniqueidentifier NULL,
-    [SignDate] datetime2 NULL,
-    [Comment] nvarchar(max) NULL,
-    [RetentionDate] datetime2 NULL,
-    [RetentionPeriodInDays] int NULL,
-    [IsDeleted] bit NOT NULL,
-    [CreatedBy] uniqueidentifier NOT NULL,
+    [Type] int NOT NULL,
+    [IsEditable] bit NOT NULL,
     [CreatedDate] datetime2 NOT NULL,
-    [ModifiedDate] datetime2 NULL,
-    CONSTRAINT [PK_Documents] PRIMARY KEY ([Id])
+    CONSTRAINT [PK_DocumentMetaTags] PRIMARY KEY ([Id])
 );
 GO
 
@@ -112,6 +172,29 @@ CREATE TABLE [DocumentTokens] (
     [Token] uniqueidentifier NOT NULL,
     [CreatedDate] datetime2 NOT NULL,
     CONSTRAINT [PK_DocumentTokens] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [DocumentVersions] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [IsCurrentVersion] bit NOT NULL,
+    [VersionNumber] int NOT NULL,
+    [IsChunk] bit NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [SignById] uniqueidentifier NULL,
+    [SignDate] datetime2 NULL,
+    [Comment] nvarchar(max) NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    [ModifiedBy] uniqueidentifier NOT NULL,
+    [ModifiedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_DocumentVersions] PRIMARY KEY ([Id])
 );
 GO
 
@@ -333,52 +416,46 @@ CREATE TABLE [AspNetUserTokens] (
 GO
 
 
-CREATE TABLE [DocumentMetaDatas] (
+CREATE TABLE [DocumentComments] (
     [Id] uniqueidentifier NOT NULL,
     [DocumentId] uniqueidentifier NOT NULL,
-    [DocumentMetaTagId] uniqueidentifier NULL,
-    [Metatag] nvarchar(max) NULL,
-    [MetaTagDate] datetime2 NULL,
-    CONSTRAINT [PK_DocumentMetaDatas] PRIMARY KEY ([Id]),
-    CONSTRAINT [FK_DocumentMetaDatas_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
-);
-GO
-
-
-CREATE TABLE [DocumentRolePermissions] (
-    [Id] uniqueidentifier NOT NULL,
-    [DocumentId] uniqueidentifier NOT NULL,
-    [RoleId] uniqueidentifier NOT NULL,
-    [IsTimeBound] bit NOT NULL,
-    [EndDate] datetime2 NULL,
+    [Comment] nvarchar(max) NOT NULL,
     [CreatedBy] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_DocumentRolePermissions] PRIMARY KEY ([Id]),
-    CONSTRAINT [FK_DocumentRolePermissions_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_DocumentComments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentComments_AspNetUsers_CreatedBy] FOREIGN KEY ([CreatedBy]) REFERENCES [AspNetUsers] ([Id]) ON DELETE CASCADE
 );
 GO
 
 
-CREATE TABLE [DocumentUserPermissions] (
+CREATE TABLE [Documents] (
     [Id] uniqueidentifier NOT NULL,
-    [DocumentId] uniqueidentifier NOT NULL,
-    [UserId] uniqueidentifier NOT NULL,
-    [IsTimeBound] bit NOT NULL,
-    [EndDate] datetime2 NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [DocumentNumber] nvarchar(max) NOT NULL,
+    [CategoryId] uniqueidentifier NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [Extension] nvarchar(max) NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [StorageType] int NOT NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [IsChunk] bit NOT NULL,
+    [IsAllChunkUploaded] bit NOT NULL,
+    [IsAddedPageIndxing] bit NOT NULL,
+    [IsShared] bit NOT NULL,
+    [IsArchive] bit NOT NULL,
+    [SignById] uniqueidentifier NULL,
+    [SignDate] datetime2 NULL,
+    [Comment] nvarchar(max) NULL,
+    [RetentionDate] date NULL,
+    [RetentionPeriodInDays] int NULL,
+    [OnExpiryAction] int NULL,
+    [IsDeleted] bit NOT NULL,
     [CreatedBy] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_DocumentUserPermissions] PRIMARY KEY ([Id]),
-    CONSTRAINT [FK_DocumentUserPermissions_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
-);
-GO
-
-
-CREATE TABLE [WorkflowInstances] (
-    [Id] uniqueidentifier NOT NULL,
-    [WorkflowId] uniqueidentifier NOT NULL,
-    [DocumentId] uniqueidentifier NOT NULL,
-    [Status] int NOT NULL,
-    [UpdatedAt] datetime2 NULL,
-    CONSTRAINT [PK_WorkflowInstances] PRIMARY KEY ([Id]),
-    CONSTRAINT [FK_WorkflowInstances_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+    [CreatedDate] datetime2 NOT NULL,
+    [ModifiedDate] datetime2 NULL,
+    CONSTRAINT [PK_Documents] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Documents_Categories_CategoryId] FOREIGN KEY ([CategoryId]) REFERENCES [Categories] ([Id]) ON DELETE CASCADE
 );
 GO
 
@@ -451,6 +528,94 @@ CREATE TABLE [ReminderUsers] (
 GO
 
 
+CREATE TABLE [DocumentAuditTrails] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NULL,
+    [CategoryId] uniqueidentifier NULL,
+    [OperationName] int NOT NULL,
+    [AssignToUserId] uniqueidentifier NULL,
+    [AssignToRoleId] uniqueidentifier NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_DocumentAuditTrails] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentAuditTrails_Categories_CategoryId] FOREIGN KEY ([CategoryId]) REFERENCES [Categories] ([Id]),
+    CONSTRAINT [FK_DocumentAuditTrails_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id])
+);
+GO
+
+
+CREATE TABLE [DocumentMetaDatas] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [DocumentMetaTagId] uniqueidentifier NULL,
+    [Metatag] nvarchar(max) NULL,
+    [MetaTagDate] datetime2 NULL,
+    CONSTRAINT [PK_DocumentMetaDatas] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentMetaDatas_DocumentMetaTags_DocumentMetaTagId] FOREIGN KEY ([DocumentMetaTagId]) REFERENCES [DocumentMetaTags] ([Id]),
+    CONSTRAINT [FK_DocumentMetaDatas_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [DocumentRolePermissions] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [RoleId] uniqueidentifier NOT NULL,
+    [IsTimeBound] bit NOT NULL,
+    [StartDate] datetime2 NULL,
+    [EndDate] datetime2 NULL,
+    [IsAllowDownload] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_DocumentRolePermissions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentRolePermissions_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [DocumentShareableLinks] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [LinkCode] nvarchar(max) NOT NULL,
+    [LinkExpiryTime] datetime2 NULL,
+    [Password] nvarchar(max) NULL,
+    [IsAllowDownload] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_DocumentShareableLinks] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentShareableLinks_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [DocumentUserPermissions] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [UserId] uniqueidentifier NOT NULL,
+    [IsTimeBound] bit NOT NULL,
+    [StartDate] datetime2 NULL,
+    [EndDate] datetime2 NULL,
+    [IsAllowDownload] bit NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_DocumentUserPermissions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_DocumentUserPermissions_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [WorkflowInstances] (
+    [Id] uniqueidentifier NOT NULL,
+    [WorkflowId] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [Status] int NOT NULL,
+    [UpdatedAt] datetime2 NULL,
+    CONSTRAINT [PK_WorkflowInstances] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_WorkflowInstances_Documents_DocumentId] FOREIGN KEY ([DocumentId]) REFERENCES [Documents] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [Actions] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
@@ -498,11 +663,35 @@ CREATE INDEX [IX_DailyReminders_ReminderId] ON [DailyReminders] ([ReminderId]);
 GO
 
 
+CREATE INDEX [IX_DocumentAuditTrails_CategoryId] ON [DocumentAuditTrails] ([CategoryId]);
+GO
+
+
+CREATE INDEX [IX_DocumentAuditTrails_DocumentId] ON [DocumentAuditTrails] ([DocumentId]);
+GO
+
+
+CREATE INDEX [IX_DocumentComments_CreatedBy] ON [DocumentComments] ([CreatedBy]);
+GO
+
+
 CREATE INDEX [IX_DocumentMetaDatas_DocumentId] ON [DocumentMetaDatas] ([DocumentId]);
 GO
 
 
+CREATE INDEX [IX_DocumentMetaDatas_DocumentMetaTagId] ON [DocumentMetaDatas] ([DocumentMetaTagId]);
+GO
+
+
 CREATE INDEX [IX_DocumentRolePermissions_DocumentId] ON [DocumentRolePermissions] ([DocumentId]);
+GO
+
+
+CREATE INDEX [IX_Documents_CategoryId] ON [Documents] ([CategoryId]);
+GO
+
+
+CREATE INDEX [IX_DocumentShareableLinks_DocumentId] ON [DocumentShareableLinks] ([DocumentId]);
 GO
 
 

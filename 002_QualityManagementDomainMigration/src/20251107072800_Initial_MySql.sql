@@ -13,6 +13,14 @@ CREATE TABLE `AllowFileExtensions` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `ArchiveRetentions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RetentionPeriodInDays` int NULL,
+    `IsEnabled` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_ArchiveRetentions` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `AspNetRoles` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` varchar(256) CHARACTER SET utf8mb4 NULL,
@@ -29,6 +37,7 @@ CREATE TABLE `AspNetUsers` (
     `IsSuperAdmin` tinyint(1) NOT NULL,
     `IsActive` tinyint(1) NOT NULL,
     `IsDeleted` tinyint(1) NOT NULL,
+    `IsSystemUser` tinyint(1) NOT NULL,
     `UserName` varchar(256) CHARACTER SET utf8mb4 NULL,
     `NormalizedUserName` varchar(256) CHARACTER SET utf8mb4 NULL,
     `Email` varchar(256) CHARACTER SET utf8mb4 NULL,
@@ -44,6 +53,54 @@ CREATE TABLE `AspNetUsers` (
     `LockoutEnabled` tinyint(1) NOT NULL,
     `AccessFailedCount` int NOT NULL,
     CONSTRAINT `PK_AspNetUsers` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `Categories` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `ParentId` char(36) COLLATE ascii_general_ci NULL,
+    `IsArchive` tinyint(1) NOT NULL,
+    `ArchiveById` char(36) COLLATE ascii_general_ci NULL,
+    `ArchiveParentId` char(36) COLLATE ascii_general_ci NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
+    `DeletedBy` char(36) COLLATE ascii_general_ci NULL,
+    `DeletedDate` datetime(6) NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `ModifiedDate` datetime(6) NULL,
+    CONSTRAINT `PK_Categories` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CategoryRolePermissions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CategoryId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RoleId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ParentId` char(36) COLLATE ascii_general_ci NULL,
+    `StartDate` datetime(6) NULL,
+    `EndDate` datetime(6) NULL,
+    `IsTimeBound` tinyint(1) NOT NULL,
+    `IsAllowDownload` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CategoryRolePermissions` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `CategoryUserPermissions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CategoryId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ParentId` char(36) COLLATE ascii_general_ci NULL,
+    `StartDate` datetime(6) NULL,
+    `EndDate` datetime(6) NULL,
+    `IsTimeBound` tinyint(1) NOT NULL,
+    `IsAllowDownload` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_CategoryUserPermissions` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -72,32 +129,29 @@ CREATE TABLE `Departments` (
 ) CHARACTER SET=utf8mb4;
 
 
-CREATE TABLE `Documents` (
+CREATE TABLE `DocumentChunks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentVersionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ChunkIndex` int NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    CONSTRAINT `PK_DocumentChunks` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentIndexes` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentVersionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_DocumentIndexes` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentMetaTags` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `DocumentNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `CategoryId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
-    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
-    `StorageType` int NOT NULL,
-    `Key` longblob NULL,
-    `IV` longblob NULL,
-    `IsChunk` tinyint(1) NOT NULL,
-    `IsAllChunkUploaded` tinyint(1) NOT NULL,
-    `IsAddedPageIndxing` tinyint(1) NOT NULL,
-    `IsShared` tinyint(1) NOT NULL,
-    `IsArchive` tinyint(1) NOT NULL,
-    `SignById` char(36) COLLATE ascii_general_ci NULL,
-    `SignDate` datetime(6) NULL,
-    `Comment` longtext CHARACTER SET utf8mb4 NULL,
-    `RetentionDate` datetime(6) NULL,
-    `RetentionPeriodInDays` int NULL,
-    `IsDeleted` tinyint(1) NOT NULL,
-    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Type` int NOT NULL,
+    `IsEditable` tinyint(1) NOT NULL,
     `CreatedDate` datetime(6) NOT NULL,
-    `ModifiedDate` datetime(6) NULL,
-    CONSTRAINT `PK_Documents` PRIMARY KEY (`Id`)
+    CONSTRAINT `PK_DocumentMetaTags` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -107,6 +161,28 @@ CREATE TABLE `DocumentTokens` (
     `Token` char(36) COLLATE ascii_general_ci NOT NULL,
     `CreatedDate` datetime(6) NOT NULL,
     CONSTRAINT `PK_DocumentTokens` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentVersions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `IsCurrentVersion` tinyint(1) NOT NULL,
+    `VersionNumber` int NOT NULL,
+    `IsChunk` tinyint(1) NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `SignById` char(36) COLLATE ascii_general_ci NULL,
+    `SignDate` datetime(6) NULL,
+    `Comment` longtext CHARACTER SET utf8mb4 NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    `ModifiedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ModifiedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentVersions` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -309,49 +385,45 @@ CREATE TABLE `AspNetUserTokens` (
 ) CHARACTER SET=utf8mb4;
 
 
-CREATE TABLE `DocumentMetaDatas` (
+CREATE TABLE `DocumentComments` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `DocumentMetaTagId` char(36) COLLATE ascii_general_ci NULL,
-    `Metatag` longtext CHARACTER SET utf8mb4 NULL,
-    `MetaTagDate` datetime(6) NULL,
-    CONSTRAINT `PK_DocumentMetaDatas` PRIMARY KEY (`Id`),
-    CONSTRAINT `FK_DocumentMetaDatas_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
-) CHARACTER SET=utf8mb4;
-
-
-CREATE TABLE `DocumentRolePermissions` (
-    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
-    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `RoleId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `IsTimeBound` tinyint(1) NOT NULL,
-    `EndDate` datetime(6) NULL,
+    `Comment` longtext CHARACTER SET utf8mb4 NOT NULL,
     `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
-    CONSTRAINT `PK_DocumentRolePermissions` PRIMARY KEY (`Id`),
-    CONSTRAINT `FK_DocumentRolePermissions_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentComments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentComments_AspNetUsers_CreatedBy` FOREIGN KEY (`CreatedBy`) REFERENCES `AspNetUsers` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
-CREATE TABLE `DocumentUserPermissions` (
+CREATE TABLE `Documents` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
-    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `IsTimeBound` tinyint(1) NOT NULL,
-    `EndDate` datetime(6) NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `DocumentNumber` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `CategoryId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Extension` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `StorageType` int NOT NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `IsChunk` tinyint(1) NOT NULL,
+    `IsAllChunkUploaded` tinyint(1) NOT NULL,
+    `IsAddedPageIndxing` tinyint(1) NOT NULL,
+    `IsShared` tinyint(1) NOT NULL,
+    `IsArchive` tinyint(1) NOT NULL,
+    `SignById` char(36) COLLATE ascii_general_ci NULL,
+    `SignDate` datetime(6) NULL,
+    `Comment` longtext CHARACTER SET utf8mb4 NULL,
+    `RetentionDate` date NULL,
+    `RetentionPeriodInDays` int NULL,
+    `OnExpiryAction` int NULL,
+    `IsDeleted` tinyint(1) NOT NULL,
     `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
-    CONSTRAINT `PK_DocumentUserPermissions` PRIMARY KEY (`Id`),
-    CONSTRAINT `FK_DocumentUserPermissions_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
-) CHARACTER SET=utf8mb4;
-
-
-CREATE TABLE `WorkflowInstances` (
-    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
-    `WorkflowId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
-    `Status` int NOT NULL,
-    `UpdatedAt` datetime(6) NULL,
-    CONSTRAINT `PK_WorkflowInstances` PRIMARY KEY (`Id`),
-    CONSTRAINT `FK_WorkflowInstances_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+    `CreatedDate` datetime(6) NOT NULL,
+    `ModifiedDate` datetime(6) NULL,
+    CONSTRAINT `PK_Documents` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Documents_Categories_CategoryId` FOREIGN KEY (`CategoryId`) REFERENCES `Categories` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
@@ -417,6 +489,88 @@ CREATE TABLE `ReminderUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `DocumentAuditTrails` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NULL,
+    `CategoryId` char(36) COLLATE ascii_general_ci NULL,
+    `OperationName` int NOT NULL,
+    `AssignToUserId` char(36) COLLATE ascii_general_ci NULL,
+    `AssignToRoleId` char(36) COLLATE ascii_general_ci NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentAuditTrails` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentAuditTrails_Categories_CategoryId` FOREIGN KEY (`CategoryId`) REFERENCES `Categories` (`Id`),
+    CONSTRAINT `FK_DocumentAuditTrails_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentMetaDatas` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentMetaTagId` char(36) COLLATE ascii_general_ci NULL,
+    `Metatag` longtext CHARACTER SET utf8mb4 NULL,
+    `MetaTagDate` datetime(6) NULL,
+    CONSTRAINT `PK_DocumentMetaDatas` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentMetaDatas_DocumentMetaTags_DocumentMetaTagId` FOREIGN KEY (`DocumentMetaTagId`) REFERENCES `DocumentMetaTags` (`Id`),
+    CONSTRAINT `FK_DocumentMetaDatas_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentRolePermissions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RoleId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsTimeBound` tinyint(1) NOT NULL,
+    `StartDate` datetime(6) NULL,
+    `EndDate` datetime(6) NULL,
+    `IsAllowDownload` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentRolePermissions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentRolePermissions_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentShareableLinks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `LinkCode` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `LinkExpiryTime` datetime(6) NULL,
+    `Password` longtext CHARACTER SET utf8mb4 NULL,
+    `IsAllowDownload` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentShareableLinks` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentShareableLinks_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `DocumentUserPermissions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `UserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsTimeBound` tinyint(1) NOT NULL,
+    `StartDate` datetime(6) NULL,
+    `EndDate` datetime(6) NULL,
+    `IsAllowDownload` tinyint(1) NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentUserPermissions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_DocumentUserPermissions_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `WorkflowInstances` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `WorkflowId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Status` int NOT NULL,
+    `UpdatedAt` datetime(6) NULL,
+    CONSTRAINT `PK_WorkflowInstances` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_WorkflowInstances_Documents_DocumentId` FOREIGN KEY (`DocumentId`) REFERENCES `Documents` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Actions` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -454,10 +608,28 @@ CREATE UNIQUE INDEX `UserNameIndex` ON `AspNetUsers` (`NormalizedUserName`);
 CREATE INDEX `IX_DailyReminders_ReminderId` ON `DailyReminders` (`ReminderId`);
 
 
+CREATE INDEX `IX_DocumentAuditTrails_CategoryId` ON `DocumentAuditTrails` (`CategoryId`);
+
+
+CREATE INDEX `IX_DocumentAuditTrails_DocumentId` ON `DocumentAuditTrails` (`DocumentId`);
+
+
+CREATE INDEX `IX_DocumentComments_CreatedBy` ON `DocumentComments` (`CreatedBy`);
+
+
 CREATE INDEX `IX_DocumentMetaDatas_DocumentId` ON `DocumentMetaDatas` (`DocumentId`);
 
 
+CREATE INDEX `IX_DocumentMetaDatas_DocumentMetaTagId` ON `DocumentMetaDatas` (`DocumentMetaTagId`);
+
+
 CREATE INDEX `IX_DocumentRolePermissions_DocumentId` ON `DocumentRolePermissions` (`DocumentId`);
+
+
+CREATE INDEX `IX_Documents_CategoryId` ON `Documents` (`CategoryId`);
+
+
+CREATE INDEX `IX_DocumentShareableLinks_DocumentId` ON `DocumentShareableLinks` (`DocumentId`);
 
 
 CREATE INDEX `IX_DocumentUserPermissions_DocumentId` ON `DocumentUserPermissions` (`DocumentId`);

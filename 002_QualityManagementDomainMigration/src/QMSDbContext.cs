@@ -42,6 +42,17 @@ namespace QualityManagement.Domain
         public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
         public DbSet<SendEmail> SendEmails { get; set; }
         public DbSet<UserNotification> UserNotifications { get; set; }
+        public DbSet<DocumentVersion> DocumentVersions { get; set; }
+        public DbSet<DocumentChunk> DocumentChunks { get; set; }
+        public DbSet<DocumentIndex> DocumentIndexes { get; set; }
+        public DbSet<DocumentComment> DocumentComments { get; set; }
+        public DbSet<DocumentMetaTag> DocumentMetaTags { get; set; }
+        public DbSet<DocumentAuditTrail> DocumentAuditTrails { get; set; }
+        public DbSet<DocumentShareableLink> DocumentShareableLinks { get; set; }
+        public DbSet<Category> Categories { get; set; }
+        public DbSet<CategoryUserPermission> CategoryUserPermissions { get; set; }
+        public DbSet<CategoryRolePermission> CategoryRolePermissions { get; set; }
+        public DbSet<ArchiveRetention> ArchiveRetentions { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {

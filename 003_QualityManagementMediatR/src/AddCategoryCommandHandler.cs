@@ -9,6 +9,7 @@ using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Domain;
 using QualityManagement.Repository;
+using QualityManagement.Helper;
 
 namespace QualityManagement.MediatR
 {

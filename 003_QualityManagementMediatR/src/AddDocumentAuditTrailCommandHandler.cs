@@ -7,6 +7,7 @@ using QualityManagement.Data.Entities;
 using QualityManagement.Data.Resources;
 using QualityManagement.Domain;
 using QualityManagement.Repository;
+using QualityManagement.Helper;
 
 namespace QualityManagement.MediatR
 {

@@ -1,5 +1,4 @@
 using MediatR;
-using QualityManagement.Common.CommonModels.TreeModels;
 using QualityManagement.Helper;
 
 namespace QualityManagement.MediatR

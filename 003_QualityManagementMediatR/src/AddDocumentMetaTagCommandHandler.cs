@@ -7,7 +7,6 @@ using QualityManagement.Data.Dto;
 using QualityManagement.Domain;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
-using static QualityManagement.Data.Constants;
 
 namespace QualityManagement.MediatR
 {

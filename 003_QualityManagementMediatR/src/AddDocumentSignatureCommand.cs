@@ -6,7 +6,6 @@ using Microsoft.EntityFrameworkCore;
 using AutoMapper;
 using QualityManagement.Repository;
 using QualityManagement.Data;
-using QualityManagement.Common.QueryableHelper;
 using AutoMapper.QueryableExtensions;
 using QualityManagement.Helper;
 

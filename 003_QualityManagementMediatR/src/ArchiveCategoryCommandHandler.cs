@@ -1,17 +1,13 @@
 using AutoMapper;
-using DocumentManagement.MediatR.Handlers;
 using MediatR;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Logging;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
-using QualityManagement.Data.Enum;
 using QualityManagement.Domain;
 using QualityManagement.Helper;
-using QualityManagement.Helper.Configuration;
 using QualityManagement.Repository;
-using QualityManagement.Repository.Data;
 
 namespace QualityManagement.MediatR
 {

@@ -4,6 +4,7 @@ using QualityManagement.Common;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Repository;
+using QualityManagement.Helper;
 
 namespace QualityManagement.MediatR;
 

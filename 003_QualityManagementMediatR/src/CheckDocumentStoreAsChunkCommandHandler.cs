@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
 using Microsoft.EntityFrameworkCore;
-using QualityManagement.Common.Resources.User;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;
 using QualityManagement.Helper;

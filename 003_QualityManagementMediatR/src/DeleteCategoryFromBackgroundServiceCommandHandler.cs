@@ -2,10 +2,9 @@ using MediatR;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
-using QualityManagement.Data.Enum;
 using QualityManagement.Domain;
 using QualityManagement.Repository;
-using QualityManagement.Repository.Data;
+using QualityManagement.Helper;
 
 namespace QualityManagement.MediatR
 {

@@ -4,13 +4,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
 using Microsoft.EntityFrameworkCore;
-using QualityManagement.Common.Resources.Audit;
-using QualityManagement.Common.Resources.User;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Repository;
-using Document = DocumentFormat.OpenXml.Presentation.Document;
+using QualityManagement.Helper;
 
 namespace QualityManagement.MediatR
 {

@@ -1,7 +1,6 @@
 using AutoMapper;
 using MediatR;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Models;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
 

@@ -1,6 +1,5 @@
 using MediatR;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Model;
 using QualityManagement.Domain;
 using QualityManagement.Helper;
 using System;

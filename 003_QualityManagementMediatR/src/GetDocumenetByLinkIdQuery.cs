@@ -7,7 +7,6 @@ using AutoMapper;
 using QualityManagement.Repository;
 using QualityManagement.Data;
 using QualityManagement.Helper;
-using QualityManagement.Common.QueryableHelper;
 using AutoMapper.QueryableExtensions;
 
 namespace QualityManagement.MediatR

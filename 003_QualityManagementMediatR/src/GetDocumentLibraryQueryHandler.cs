@@ -5,7 +5,6 @@ using QualityManagement.Data.Resources;
 using QualityManagement.Domain;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
-using static QualityManagement.Data.Constants;
 
 namespace QualityManagement.MediatR
 {

@@ -2,7 +2,6 @@ using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using MediatR;
 using Microsoft.EntityFrameworkCore;
-using QualityManagement.Common.QueryableHelper;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;
 using QualityManagement.Helper;

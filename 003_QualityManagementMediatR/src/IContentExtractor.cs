@@ -5,7 +5,6 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using NPOI.XWPF.UserModel;
 using QualityManagement.Helper;
-using QualityManagement.Helper.Helper.Interface;
 using QualityManagement.Data.Entities;
 
 namespace QualityManagement.MediatR

@@ -1,3 +1,6 @@
+using FluentValidation;
+using MediatR;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using QualityManagement.Common.UnitOfWork;
 using QualityManagement.Data.Dto;

@@ -2,6 +2,7 @@ using Microsoft.EntityFrameworkCore;
 using QualityManagement.Data.Dto;
 using QualityManagement.Data.Entities;
 using QualityManagement.Repository;
+using QualityManagement.Helper;
 using MediatR;
 using System;
 using System.Linq;

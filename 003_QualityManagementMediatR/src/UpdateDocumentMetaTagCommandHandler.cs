@@ -33,7 +33,7 @@ namespace QualityManagement.MediatR
             {
                 return ServiceResponse<DocumentMetaTagDto>.Return409("DocumentMetaTag does not exists.");
             }
-            var documentMetaTag = _mapper.Map<DocumentMetaTag>(request);
+            var documentMetaTag = _mapper.Map(request, documentMetaTagexistWithId);
             _documentMetaTagRepository.Update(documentMetaTag);
             var result = await _uow.SaveAsync();
             if (result <= 0) { return ServiceResponse<DocumentMetaTagDto>.Return500(); }

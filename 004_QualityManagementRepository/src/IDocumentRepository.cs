@@ -1,5 +1,7 @@
 using QualityManagement.Common.GenericRepository;
 using QualityManagement.Data;
+using QualityManagement.Data.Dto;
+using QualityManagement.Data.Resources;
 
 namespace QualityManagement.Repository
 {
@@ -7,5 +9,11 @@ namespace QualityManagement.Repository
     {
         Task<string> GenerateDocumentNumberAsync();
         Task<string> GetDocumentName(string name, Guid categoryId, int index);
+        Task<DocumentDto> GetDocumentById(Guid id);
+        Task<DocumentList> GetDocuments(DocumentResource documentResource);
+        Task<DocumentList> GetArchiveDocuments(DocumentResource documentResource);
+        Task<DocumentList> GetDocumentsLibrary(string email, DocumentResource documentResource);
+        Task<bool> HasCategorySharedPermissionsAsync(Guid categoryId);
+        Task UpdateDocumentSharingFlagAsync(List<Guid> categoryIds);
     }
 }

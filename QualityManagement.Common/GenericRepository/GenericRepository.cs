@@ -10,9 +10,11 @@ namespace QualityManagement.Common.GenericRepository
     {
         protected readonly TContext Context;
         protected readonly DbSet<TEntity> DbSet;
+        protected readonly IUnitOfWork<TContext> _uow;
 
         public GenericRepository(IUnitOfWork<TContext> uow)
         {
+            _uow = uow;
             Context = uow.Context;
             DbSet = Context.Set<TEntity>();
         }
@@ -39,6 +41,8 @@ namespace QualityManagement.Common.GenericRepository
         public void Remove(TEntity entity) => DbSet.Remove(entity);
 
         public void Delete(Guid id) => DbSet.Remove(Find(id));
+
+        public void Delete(TEntity entity) => DbSet.Remove(entity);
 
         public void RemoveRange(IEnumerable<TEntity> entities) => DbSet.RemoveRange(entities);
     }

@@ -10,6 +10,7 @@ namespace QualityManagement.Data
         public string Name { get; set; }
         public string DocumentNumber { get; set; }
         public Guid CategoryId { get; set; }
+        public Entities.Category Category { get; set; }
         public string Url { get; set; }
         public string Extension { get; set; }
         public Guid? StorageSettingId { get; set; }
@@ -24,8 +25,9 @@ namespace QualityManagement.Data
         public Guid? SignById { get; set; }
         public DateTime? SignDate { get; set; }
         public string? Comment { get; set; }
-        public DateTime? RetentionDate { get; set; }
+        public DateOnly? RetentionDate { get; set; }
         public int? RetentionPeriodInDays { get; set; }
+        public Entities.RETENTION_ACTION_ENUM? OnExpiryAction { get; set; }
         public bool IsDeleted { get; set; }
         public Guid CreatedBy { get; set; }
         public DateTime CreatedDate { get; set; }
@@ -41,6 +43,7 @@ namespace QualityManagement.Data
         public Guid Id { get; set; }
         public Guid DocumentId { get; set; }
         public Guid? DocumentMetaTagId { get; set; }
+        public DocumentMetaTag DocumentMetaTag { get; set; }
         public string? Metatag { get; set; }
         public DateTime? MetaTagDate { get; set; }
     }
@@ -55,8 +58,11 @@ namespace QualityManagement.Data
         public Document Document { get; set; }
         public Guid UserId { get; set; }
         public bool IsTimeBound { get; set; }
+        public DateTime? StartDate { get; set; }
         public DateTime? EndDate { get; set; }
+        public bool IsAllowDownload { get; set; }
         public Guid CreatedBy { get; set; }
+        public DateTime CreatedDate { get; set; }
     }
 
     /// <summary>
@@ -69,7 +75,10 @@ namespace QualityManagement.Data
         public Document Document { get; set; }
         public Guid RoleId { get; set; }
         public bool IsTimeBound { get; set; }
+        public DateTime? StartDate { get; set; }
         public DateTime? EndDate { get; set; }
+        public bool IsAllowDownload { get; set; }
         public Guid CreatedBy { get; set; }
+        public DateTime CreatedDate { get; set; }
     }
 }

@@ -9,6 +9,7 @@ namespace QualityManagement.Data
         public bool IsSuperAdmin { get; set; }
         public bool IsActive { get; set; }
         public bool IsDeleted { get; set; }
+        public bool IsSystemUser { get; set; }
     }
 
     public class Role : IdentityRole<Guid>

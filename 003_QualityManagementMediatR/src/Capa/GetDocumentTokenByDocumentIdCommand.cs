@@ -1,6 +1,5 @@
 using MediatR;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Models;
 using QualityManagement.Helper;
 
 namespace QualityManagement.MediatR.Capa

@@ -1,0 +1,206 @@
+using System.Text;
+using MediatR;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using QualityManagement.Data;
+using QualityManagement.Data.Dto;
+using QualityManagement.Data.Entities;
+using QualityManagement.Data.Resources;
+using QualityManagement.Domain;
+using QualityManagement.Helper;
+using QualityManagement.MediatR;
+using QualityManagement.MediatR.Capa;
+using QualityManagement.Repository;
+
+namespace QualityManagement.Tests
+{
+    [Collection("api")]
+    public class DocumentTests
+    {
+        private static readonly Guid AdminId = Guid.Parse("487ae7c1-387c-47a5-a817-5ccea61d0906");
+        private readonly ApiFactory _factory;
+
+        public DocumentTests(ApiFactory factory)
+        {
+            _factory = factory;
+        }
+
+        private async Task<T> SendAsync<T>(IRequest<T> request)
+        {
+            using var scope = _factory.Services.CreateScope();
+            scope.ServiceProvider.GetRequiredService<UserInfoToken>().Id = AdminId;
+            return await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request);
+        }
+
+        private async Task<TResult> WithScopeAsync<TResult>(Func<IServiceProvider, Task<TResult>> work)
+        {
+            using var scope = _factory.Services.CreateScope();
+            return await work(scope.ServiceProvider);
+        }
+
+        private async Task<Guid> AddFolderAsync() => (await SendAsync(new AddCategoryCommand { Name = "Folder " + Guid.NewGuid() })).Id;
+
+        /// <summary>Adds a document and stores its file as the chunks given, as the upload does.</summary>
+        internal static async Task<DocumentDto> AddDocumentAsync(ApiFactory factory, Guid folderId, string name, params string[] chunks)
+        {
+            using var scope = factory.Services.CreateScope();
+            var services = scope.ServiceProvider;
+            services.GetRequiredService<UserInfoToken>().Id = AdminId;
+            var added = await services.GetRequiredService<IMediator>().Send(new AddDocumentChunkCommand { Name = name, CategoryId = folderId, Extension = "txt", IsAssignToMe = true });
+            var document = await services.GetRequiredService<QMSDbContext>().Documents.FindAsync(added.Data.Id);
+            var setting = await services.GetRequiredService<IStorageSettingRepository>().GetStorageSettingByIdOrLocal(null);
+            var storage = services.GetRequiredService<StorageServiceFactory>().GetStorageService(setting.StorageType);
+            var context = services.GetRequiredService<QMSDbContext>();
+            for (var i = 0; i < chunks.Length; i++)
+            {
+                var bytes = Encoding.UTF8.GetBytes(chunks[i]);
+                var upload = await storage.UploadFileChunkAsync(new Microsoft.AspNetCore.Http.FormFile(new MemoryStream(bytes), 0, bytes.Length, "file", name), setting, "txt", document.Key, document.IV);
+                context.DocumentChunks.Add(new DocumentChunk { DocumentVersionId = added.Data.DocumentVersionId.Value, ChunkIndex = i, Url = upload.FileName });
+            }
+            await context.SaveChangesAsync();
+            return added.Data;
+        }
+
+        [Fact]
+        public async Task DocumentIsAddedListedReadAndDownloadedFromItsChunks()
+        {
+            var folderId = await AddFolderAsync();
+            var document = await AddDocumentAsync(_factory, folderId, "report.txt", "first part, ", "second part");
+
+            var again = await SendAsync(new AddDocumentChunkCommand { Name = "report.txt", CategoryId = folderId, Extension = "txt" });
+            var renamed = await SendAsync(new AddDocumentChunkWindowSharedCommand { Name = "report.txt", CategoryId = folderId, Extension = "txt" });
+            var read = await SendAsync(new GetDocumentQuery { Id = document.Id });
+            var list = await SendAsync(new GetAllDocumentQuery { DocumentResource = new DocumentResource { CategoryId = folderId } });
+            var library = await SendAsync(new GetDocumentLibraryQuery { Email = ApiFactory.AdminUserName, DocumentResource = new DocumentResource { CategoryId = folderId } });
+            var chunks = await SendAsync(new DocumentChunksCommand { DocumentId = document.Id });
+            var isChunk = await SendAsync(new CheckDocumentStoreAsChunkCommand { DocumentId = document.Id });
+            var download = await SendAsync(new DownloadDocumentChunkCommand { Id = document.Id });
+
+            Assert.Equal(409, again.StatusCode);
+            Assert.Equal("report.txt (1)", renamed.Data.Name);
+            Assert.Equal(200, read.StatusCode);
+            Assert.Equal(document.DocumentVersionId, read.Data.DocumentVersionId);
+            Assert.StartsWith("DOC-", read.Data.DocumentNumber);
+            Assert.Equal(2, list.TotalCount);
+            Assert.Equal([document.Id], library.Select(c => c.Id));
+            Assert.Equal([0, 1], chunks.Data.Select(c => c.ChunkIndex));
+            Assert.True(isChunk.Data);
+            Assert.Equal("first part, second part", Encoding.UTF8.GetString(download.Data.Data));
+            Assert.Equal(404, (await SendAsync(new GetDocumentQuery { Id = Guid.NewGuid() })).StatusCode);
+        }
+
+        [Fact]
+        public async Task DeletedDocumentIsGoneFromTheListAndTheAuditTrailTellsIt()
+        {
+            var folderId = await AddFolderAsync();
+            var document = await AddDocumentAsync(_factory, folderId, "old.txt", "x");
+
+            var deleted = await SendAsync(new DeleteDocumentCommand { Id = document.Id });
+            var again = await SendAsync(new DeleteDocumentCommand { Id = document.Id });
+            var trail = await SendAsync(new GetAllDocumentAuditTrailQuery { DocumentResource = new DocumentResource { Id = document.Id } });
+
+            Assert.Equal(200, deleted.StatusCode);
+            Assert.Equal(404, again.StatusCode);
+            Assert.Equal(404, (await SendAsync(new GetDocumentQuery { Id = document.Id })).StatusCode);
+            Assert.Empty(await SendAsync(new GetAllDocumentQuery { DocumentResource = new DocumentResource { CategoryId = folderId } }));
+            Assert.Equal(["Deleted", "AssignedTo"], trail.Select(c => c.OperationName));
+        }
+
+        [Fact]
+        public async Task ReadIsRecordedAndTheDocumentIsRecent()
+        {
+            var document = await AddDocumentAsync(_factory, await AddFolderAsync(), "recent.txt", "x");
+
+            var entry = await SendAsync(new AddDocumentAuditTrailCommand { DocumentId = document.Id, OperationName = "read" });
+            var recent = await SendAsync(new GetAllRecentDocumentQuery { DocumentResource = new DocumentResource { PageSize = 50 } });
+
+            Assert.Equal("Read", entry.OperationName);
+            Assert.Contains(recent, c => c.Id == document.Id);
+            await Assert.ThrowsAsync<ArgumentException>(() => SendAsync(new AddDocumentAuditTrailCommand { DocumentId = document.Id, OperationName = "nothing" }));
+        }
+
+        [Fact]
+        public async Task CommentsAreAddedListedAndDeleted()
+        {
+            var document = await AddDocumentAsync(_factory, await AddFolderAsync(), "commented.txt", "x");
+
+            var added = await SendAsync(new AddDocumentCommentCommand { DocumentId = document.Id, Comment = "Looks fine" });
+            var comments = await SendAsync(new GetDocumentCommentByIdQuery { DocumentId = document.Id });
+            var deleted = await SendAsync(new DeleteDocumentCommentCommand { Id = added.Data.Id });
+
+            Assert.Equal("Looks fine", Assert.Single(comments).Comment);
+            Assert.Equal("Admin Admin", comments[0].CreatedBy);
+            Assert.True(deleted.Data);
+            Assert.Equal(404, (await SendAsync(new DeleteDocumentCommentCommand { Id = added.Data.Id })).StatusCode);
+        }
+
+        [Fact]
+        public async Task MetaTagsAreAddedUpdatedReadAndDeletedWithUniqueNames()
+        {
+            var name = "Tag " + Guid.NewGuid();
+            var added = await SendAsync(new AddDocumentMetaTagCommand { Name = name, Type = MetaTagType.Date });
+            var duplicate = await SendAsync(new AddDocumentMetaTagCommand { Name = name });
+            var other = await SendAsync(new AddDocumentMetaTagCommand { Name = name + " 2" });
+            var clash = await SendAsync(new UpdateDocumentMetaTagCommand { Id = other.Data.Id, Name = name });
+            var updated = await SendAsync(new UpdateDocumentMetaTagCommand { Id = added.Data.Id, Name = name + " new", IsEditable = false });
+            var read = await SendAsync(new GetDocumentMetaTagCommand { Id = added.Data.Id });
+            var all = await SendAsync(new GetAllDocumentMetaTagCommand());
+            var deleted = await SendAsync(new DeleteDocumentMetaTagCommand { Id = added.Data.Id });
+
+            Assert.Equal(201, added.StatusCode);
+            Assert.Equal(409, duplicate.StatusCode);
+            Assert.Equal(409, clash.StatusCode);
+            Assert.Equal(name + " new", read.Data.Name);
+            Assert.False(updated.Data.IsEditable);
+            Assert.Contains(all.Data, c => c.Id == added.Data.Id);
+            Assert.True(deleted.Data);
+            Assert.Equal(404, (await SendAsync(new DeleteDocumentMetaTagCommand { Id = added.Data.Id })).StatusCode);
+        }
+
+        [Fact]
+        public async Task SharedLinkDownloadsTheFileOnlyWithItsPasswordAndUntilItExpires()
+        {
+            var document = await AddDocumentAsync(_factory, await AddFolderAsync(), "shared.txt");
+            var code = Guid.NewGuid().ToString("N");
+            var expiredCode = Guid.NewGuid().ToString("N");
+            await WithScopeAsync(async services =>
+            {
+                var setting = await services.GetRequiredService<IStorageSettingRepository>().GetStorageSettingByIdOrLocal(null);
+                var context = services.GetRequiredService<QMSDbContext>();
+                var version = await context.DocumentVersions.FindAsync(document.DocumentVersionId);
+                version.IsChunk = false;
+                await services.GetRequiredService<StorageServiceFactory>().GetStorageService(setting.StorageType).UploadBytesAsync("whole file"u8.ToArray(), setting, version.Url);
+                version.Key = version.IV = null;
+                var password = Convert.ToBase64String("secret"u8.ToArray());
+                context.DocumentShareableLinks.Add(new DocumentShareableLink { DocumentId = document.Id, LinkCode = code, Password = password, IsAllowDownload = true });
+                context.DocumentShareableLinks.Add(new DocumentShareableLink { DocumentId = document.Id, LinkCode = expiredCode, LinkExpiryTime = DateTime.UtcNow.AddDays(-1) });
+                return await context.SaveChangesAsync();
+            });
+            var link = await SendAsync(new GetLinkInfoByCodeQuery { Code = code });
+
+            var wrong = await SendAsync(new DownloadSharedDocumentCommand { Code = code, Password = "guess" });
+            var download = await SendAsync(new DownloadSharedDocumentCommand { Code = code, Password = "secret" });
+            var expired = await SendAsync(new DownloadSharedDocumentCommand { Code = expiredCode });
+
+            Assert.True(link.Data.HasPassword);
+            Assert.True(await SendAsync(new CheckDocumentLinkPasswordCommand { Id = link.Data.Id, Password = "secret" }));
+            Assert.False(await SendAsync(new CheckDocumentLinkPasswordCommand { Id = link.Data.Id, Password = "guess" }));
+            Assert.Equal("shared.txt", (await SendAsync(new GetDocumenetByLinkIdQuery { Id = link.Data.Id })).Data.DocumentName);
+            Assert.Equal(404, wrong.StatusCode);
+            Assert.Equal("whole file", Encoding.UTF8.GetString(download.Data.Data));
+            Assert.Equal(document.DocumentNumber, download.Data.DocumentNumber);
+            Assert.Equal(["Link is expired"], expired.Errors);
+        }
+
+        [Fact]
+        public async Task DocumentTokenIsMadeOnceAndKept()
+        {
+            var id = Guid.NewGuid();
+
+            var first = await SendAsync(new GetDocumentTokenByDocumentIdCommand { Id = id });
+            var second = await SendAsync(new GetDocumentTokenByDocumentIdCommand { Id = id });
+
+            Assert.Equal(first.Data, second.Data);
+        }
+    }
+}
