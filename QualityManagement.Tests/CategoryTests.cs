@@ -79,6 +79,38 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task FoldersAreListedByParentByShareAndWithTheirDocumentCountsAndDeleted()
+        {
+            var parent = await SendAsync(new AddCategoryCommand { Name = "Listed " + Guid.NewGuid() });
+            var child = await SendAsync(new AddCategoryCommand { Name = "Child", ParentId = parent.Id });
+            var archivedChild = await SendAsync(new AddCategoryCommand { Name = "Archived child", ParentId = parent.Id });
+            await SendAsync(new ArchiveCategoryCommand { CategoryId = archivedChild.Id });
+            await SendAsync(new CategoryPermissionUserRoleCommand { Categories = [parent.Id.ToString(), child.Id.ToString()], Users = [AdminId.ToString()] });
+            await DocumentTests.AddDocumentAsync(_factory, child.Id, "counted.txt");
+
+            var children = await SendAsync(new GetCategoriesByParentIdCommand { ParentId = parent.Id });
+            var archivedRoots = await SendAsync(new GetArchiveCategoriesByParentIdCommand());
+            var mine = await SendAsync(new GetAllAssignToMeCategoryQuery());
+            var mineTop = await SendAsync(new GetAllAssignToMeCategorySearchQuery { IsParentOnly = true });
+            var forList = await SendAsync(new GetCategoriesForListDocumentCommand());
+            var counts = await SendAsync(new GetDocumentsByCategoryQuery());
+            var isShared = await SendAsync(new CheckShareUserByCategoryCommand { CategoryId = child.Id });
+            var deleted = await SendAsync(new DeleteCategoryCommand { Id = parent.Id });
+
+            Assert.Equal([child.Id], children.Data.Select(c => c.Id));
+            Assert.Contains(archivedRoots.Data, c => c.Id == archivedChild.Id);
+            Assert.Contains(mine, c => c.Id == child.Id);
+            Assert.Contains(mineTop, c => c.Id == parent.Id);
+            Assert.DoesNotContain(mineTop, c => c.Id == child.Id);
+            Assert.DoesNotContain(forList, c => c.Id == archivedChild.Id);
+            Assert.Equal(1, counts.Single(c => c.CategoryId == child.Id).DocumentCount);
+            Assert.True(isShared.Data);
+            Assert.Equal(200, deleted.StatusCode);
+            Assert.DoesNotContain(await SendAsync(new GetCategoriesForListDocumentCommand()), c => c.Id == parent.Id || c.Id == child.Id);
+            Assert.Equal(404, (await SendAsync(new DeleteCategoryCommand { Id = parent.Id })).StatusCode);
+        }
+
+        [Fact]
         public async Task ArchivedFolderAndItsDescendantsLeaveTheTree()
         {
             var parent = await SendAsync(new AddCategoryCommand { Name = "Archive me " + Guid.NewGuid() });

@@ -75,6 +75,7 @@ namespace QualityManagement.Tests
             var chunks = await SendAsync(new DocumentChunksCommand { DocumentId = document.Id });
             var isChunk = await SendAsync(new CheckDocumentStoreAsChunkCommand { DocumentId = document.Id });
             var download = await SendAsync(new DownloadDocumentChunkCommand { Id = document.Id });
+            var secondChunk = await SendAsync(new GetDocumentChunkCommand { DocumentVersionId = document.DocumentVersionId.Value, ChunkIndex = 1 });
 
             Assert.Equal(409, again.StatusCode);
             Assert.Equal("report.txt (1)", renamed.Data.Name);
@@ -86,6 +87,8 @@ namespace QualityManagement.Tests
             Assert.Equal([0, 1], chunks.Data.Select(c => c.ChunkIndex));
             Assert.True(isChunk.Data);
             Assert.Equal("first part, second part", Encoding.UTF8.GetString(download.Data.Data));
+            Assert.Equal("second part", Encoding.UTF8.GetString(Convert.FromBase64String(secondChunk.Data.Data)));
+            Assert.Equal(404, (await SendAsync(new GetDocumentChunkCommand { DocumentVersionId = document.DocumentVersionId.Value, ChunkIndex = 2 })).StatusCode);
             Assert.Equal(404, (await SendAsync(new GetDocumentQuery { Id = Guid.NewGuid() })).StatusCode);
         }
 
@@ -117,6 +120,38 @@ namespace QualityManagement.Tests
             Assert.Equal("Read", entry.OperationName);
             Assert.Contains(recent, c => c.Id == document.Id);
             await Assert.ThrowsAsync<ArgumentException>(() => SendAsync(new AddDocumentAuditTrailCommand { DocumentId = document.Id, OperationName = "nothing" }));
+        }
+
+        [Fact]
+        public async Task DocumentIsSharedWithUsersAndRolesUntilTheLastShareGoes()
+        {
+            var folderId = await AddFolderAsync();
+            var document = await WithScopeAsync(async services =>
+            {
+                services.GetRequiredService<UserInfoToken>().Id = AdminId;
+                return (await services.GetRequiredService<IMediator>().Send(new AddDocumentChunkCommand { Name = "private.txt", CategoryId = folderId, Extension = "txt" })).Data;
+            });
+            var role = new Role { Id = Guid.NewGuid(), Name = "Reviewers " + Guid.NewGuid() };
+            await WithScopeAsync(services => { var c = services.GetRequiredService<QMSDbContext>(); c.Roles.Add(role); return c.SaveChangesAsync(); });
+
+            var users = await SendAsync(new AddDocumentUserPermissionCommand { DocumentUserPermissions = [new DocumentUserPermissionDto { DocumentId = document.Id, UserId = AdminId, IsAllowDownload = true }] });
+            var roles = await SendAsync(new AddDocumentRolePermissionCommand { DocumentRolePermissions = [new DocumentRolePermissionDto { DocumentId = document.Id, RoleId = role.Id }] });
+            var permissions = await SendAsync(new GetDocumentPermissionQuery { DocumentId = document.Id });
+            var shares = await SendAsync(new GetSharePermissionQuery { DocumentId = document.Id, CategoryId = folderId });
+            var shared = (await SendAsync(new GetDocumentQuery { Id = document.Id })).Data.IsShared;
+            await WithScopeAsync(services => services.GetRequiredService<QMSDbContext>().DocumentUserPermissions.Where(p => p.DocumentId == document.Id).ExecuteDeleteAsync());
+            var removed = await SendAsync(new DeleteDocumentRolePermissionCommand { Id = permissions.Single(p => p.Type == "Role").Id });
+
+            Assert.False(document.IsShared);
+            Assert.Equal(200, users.StatusCode);
+            Assert.Equal(200, roles.StatusCode);
+            Assert.Equal(["Admin Admin", role.Name], permissions.Select(p => p.Name));
+            Assert.Equal(2, shares.DocumentPermissions.Count);
+            Assert.Empty(shares.CategoryPermissions);
+            Assert.True(shared);
+            Assert.Equal(role.Id, removed.RoleId);
+            Assert.False((await SendAsync(new GetDocumentQuery { Id = document.Id })).Data.IsShared);
+            Assert.Equal(404, (await SendAsync(new DeleteDocumentRolePermissionCommand { Id = removed.Id })).StatusCode);
         }
 
         [Fact]

@@ -22,6 +22,7 @@ namespace QualityManagement.API.Mapping
             CreateMap<DocumentMetaDataDto, DocumentMetaData>();
             CreateMap<DocumentUserPermissionDto, DocumentUserPermission>();
             CreateMap<DocumentRolePermissionDto, DocumentRolePermission>();
+            CreateMap<DocumentRolePermission, DocumentRolePermissionDto>();
             CreateMap<DocumentMetaTag, DocumentMetaTagDto>();
             CreateMap<AddDocumentMetaTagCommand, DocumentMetaTag>()
                 .ForMember(c => c.CreatedDate, o => o.MapFrom(c => DateTime.UtcNow));
