@@ -228,6 +228,19 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task OfficeFileIsConvertedToPdfBesideIt()
+        {
+            var document = await AddDocumentAsync(_factory, await AddFolderAsync(), "letter.txt", "Dear reader, ", "this becomes a PDF.");
+
+            var converted = await SendAsync(new ConvertDocToPDFCommand { DocumentId = document.Id });
+            var pdf = await WithScopeAsync(async services => await File.ReadAllBytesAsync(Path.Combine(services.GetRequiredService<PathHelper>().DocumentPath, Path.GetFileNameWithoutExtension(document.Url) + ".pdf")));
+
+            Assert.True(converted);
+            Assert.Equal("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
+            Assert.False(await SendAsync(new ConvertDocToPDFCommand { DocumentId = Guid.NewGuid() }));
+        }
+
+        [Fact]
         public async Task DocumentTokenIsMadeOnceAndKept()
         {
             var id = Guid.NewGuid();
