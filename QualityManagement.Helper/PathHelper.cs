@@ -23,6 +23,11 @@ namespace QualityManagement.Helper
         /// <summary>The LibreOffice program that converts office files to PDF.</summary>
         public string libreOfficePath => _configuration["PathHelper:LibreOfficePath"];
 
+        /// <summary>Tesseract's language data folder and language, for the text of scanned PDF pages.</summary>
+        public string TessDataPath => _configuration["PathHelper:TessDataPath"];
+
+        public string TessLang => _configuration["PathHelper:TessLang"];
+
         /// <summary>Address of the web client, for links in e-mails.</summary>
         public string WebUrl => _configuration["PathHelper:WebUrl"];
     }

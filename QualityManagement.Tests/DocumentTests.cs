@@ -241,6 +241,22 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task IndexedTextIsFoundByTheDeepSearch()
+        {
+            var folderId = await AddFolderAsync();
+            var word = "zebra" + Guid.NewGuid().ToString("N");
+            var document = await AddDocumentAsync(_factory, folderId, "animals.txt", "A quick ", word + " jumps.");
+            await AddDocumentAsync(_factory, folderId, "other.txt", "nothing here");
+
+            var indexed = await SendAsync(new AddDocumentIndexContentCommand());
+            var found = await SendAsync(new DeepSearchCommand { SearchQuery = word + " jumps" });
+
+            Assert.True(indexed);
+            Assert.Equal([document.Id], found.Data.Select(c => c.Id));
+            Assert.True((await WithScopeAsync(s => s.GetRequiredService<QMSDbContext>().Documents.FindAsync(document.Id).AsTask())).IsAddedPageIndxing);
+        }
+
+        [Fact]
         public async Task DocumentTokenIsMadeOnceAndKept()
         {
             var id = Guid.NewGuid();

@@ -6,7 +6,8 @@ namespace QualityManagement.API
     /// <summary>
     /// Every "DocumentServiceIntervalMinutes" of appsettings: removes the document and folder
     /// permissions whose time is up, applies the documents' retention (archive or delete) and
-    /// deletes what stayed in the archive past the archive's retention period.
+    /// deletes what stayed in the archive past the archive's retention period, and reads the text
+    /// of the new document versions for the search.
     /// </summary>
     public class DocumentBackgroundService : BackgroundService
     {
@@ -33,6 +34,7 @@ namespace QualityManagement.API
                     await mediator.Send(new CleanupExpiredPermissionsCommand(), stoppingToken);
                     await mediator.Send(new RunArchiveRetensionOnDocumentActionConfigurationCommand(), stoppingToken);
                     await mediator.Send(new ArchiveRetentionDocumentBackgroundServiceCommand(), stoppingToken);
+                    await mediator.Send(new AddDocumentIndexContentCommand(), stoppingToken);
                 }
                 catch (Exception ex) when (ex is not OperationCanceledException)
                 {

@@ -150,6 +150,7 @@ GO
 CREATE TABLE [DocumentIndexes] (
     [Id] uniqueidentifier NOT NULL,
     [DocumentVersionId] uniqueidentifier NOT NULL,
+    [Content] nvarchar(max) NULL,
     CONSTRAINT [PK_DocumentIndexes] PRIMARY KEY ([Id])
 );
 GO

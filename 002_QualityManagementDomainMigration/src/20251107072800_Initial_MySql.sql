@@ -141,6 +141,7 @@ CREATE TABLE `DocumentChunks` (
 CREATE TABLE `DocumentIndexes` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `DocumentVersionId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Content` longtext CHARACTER SET utf8mb4 NULL,
     CONSTRAINT `PK_DocumentIndexes` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 

@@ -34,11 +34,12 @@ namespace QualityManagement.Data
         public string Url { get; set; }
     }
 
-    /// <summary>Marks a document version whose content is still to be indexed for search.</summary>
+    /// <summary>The text of a document version for the search; Content stays null until it is read.</summary>
     public class DocumentIndex
     {
         public Guid Id { get; set; }
         public Guid DocumentVersionId { get; set; }
+        public string? Content { get; set; }
     }
 
     /// <summary>A user's comment on a document.</summary>
