@@ -257,6 +257,30 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task AttachmentIsMarkedUploadedOnlyWhenAllItsChunksCame()
+        {
+            var complete = new NonConformanceRespAttachment { Id = Guid.NewGuid(), FileName = "a.txt", Extension = "txt", TotalChunk = 1 };
+            var partial = new NonConformanceRespAttachment { Id = Guid.NewGuid(), FileName = "b.txt", Extension = "txt", TotalChunk = 2 };
+            await WithScopeAsync(services =>
+            {
+                var context = services.GetRequiredService<QMSDbContext>();
+                context.NonConformanceRespAttachments.AddRange(complete, partial);
+                context.NonConformanceRespAttachmentChunks.AddRange(
+                    new NonConformanceRespAttachmentChunk { NonConformanceRespAttachmentId = complete.Id, ChunkIndex = 0, Url = "a.txt", Extension = "txt" },
+                    new NonConformanceRespAttachmentChunk { NonConformanceRespAttachmentId = partial.Id, ChunkIndex = 0, Url = "b.txt", Extension = "txt" });
+                return context.SaveChangesAsync();
+            });
+
+            var done = await SendAsync(new MarkAttachmentChunksUploadedCommand { NonConformanceRespAttachmentId = complete.Id, Status = true });
+            var failed = await SendAsync(new MarkAttachmentChunksUploadedCommand { NonConformanceRespAttachmentId = partial.Id, Status = true });
+
+            Assert.True(done.Data.Status);
+            Assert.Equal(500, failed.StatusCode);
+            Assert.False(await WithScopeAsync(s => s.GetRequiredService<QMSDbContext>().NonConformanceRespAttachments.AnyAsync(c => c.Id == partial.Id)));
+            Assert.Equal(404, (await SendAsync(new MarkAttachmentChunksUploadedCommand { NonConformanceRespAttachmentId = partial.Id, Status = true })).StatusCode);
+        }
+
+        [Fact]
         public async Task DocumentTokenIsMadeOnceAndKept()
         {
             var id = Guid.NewGuid();
