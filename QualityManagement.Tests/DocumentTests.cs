@@ -281,6 +281,20 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task SignedDocumentIsSignedByTheCaller()
+        {
+            var document = await AddDocumentAsync(_factory, await AddFolderAsync(), "contract.txt", "x");
+
+            var before = await SendAsync(new DocumentSignByUserCommand { DocumentId = document.Id });
+            var signature = await SendAsync(new AddDocumentSignatureCommand { DocumentId = document.Id, SignatureUrl = "signature.png" });
+
+            Assert.False(before);
+            Assert.Equal(AdminId, signature.Data.SignatureUserId);
+            Assert.True(await SendAsync(new DocumentSignByUserCommand { DocumentId = document.Id }));
+            Assert.Equal(404, (await SendAsync(new AddDocumentSignatureCommand { DocumentId = Guid.NewGuid() })).StatusCode);
+        }
+
+        [Fact]
         public async Task DocumentTokenIsMadeOnceAndKept()
         {
             var id = Guid.NewGuid();

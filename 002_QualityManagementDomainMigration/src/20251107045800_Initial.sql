@@ -167,6 +167,17 @@ CREATE TABLE [DocumentMetaTags] (
 GO
 
 
+CREATE TABLE [DocumentSignatures] (
+    [Id] uniqueidentifier NOT NULL,
+    [DocumentId] uniqueidentifier NOT NULL,
+    [SignatureUrl] nvarchar(max) NOT NULL,
+    [SignatureUserId] uniqueidentifier NOT NULL,
+    [SignatureDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_DocumentSignatures] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [DocumentTokens] (
     [Id] uniqueidentifier NOT NULL,
     [DocumentId] uniqueidentifier NOT NULL,

@@ -156,6 +156,16 @@ CREATE TABLE `DocumentMetaTags` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `DocumentSignatures` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `SignatureUrl` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `SignatureUserId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `SignatureDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_DocumentSignatures` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `DocumentTokens` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `DocumentId` char(36) COLLATE ascii_general_ci NOT NULL,

@@ -49,6 +49,7 @@ namespace QualityManagement.Domain
         public DbSet<DocumentMetaTag> DocumentMetaTags { get; set; }
         public DbSet<DocumentAuditTrail> DocumentAuditTrails { get; set; }
         public DbSet<DocumentShareableLink> DocumentShareableLinks { get; set; }
+        public DbSet<DocumentSignature> DocumentSignatures { get; set; }
         public DbSet<Category> Categories { get; set; }
         public DbSet<CategoryUserPermission> CategoryUserPermissions { get; set; }
         public DbSet<CategoryRolePermission> CategoryRolePermissions { get; set; }

@@ -60,4 +60,11 @@ namespace QualityManagement.Repository
         {
         }
     }
+
+    public class DocumentSignatureRepository : GenericRepository<Data.Entities.DocumentSignature, QMSDbContext>, IDocumentSignatureRepository
+    {
+        public DocumentSignatureRepository(IUnitOfWork<QMSDbContext> uow) : base(uow)
+        {
+        }
+    }
 }

@@ -44,6 +44,10 @@ namespace QualityManagement.Repository
     {
     }
 
+    public interface IDocumentSignatureRepository : IGenericRepository<DocumentSignature>
+    {
+    }
+
     public interface IDocumentAuditTrailRepository : IGenericRepository<DocumentAuditTrail>
     {
         Task<DocumentAuditTrailList> GetDocumentAuditTrails(DocumentResource documentResource);

@@ -36,4 +36,14 @@ namespace QualityManagement.Data.Entities
         public Guid CreatedBy { get; set; }
         public DateTime CreatedDate { get; set; }
     }
+
+    /// <summary>A user's signature (an image stored at SignatureUrl) on a document.</summary>
+    public class DocumentSignature
+    {
+        public Guid Id { get; set; }
+        public Guid DocumentId { get; set; }
+        public string SignatureUrl { get; set; }
+        public Guid SignatureUserId { get; set; }
+        public DateTime SignatureDate { get; set; }
+    }
 }

@@ -36,6 +36,7 @@ namespace QualityManagement.API.Mapping
             CreateMap<DocumentAuditTrail, DocumentAuditTrailDto>();
             CreateMap<DocumentShareableLink, DocumentShareableLinkDto>();
             CreateMap<DocumentChunk, DocumentChunkDto>();
+            CreateMap<DocumentSignature, DocumentSignatureDto>();
         }
     }
 
