@@ -82,6 +82,7 @@ services.AddControllers(options => options.SuppressImplicitRequiredAttributeForN
 // Sends the scheduler requests that nothing else starts.
 services.AddHostedService<ReminderBackgroundService>();
 services.AddHostedService<AssignCourseEmailBackgroundService>();
+services.AddHostedService<DocumentBackgroundService>();
 
 var app = builder.Build();
 

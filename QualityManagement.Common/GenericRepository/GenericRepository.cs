@@ -10,9 +10,11 @@ namespace QualityManagement.Common.GenericRepository
     {
         protected readonly TContext Context;
         protected readonly DbSet<TEntity> DbSet;
+        protected readonly IUnitOfWork<TContext> _uow;
 
         public GenericRepository(IUnitOfWork<TContext> uow)
         {
+            _uow = uow;
             Context = uow.Context;
             DbSet = Context.Set<TEntity>();
         }

@@ -11,6 +11,7 @@ namespace QualityManagement.Data
         public bool IsDeleted { get; set; }
         public bool IsSignup { get; set; }
         public string? Address { get; set; }
+        public bool IsSystemUser { get; set; }
     }
 
     public class Role : IdentityRole<Guid>
