@@ -230,12 +230,21 @@ CREATE TABLE [RiskAttachmentChunks] (
 GO
 
 
-CREATE TABLE [RiskAttachments] (
+CREATE TABLE [RiskCategories] (
     [Id] uniqueidentifier NOT NULL,
-    [StorageSettingId] uniqueidentifier NULL,
-    [Key] varbinary(max) NULL,
-    [IV] varbinary(max) NULL,
-    CONSTRAINT [PK_RiskAttachments] PRIMARY KEY ([Id])
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    CONSTRAINT [PK_RiskCategories] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [RiskMatrixLevels] (
+    [Id] uniqueidentifier NOT NULL,
+    [ScoreMin] int NOT NULL,
+    [ScoreMax] int NOT NULL,
+    [RiskLevel] nvarchar(max) NOT NULL,
+    CONSTRAINT [PK_RiskMatrixLevels] PRIMARY KEY ([Id])
 );
 GO
 
@@ -275,6 +284,17 @@ CREATE TABLE [UserNotifications] (
     [IsRead] bit NOT NULL,
     [CreatedDate] datetime2 NOT NULL,
     CONSTRAINT [PK_UserNotifications] PRIMARY KEY ([Id])
+);
+GO
+
+
+CREATE TABLE [Workflows] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [IsWorkflowSetup] bit NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_Workflows] PRIMARY KEY ([Id])
 );
 GO
 
@@ -451,6 +471,50 @@ CREATE TABLE [ReminderUsers] (
 GO
 
 
+CREATE TABLE [Risks] (
+    [Id] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [Status] int NOT NULL,
+    [Likelihood] int NOT NULL,
+    [Severity] int NOT NULL,
+    [RiskScore] int NOT NULL,
+    [RiskLevel] nvarchar(max) NULL,
+    [RiskCategoryId] uniqueidentifier NOT NULL,
+    [AssignedToId] uniqueidentifier NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_Risks] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_Risks_AspNetUsers_AssignedToId] FOREIGN KEY ([AssignedToId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE NO ACTION,
+    CONSTRAINT [FK_Risks_AspNetUsers_CreatedBy] FOREIGN KEY ([CreatedBy]) REFERENCES [AspNetUsers] ([Id]) ON DELETE NO ACTION,
+    CONSTRAINT [FK_Risks_RiskCategories_RiskCategoryId] FOREIGN KEY ([RiskCategoryId]) REFERENCES [RiskCategories] ([Id]) ON DELETE NO ACTION
+);
+GO
+
+
+CREATE TABLE [WorkflowSteps] (
+    [Id] uniqueidentifier NOT NULL,
+    [WorkflowId] uniqueidentifier NOT NULL,
+    [StepName] nvarchar(max) NOT NULL,
+    [CreatedAt] datetime2 NOT NULL,
+    [UpdatedAt] datetime2 NOT NULL,
+    CONSTRAINT [PK_WorkflowSteps] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_WorkflowSteps_Workflows_WorkflowId] FOREIGN KEY ([WorkflowId]) REFERENCES [Workflows] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [WorkflowTransitions] (
+    [Id] uniqueidentifier NOT NULL,
+    [WorkflowId] uniqueidentifier NOT NULL,
+    [IsFirstTransaction] bit NOT NULL,
+    [IsUploadDocumentVersion] bit NOT NULL,
+    CONSTRAINT [PK_WorkflowTransitions] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_WorkflowTransitions_Workflows_WorkflowId] FOREIGN KEY ([WorkflowId]) REFERENCES [Workflows] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
 CREATE TABLE [Actions] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
@@ -458,6 +522,53 @@ CREATE TABLE [Actions] (
     [PageId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_Actions] PRIMARY KEY ([Id]),
     CONSTRAINT [FK_Actions_Pages_PageId] FOREIGN KEY ([PageId]) REFERENCES [Pages] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [RiskAttachments] (
+    [Id] uniqueidentifier NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [Key] varbinary(max) NULL,
+    [IV] varbinary(max) NULL,
+    [RiskId] uniqueidentifier NULL,
+    CONSTRAINT [PK_RiskAttachments] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_RiskAttachments_Risks_RiskId] FOREIGN KEY ([RiskId]) REFERENCES [Risks] ([Id])
+);
+GO
+
+
+CREATE TABLE [RiskControls] (
+    [Id] uniqueidentifier NOT NULL,
+    [RiskId] uniqueidentifier NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [ControlType] int NOT NULL,
+    [ImplementationDate] datetime2 NOT NULL,
+    [ReviewDate] datetime2 NULL,
+    [Status] int NOT NULL,
+    [Effectiveness] int NOT NULL,
+    [ResponsibleId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_RiskControls] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_RiskControls_AspNetUsers_ResponsibleId] FOREIGN KEY ([ResponsibleId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE NO ACTION,
+    CONSTRAINT [FK_RiskControls_Risks_RiskId] FOREIGN KEY ([RiskId]) REFERENCES [Risks] ([Id]) ON DELETE CASCADE
+);
+GO
+
+
+CREATE TABLE [RiskReviews] (
+    [Id] uniqueidentifier NOT NULL,
+    [RiskId] uniqueidentifier NOT NULL,
+    [ReviewerId] uniqueidentifier NOT NULL,
+    [Likelihood] int NOT NULL,
+    [Impact] int NOT NULL,
+    [RiskScore] int NOT NULL,
+    [RiskLevel] nvarchar(max) NULL,
+    [ReviewDate] datetime2 NOT NULL,
+    [Comments] nvarchar(max) NULL,
+    CONSTRAINT [PK_RiskReviews] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_RiskReviews_AspNetUsers_ReviewerId] FOREIGN KEY ([ReviewerId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE NO ACTION,
+    CONSTRAINT [FK_RiskReviews_Risks_RiskId] FOREIGN KEY ([RiskId]) REFERENCES [Risks] ([Id]) ON DELETE CASCADE
 );
 GO
 
@@ -534,7 +645,47 @@ CREATE INDEX [IX_ReminderUsers_UserId] ON [ReminderUsers] ([UserId]);
 GO
 
 
+CREATE INDEX [IX_RiskAttachments_RiskId] ON [RiskAttachments] ([RiskId]);
+GO
+
+
+CREATE INDEX [IX_RiskControls_ResponsibleId] ON [RiskControls] ([ResponsibleId]);
+GO
+
+
+CREATE INDEX [IX_RiskControls_RiskId] ON [RiskControls] ([RiskId]);
+GO
+
+
+CREATE INDEX [IX_RiskReviews_ReviewerId] ON [RiskReviews] ([ReviewerId]);
+GO
+
+
+CREATE INDEX [IX_RiskReviews_RiskId] ON [RiskReviews] ([RiskId]);
+GO
+
+
+CREATE INDEX [IX_Risks_AssignedToId] ON [Risks] ([AssignedToId]);
+GO
+
+
+CREATE INDEX [IX_Risks_CreatedBy] ON [Risks] ([CreatedBy]);
+GO
+
+
+CREATE INDEX [IX_Risks_RiskCategoryId] ON [Risks] ([RiskCategoryId]);
+GO
+
+
 CREATE INDEX [IX_WorkflowInstances_DocumentId] ON [WorkflowInstances] ([DocumentId]);
+GO
+
+
+CREATE INDEX [IX_WorkflowSteps_WorkflowId] ON [WorkflowSteps] ([WorkflowId]);
+GO
+
+
+CREATE INDEX [IX_WorkflowTransitions_WorkflowId] ON [WorkflowTransitions] ([WorkflowId]);
 GO
 
 

@@ -215,12 +215,20 @@ CREATE TABLE `RiskAttachmentChunks` (
 ) CHARACTER SET=utf8mb4;
 
 
-CREATE TABLE `RiskAttachments` (
+CREATE TABLE `RiskCategories` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
-    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
-    `Key` longblob NULL,
-    `IV` longblob NULL,
-    CONSTRAINT `PK_RiskAttachments` PRIMARY KEY (`Id`)
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_RiskCategories` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `RiskMatrixLevels` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ScoreMin` int NOT NULL,
+    `ScoreMax` int NOT NULL,
+    `RiskLevel` longtext CHARACTER SET utf8mb4 NOT NULL,
+    CONSTRAINT `PK_RiskMatrixLevels` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -257,6 +265,16 @@ CREATE TABLE `UserNotifications` (
     `IsRead` tinyint(1) NOT NULL,
     `CreatedDate` datetime(6) NOT NULL,
     CONSTRAINT `PK_UserNotifications` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `Workflows` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `IsWorkflowSetup` tinyint(1) NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_Workflows` PRIMARY KEY (`Id`)
 ) CHARACTER SET=utf8mb4;
 
 
@@ -417,6 +435,47 @@ CREATE TABLE `ReminderUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `Risks` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `Status` int NOT NULL,
+    `Likelihood` int NOT NULL,
+    `Severity` int NOT NULL,
+    `RiskScore` int NOT NULL,
+    `RiskLevel` longtext CHARACTER SET utf8mb4 NULL,
+    `RiskCategoryId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AssignedToId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_Risks` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_Risks_AspNetUsers_AssignedToId` FOREIGN KEY (`AssignedToId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE RESTRICT,
+    CONSTRAINT `FK_Risks_AspNetUsers_CreatedBy` FOREIGN KEY (`CreatedBy`) REFERENCES `AspNetUsers` (`Id`) ON DELETE RESTRICT,
+    CONSTRAINT `FK_Risks_RiskCategories_RiskCategoryId` FOREIGN KEY (`RiskCategoryId`) REFERENCES `RiskCategories` (`Id`) ON DELETE RESTRICT
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `WorkflowSteps` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `WorkflowId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `StepName` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `CreatedAt` datetime(6) NOT NULL,
+    `UpdatedAt` datetime(6) NOT NULL,
+    CONSTRAINT `PK_WorkflowSteps` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_WorkflowSteps_Workflows_WorkflowId` FOREIGN KEY (`WorkflowId`) REFERENCES `Workflows` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `WorkflowTransitions` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `WorkflowId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `IsFirstTransaction` tinyint(1) NOT NULL,
+    `IsUploadDocumentVersion` tinyint(1) NOT NULL,
+    CONSTRAINT `PK_WorkflowTransitions` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_WorkflowTransitions_Workflows_WorkflowId` FOREIGN KEY (`WorkflowId`) REFERENCES `Workflows` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Actions` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -424,6 +483,50 @@ CREATE TABLE `Actions` (
     `PageId` char(36) COLLATE ascii_general_ci NOT NULL,
     CONSTRAINT `PK_Actions` PRIMARY KEY (`Id`),
     CONSTRAINT `FK_Actions_Pages_PageId` FOREIGN KEY (`PageId`) REFERENCES `Pages` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `RiskAttachments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `Key` longblob NULL,
+    `IV` longblob NULL,
+    `RiskId` char(36) COLLATE ascii_general_ci NULL,
+    CONSTRAINT `PK_RiskAttachments` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_RiskAttachments_Risks_RiskId` FOREIGN KEY (`RiskId`) REFERENCES `Risks` (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `RiskControls` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RiskId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `ControlType` int NOT NULL,
+    `ImplementationDate` datetime(6) NOT NULL,
+    `ReviewDate` datetime(6) NULL,
+    `Status` int NOT NULL,
+    `Effectiveness` int NOT NULL,
+    `ResponsibleId` char(36) COLLATE ascii_general_ci NOT NULL,
+    CONSTRAINT `PK_RiskControls` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_RiskControls_AspNetUsers_ResponsibleId` FOREIGN KEY (`ResponsibleId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE RESTRICT,
+    CONSTRAINT `FK_RiskControls_Risks_RiskId` FOREIGN KEY (`RiskId`) REFERENCES `Risks` (`Id`) ON DELETE CASCADE
+) CHARACTER SET=utf8mb4;
+
+
+CREATE TABLE `RiskReviews` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RiskId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `ReviewerId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Likelihood` int NOT NULL,
+    `Impact` int NOT NULL,
+    `RiskScore` int NOT NULL,
+    `RiskLevel` longtext CHARACTER SET utf8mb4 NULL,
+    `ReviewDate` datetime(6) NOT NULL,
+    `Comments` longtext CHARACTER SET utf8mb4 NULL,
+    CONSTRAINT `PK_RiskReviews` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_RiskReviews_AspNetUsers_ReviewerId` FOREIGN KEY (`ReviewerId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE RESTRICT,
+    CONSTRAINT `FK_RiskReviews_Risks_RiskId` FOREIGN KEY (`RiskId`) REFERENCES `Risks` (`Id`) ON DELETE CASCADE
 ) CHARACTER SET=utf8mb4;
 
 
@@ -481,6 +584,36 @@ CREATE INDEX `IX_ReminderUsers_ReminderId` ON `ReminderUsers` (`ReminderId`);
 CREATE INDEX `IX_ReminderUsers_UserId` ON `ReminderUsers` (`UserId`);
 
 
+CREATE INDEX `IX_RiskAttachments_RiskId` ON `RiskAttachments` (`RiskId`);
+
+
+CREATE INDEX `IX_RiskControls_ResponsibleId` ON `RiskControls` (`ResponsibleId`);
+
+
+CREATE INDEX `IX_RiskControls_RiskId` ON `RiskControls` (`RiskId`);
+
+
+CREATE INDEX `IX_RiskReviews_ReviewerId` ON `RiskReviews` (`ReviewerId`);
+
+
+CREATE INDEX `IX_RiskReviews_RiskId` ON `RiskReviews` (`RiskId`);
+
+
+CREATE INDEX `IX_Risks_AssignedToId` ON `Risks` (`AssignedToId`);
+
+
+CREATE INDEX `IX_Risks_CreatedBy` ON `Risks` (`CreatedBy`);
+
+
+CREATE INDEX `IX_Risks_RiskCategoryId` ON `Risks` (`RiskCategoryId`);
+
+
 CREATE INDEX `IX_WorkflowInstances_DocumentId` ON `WorkflowInstances` (`DocumentId`);
+
+
+CREATE INDEX `IX_WorkflowSteps_WorkflowId` ON `WorkflowSteps` (`WorkflowId`);
+
+
+CREATE INDEX `IX_WorkflowTransitions_WorkflowId` ON `WorkflowTransitions` (`WorkflowId`);
 
 

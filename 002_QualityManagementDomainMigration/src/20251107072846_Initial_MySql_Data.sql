@@ -54,3 +54,10 @@ INSERT INTO `AspNetUserClaims` (`UserId`, `ClaimType`, `ClaimValue`) VALUES
 -- The local storage setting: files go to the folder that PathHelper:DocumentPath names.
 INSERT INTO `StorageSettings` (`Id`, `StorageType`, `JsonValue`, `EnableEncryption`)
 VALUES ('0b3f4a2e-6f1d-4c7a-9e58-2d1c3b4a5f60', 0, NULL, 0);
+
+-- The risk matrix: the level of a score (likelihood times severity or impact, 1 to 25) that risks and reviews take.
+INSERT INTO `RiskMatrixLevels` (`Id`, `ScoreMin`, `ScoreMax`, `RiskLevel`)
+VALUES ('5d1e8a40-1c2b-4f3a-9a01-6b7c8d9e0a11', 1, 4, 'Low'),
+('5d1e8a40-1c2b-4f3a-9a01-6b7c8d9e0a12', 5, 9, 'Medium'),
+('5d1e8a40-1c2b-4f3a-9a01-6b7c8d9e0a13', 10, 16, 'High'),
+('5d1e8a40-1c2b-4f3a-9a01-6b7c8d9e0a14', 17, 25, 'Critical');

@@ -42,6 +42,14 @@ namespace QualityManagement.Domain
         public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
         public DbSet<SendEmail> SendEmails { get; set; }
         public DbSet<UserNotification> UserNotifications { get; set; }
+        public DbSet<Risk> Risks { get; set; }
+        public DbSet<RiskCategory> RiskCategories { get; set; }
+        public DbSet<RiskControl> RiskControls { get; set; }
+        public DbSet<RiskReview> RiskReviews { get; set; }
+        public DbSet<RiskMatrixLevel> RiskMatrixLevels { get; set; }
+        public DbSet<Workflow> Workflows { get; set; }
+        public DbSet<WorkflowStep> WorkflowSteps { get; set; }
+        public DbSet<WorkflowTransition> WorkflowTransitions { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
@@ -51,6 +59,13 @@ namespace QualityManagement.Domain
             // Deleted reminders and SMTP settings are kept with IsDeleted set and left out of every query.
             builder.Entity<Reminder>().HasQueryFilter(c => !c.IsDeleted);
             builder.Entity<EmailSMTPSetting>().HasQueryFilter(c => !c.IsDeleted);
+            // A risk category in use by a risk is not deleted; users are never deleted (IsDeleted), and their
+            // links to risks do not cascade, which SQL Server would refuse as multiple cascade paths.
+            builder.Entity<Risk>().HasOne(c => c.RiskCategory).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<Risk>().HasOne(c => c.AssignedTo).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<Risk>().HasOne(c => c.CreatedUser).WithMany().HasForeignKey(c => c.CreatedBy).OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskControl>().HasOne(c => c.ResponsibleBy).WithMany().HasForeignKey(c => c.ResponsibleId).OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskReview>().HasOne(c => c.Reviewer).WithMany().OnDelete(DeleteBehavior.Restrict);
         }
     }
 }

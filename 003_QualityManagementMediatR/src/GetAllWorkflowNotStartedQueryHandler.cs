@@ -29,7 +29,7 @@ public class GetAllWorkflowNotStartedQueryHandler : IRequestHandler<GetAllWorkfl
     {
         List<Workflow> Workflows;
         var activeWorkflowIds = await _workflowInstanceRepository.All.
-                                        Where(c =>  c.Status==WorkflowStatus.Active && c.DocumentId == request.DocumentId)
+                                        Where(c =>  c.Status==WorkflowInstanceStatus.Active && c.DocumentId == request.DocumentId)
                                         .Select(c => c.WorkflowId)
                                         .ToListAsync(cancellationToken);
 

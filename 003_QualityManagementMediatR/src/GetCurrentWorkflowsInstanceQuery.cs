@@ -1,7 +1,6 @@
 using MediatR;
 using Microsoft.EntityFrameworkCore;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Entity;
 using QualityManagement.Helper;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using MediatR;
 using QualityManagement.Data.Dto;
 using QualityManagement.Helper;
 using System;
-using static QualityManagement.Repository.ConfigEnum;
 
 namespace QualityManagement.MediatR
 {

@@ -40,6 +40,8 @@ namespace QualityManagement.Common.GenericRepository
 
         public void Delete(Guid id) => DbSet.Remove(Find(id));
 
+        public void Delete(TEntity entity) => DbSet.Remove(entity);
+
         public void RemoveRange(IEnumerable<TEntity> entities) => DbSet.RemoveRange(entities);
     }
 }

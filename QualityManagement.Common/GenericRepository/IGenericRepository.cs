@@ -15,6 +15,7 @@ namespace QualityManagement.Common.GenericRepository
         void UpdateRange(IEnumerable<TEntity> entities);
         void Remove(TEntity entity);
         void Delete(Guid id);
+        void Delete(TEntity entity);
         void RemoveRange(IEnumerable<TEntity> entities);
     }
 }

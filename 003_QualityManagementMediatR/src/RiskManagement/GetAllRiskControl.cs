@@ -2,7 +2,6 @@ using AutoMapper;
 using MediatR;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
-using Quality_Management.Helper;
 using QualityManagement.Data.Dto.RiskManagement;
 using QualityManagement.Data.Entities;
 using QualityManagement.Helper;

@@ -74,27 +74,4 @@ namespace QualityManagement.Repository.RiskManagment
 
         #endregion
     }
-
-
-
-
-    public class RiskMatrixLevelRepository : GenericRepository<RiskMatrixLevel, QMSDbContext>, IRiskMatrixLevelRepository
-    {
-        #region Constructor
-        public RiskMatrixLevelRepository(IUnitOfWork<QMSDbContext> _uow) : base(_uow)
-        {
-        }
-        #endregion
-    }
-
-
-    public class RiskReviewRepository : GenericRepository<RiskReview, QMSDbContext>, IRiskReviewRepository
-    {
-        #region Constructor
-        public RiskReviewRepository(IUnitOfWork<QMSDbContext> _uow)
-            : base(_uow)
-        {
-        }
-        #endregion
-    }
 }
