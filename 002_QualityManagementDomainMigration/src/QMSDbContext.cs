@@ -42,6 +42,15 @@ namespace QualityManagement.Domain
         public DbSet<RiskAttachmentChunk> RiskAttachmentChunks { get; set; }
         public DbSet<SendEmail> SendEmails { get; set; }
         public DbSet<UserNotification> UserNotifications { get; set; }
+        public DbSet<Complaint> Complaints { get; set; }
+        public DbSet<ComplaintType> ComplaintTypes { get; set; }
+        public DbSet<ComplaintLog> ComplaintLogs { get; set; }
+        public DbSet<ComplaintAttachment> ComplaintAttachments { get; set; }
+        public DbSet<ComplaintAttachmentChunk> ComplaintAttachmentChunks { get; set; }
+        public DbSet<ComplaintComment> ComplaintComments { get; set; }
+        public DbSet<ComplaintInvestigation> ComplaintInvestigations { get; set; }
+        public DbSet<ComplaintRootCause> ComplaintRootCauses { get; set; }
+        public DbSet<ComplaintAction> ComplaintActions { get; set; }
         public DbSet<Risk> Risks { get; set; }
         public DbSet<RiskCategory> RiskCategories { get; set; }
         public DbSet<RiskControl> RiskControls { get; set; }
@@ -59,6 +68,9 @@ namespace QualityManagement.Domain
             // Deleted reminders and SMTP settings are kept with IsDeleted set and left out of every query.
             builder.Entity<Reminder>().HasQueryFilter(c => !c.IsDeleted);
             builder.Entity<EmailSMTPSetting>().HasQueryFilter(c => !c.IsDeleted);
+            // A complaint type in use by a complaint or a log row is not deleted.
+            builder.Entity<Complaint>().HasOne(c => c.ComplaintType).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<ComplaintLog>().HasOne(c => c.ComplaintType).WithMany().OnDelete(DeleteBehavior.Restrict);
             // A risk category in use by a risk is not deleted; users are never deleted (IsDeleted), and their
             // links to risks do not cascade, which SQL Server would refuse as multiple cascade paths.
             builder.Entity<Risk>().HasOne(c => c.RiskCategory).WithMany().OnDelete(DeleteBehavior.Restrict);
