@@ -109,6 +109,28 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task UpdatedRiskIsScoredLoggedAndItsNewOwnerNotifiedButNotClosedWhileAControlIsOpen()
+        {
+            var user = await AddUserAsync();
+            var risk = await AddRiskAsync();
+            var open = await AddRiskAsync(null, RiskStatusEnum.UnderReiview);
+            var update = new UpdateRiskCommand { Id = risk.Id, Title = "Supplier <gone>", RiskCategoryId = risk.RiskCategoryId, Likelihood = 2, Severity = 3, AssignedToId = user.Id, Status = RiskStatusEnum.Closed };
+
+            var updated = await SendAsync(update);
+            update.Id = open.Id;
+            var refused = await SendAsync(update);
+            update.Id = Guid.NewGuid();
+
+            Assert.Equal((6, "Medium", "Risk Owner", RiskStatusEnum.Closed), (updated.Data.RiskScore, updated.Data.RiskLevel, updated.Data.AssignedToName, updated.Data.Status));
+            Assert.Equal(409, refused.StatusCode);
+            Assert.Equal(404, (await SendAsync(update)).StatusCode);
+            var log = Assert.Single(await ListAsync(c => c.RiskLogs.Where(l => l.RiskId == risk.Id)));
+            Assert.Equal((LogStatus.Update, user.Id, 6), (log.LogStatus, log.AssignedToId, log.RiskScore));
+            Assert.Contains(await ListAsync(c => c.SendEmails.Where(e => e.Email == user.Email)), e => e.Message.Contains("Supplier &lt;gone&gt;"));
+            Assert.Single(await ListAsync(c => c.UserNotifications.Where(n => n.UserId == user.Id && n.ReferenceId == risk.Id && n.NotificationsType == NotificationsType.RiskAssignment)));
+        }
+
+        [Fact]
         public async Task ControlIsAddedWithAssignmentAndClosesTheRiskOnlyWhenNoControlIsOpen()
         {
             var user = await AddUserAsync();

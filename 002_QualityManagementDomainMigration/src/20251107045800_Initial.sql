@@ -606,6 +606,29 @@ CREATE TABLE [ReminderUsers] (
 GO
 
 
+CREATE TABLE [RiskLogs] (
+    [Id] uniqueidentifier NOT NULL,
+    [RiskId] uniqueidentifier NOT NULL,
+    [LogStatus] int NOT NULL,
+    [Title] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [Status] int NOT NULL,
+    [Likelihood] int NOT NULL,
+    [Severity] int NOT NULL,
+    [RiskScore] int NOT NULL,
+    [RiskLevel] nvarchar(max) NULL,
+    [RiskCategoryId] uniqueidentifier NOT NULL,
+    [AssignedToId] uniqueidentifier NOT NULL,
+    [CreatedBy] uniqueidentifier NOT NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_RiskLogs] PRIMARY KEY ([Id]),
+    CONSTRAINT [FK_RiskLogs_AspNetUsers_AssignedToId] FOREIGN KEY ([AssignedToId]) REFERENCES [AspNetUsers] ([Id]) ON DELETE NO ACTION,
+    CONSTRAINT [FK_RiskLogs_AspNetUsers_CreatedBy] FOREIGN KEY ([CreatedBy]) REFERENCES [AspNetUsers] ([Id]) ON DELETE NO ACTION,
+    CONSTRAINT [FK_RiskLogs_RiskCategories_RiskCategoryId] FOREIGN KEY ([RiskCategoryId]) REFERENCES [RiskCategories] ([Id]) ON DELETE NO ACTION
+);
+GO
+
+
 CREATE TABLE [Risks] (
     [Id] uniqueidentifier NOT NULL,
     [Title] nvarchar(max) NOT NULL,
@@ -817,6 +840,18 @@ GO
 
 
 CREATE INDEX [IX_RiskControls_RiskId] ON [RiskControls] ([RiskId]);
+GO
+
+
+CREATE INDEX [IX_RiskLogs_AssignedToId] ON [RiskLogs] ([AssignedToId]);
+GO
+
+
+CREATE INDEX [IX_RiskLogs_CreatedBy] ON [RiskLogs] ([CreatedBy]);
+GO
+
+
+CREATE INDEX [IX_RiskLogs_RiskCategoryId] ON [RiskLogs] ([RiskCategoryId]);
 GO
 
 

@@ -561,6 +561,28 @@ CREATE TABLE `ReminderUsers` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `RiskLogs` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `RiskId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `LogStatus` int NOT NULL,
+    `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Description` longtext CHARACTER SET utf8mb4 NULL,
+    `Status` int NOT NULL,
+    `Likelihood` int NOT NULL,
+    `Severity` int NOT NULL,
+    `RiskScore` int NOT NULL,
+    `RiskLevel` longtext CHARACTER SET utf8mb4 NULL,
+    `RiskCategoryId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `AssignedToId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedBy` char(36) COLLATE ascii_general_ci NOT NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_RiskLogs` PRIMARY KEY (`Id`),
+    CONSTRAINT `FK_RiskLogs_AspNetUsers_AssignedToId` FOREIGN KEY (`AssignedToId`) REFERENCES `AspNetUsers` (`Id`) ON DELETE RESTRICT,
+    CONSTRAINT `FK_RiskLogs_AspNetUsers_CreatedBy` FOREIGN KEY (`CreatedBy`) REFERENCES `AspNetUsers` (`Id`) ON DELETE RESTRICT,
+    CONSTRAINT `FK_RiskLogs_RiskCategories_RiskCategoryId` FOREIGN KEY (`RiskCategoryId`) REFERENCES `RiskCategories` (`Id`) ON DELETE RESTRICT
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `Risks` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `Title` longtext CHARACTER SET utf8mb4 NOT NULL,
@@ -738,6 +760,15 @@ CREATE INDEX `IX_RiskControls_ResponsibleId` ON `RiskControls` (`ResponsibleId`)
 
 
 CREATE INDEX `IX_RiskControls_RiskId` ON `RiskControls` (`RiskId`);
+
+
+CREATE INDEX `IX_RiskLogs_AssignedToId` ON `RiskLogs` (`AssignedToId`);
+
+
+CREATE INDEX `IX_RiskLogs_CreatedBy` ON `RiskLogs` (`CreatedBy`);
+
+
+CREATE INDEX `IX_RiskLogs_RiskCategoryId` ON `RiskLogs` (`RiskCategoryId`);
 
 
 CREATE INDEX `IX_RiskReviews_ReviewerId` ON `RiskReviews` (`ReviewerId`);

@@ -53,6 +53,7 @@ namespace QualityManagement.Domain
         public DbSet<ComplaintAction> ComplaintActions { get; set; }
         public DbSet<Risk> Risks { get; set; }
         public DbSet<RiskCategory> RiskCategories { get; set; }
+        public DbSet<RiskLog> RiskLogs { get; set; }
         public DbSet<RiskControl> RiskControls { get; set; }
         public DbSet<RiskReview> RiskReviews { get; set; }
         public DbSet<RiskMatrixLevel> RiskMatrixLevels { get; set; }
@@ -76,6 +77,9 @@ namespace QualityManagement.Domain
             builder.Entity<Risk>().HasOne(c => c.RiskCategory).WithMany().OnDelete(DeleteBehavior.Restrict);
             builder.Entity<Risk>().HasOne(c => c.AssignedTo).WithMany().OnDelete(DeleteBehavior.Restrict);
             builder.Entity<Risk>().HasOne(c => c.CreatedUser).WithMany().HasForeignKey(c => c.CreatedBy).OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskLog>().HasOne(c => c.RiskCategory).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskLog>().HasOne(c => c.AssignedTo).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskLog>().HasOne(c => c.CreatedByUser).WithMany().HasForeignKey(c => c.CreatedBy).OnDelete(DeleteBehavior.Restrict);
             builder.Entity<RiskControl>().HasOne(c => c.ResponsibleBy).WithMany().HasForeignKey(c => c.ResponsibleId).OnDelete(DeleteBehavior.Restrict);
             builder.Entity<RiskReview>().HasOne(c => c.Reviewer).WithMany().OnDelete(DeleteBehavior.Restrict);
         }

@@ -28,6 +28,28 @@ namespace QualityManagement.Data.Entities
         public List<RiskAttachment> RiskAttachments { get; set; }
     }
 
+    /// <summary>A copy of a risk as it stood after a change (LogStatus).</summary>
+    public class RiskLog
+    {
+        public Guid Id { get; set; }
+        public Guid RiskId { get; set; }
+        public LogStatus LogStatus { get; set; }
+        public string Title { get; set; }
+        public string? Description { get; set; }
+        public RiskStatusEnum Status { get; set; }
+        public int Likelihood { get; set; }
+        public int Severity { get; set; }
+        public int RiskScore { get; set; }
+        public string? RiskLevel { get; set; }
+        public Guid RiskCategoryId { get; set; }
+        public RiskCategory RiskCategory { get; set; }
+        public Guid AssignedToId { get; set; }
+        public User AssignedTo { get; set; }
+        public Guid CreatedBy { get; set; }
+        public User CreatedByUser { get; set; }
+        public DateTime CreatedDate { get; set; }
+    }
+
     public class RiskCategory
     {
         public Guid Id { get; set; }

@@ -1,3 +1,4 @@
+using QualityManagement.Data.Entities;
 using QualityManagement.Data.Entities.RiskManagment;
 
 namespace QualityManagement.Data.Resources
@@ -18,5 +19,10 @@ namespace QualityManagement.Data.Resources
         public RiskStatusEnum? Status { get; set; }
         public DateTime? CreatedFromDate { get; set; }
         public DateTime? CreatedToDate { get; set; }
+    }
+
+    public class RiskLogResource : RiskResource
+    {
+        public LogStatus? LogStatus { get; set; }
     }
 }

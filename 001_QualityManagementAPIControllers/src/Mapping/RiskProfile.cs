@@ -14,6 +14,9 @@ namespace QualityManagement.API.Mapping
                 .ForMember(c => c.AssignedToName, o => o.MapFrom(c => c.AssignedTo != null ? c.AssignedTo.FirstName + " " + c.AssignedTo.LastName : ""))
                 .ForMember(c => c.CreatedByName, o => o.MapFrom(c => c.CreatedUser != null ? c.CreatedUser.FirstName + " " + c.CreatedUser.LastName : ""));
             CreateMap<UpdateRiskCommand, Risk>();
+            // The log row takes the risk's ids, not its loaded users and category, which may be the old ones.
+            CreateMap<Risk, RiskLog>().ForMember(c => c.RiskId, o => o.MapFrom(c => c.Id))
+                .ForMember(c => c.AssignedTo, o => o.Ignore()).ForMember(c => c.RiskCategory, o => o.Ignore());
             CreateMap<RiskCategory, RiskCategoryDto>();
             CreateMap<AddRiskCategoryCommand, RiskCategory>();
             CreateMap<RiskControl, RiskControlDto>();

@@ -70,12 +70,12 @@ namespace QualityManagement.MediatR.RiskManagement
                 }
 
                 // Moving to Closed or Review is refused with 409 while any control of this risk is
-                // Open, Pending or InProgress; other target statuses skip this check.
+                // Open, UnderReiview or Inprogress; other target statuses skip this check.
                 if (request.Status == RiskStatusEnum.Closed || request.Status == RiskStatusEnum.Review)
                 {
                     var hasOpenControls = await _riskControlRepository.All
                         .Where(c => c.RiskId == entityExist.Id)
-                        .AnyAsync(c => c.Status == RiskControlStatusEnum.Open || c.Status == RiskControlStatusEnum.Pending || c.Status == RiskControlStatusEnum.InProgress);
+                        .AnyAsync(c => c.Status == RiskStatusEnum.Open || c.Status == RiskStatusEnum.UnderReiview || c.Status == RiskStatusEnum.Inprogress);
 
                     if (hasOpenControls)
                     {

@@ -11,6 +11,11 @@ namespace QualityManagement.Repository.RiskManagment
         Task<RiskList> GetRisk(RiskResource riskResource);
     }
 
+    public interface IRiskLogRepository : IGenericRepository<RiskLog>
+    {
+        Task<RiskLogList> GetRiskLog(RiskLogResource riskLogResource);
+    }
+
     public interface IRiskControlRepository : IGenericRepository<RiskControl>
     {
     }

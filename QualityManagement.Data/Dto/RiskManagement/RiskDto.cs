@@ -1,3 +1,4 @@
+using QualityManagement.Data.Entities;
 using QualityManagement.Data.Entities.RiskManagment;
 
 namespace QualityManagement.Data.Dto.RiskManagement
@@ -21,6 +22,12 @@ namespace QualityManagement.Data.Dto.RiskManagement
         public DateTime CreatedDate { get; set; }
         public List<RiskReviewDto> RiskReviews { get; set; }
         public List<RiskControlDto> RiskControls { get; set; }
+    }
+
+    public class RiskLogDto : RiskDto
+    {
+        public Guid RiskId { get; set; }
+        public LogStatus LogStatus { get; set; }
     }
 
     public class RiskCategoryDto
