@@ -58,3 +58,10 @@ VALUES ('0b3f4a2e-6f1d-4c7a-9e58-2d1c3b4a5f60', 0, NULL, 0);
 -- The role of the employees, which RegisterEmployeeUserCommand gives a user who signs up.
 INSERT INTO [AspNetRoles] ([Id], [Name], [NormalizedName], [ConcurrencyStamp])
 VALUES ('5d0c8a3e-2b7f-4e19-9a64-7c3e1f2d8b90', N'Employee', N'EMPLOYEE', N'8f1e2d3c-4b5a-4978-8e6d-5c4b3a291807');
+
+-- The risk matrix: the level of a score (likelihood times severity or impact, 1 to 25) that risks and reviews take.
+INSERT INTO [RiskMatrixLevels] ([Id], [ScoreMin], [ScoreMax], [RiskLevel])
+VALUES ('5d1e8a40-1c2b-4f3a-9a01-6b7c8d9e0a11', 1, 4, N'Low'),
+('5d1e8a40-1c2b-4f3a-9a01-6b7c8d9e0a12', 5, 9, N'Medium'),
+('5d1e8a40-1c2b-4f3a-9a01-6b7c8d9e0a13', 10, 16, N'High'),
+('5d1e8a40-1c2b-4f3a-9a01-6b7c8d9e0a14', 17, 25, N'Critical');

@@ -98,6 +98,15 @@ namespace QualityManagement.Domain
         public DbSet<CategoryUserPermission> CategoryUserPermissions { get; set; }
         public DbSet<CategoryRolePermission> CategoryRolePermissions { get; set; }
         public DbSet<ArchiveRetention> ArchiveRetentions { get; set; }
+        public DbSet<Risk> Risks { get; set; }
+        public DbSet<RiskCategory> RiskCategories { get; set; }
+        public DbSet<RiskLog> RiskLogs { get; set; }
+        public DbSet<RiskControl> RiskControls { get; set; }
+        public DbSet<RiskReview> RiskReviews { get; set; }
+        public DbSet<RiskMatrixLevel> RiskMatrixLevels { get; set; }
+        public DbSet<Workflow> Workflows { get; set; }
+        public DbSet<WorkflowStep> WorkflowSteps { get; set; }
+        public DbSet<WorkflowTransition> WorkflowTransitions { get; set; }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {
@@ -121,6 +130,16 @@ namespace QualityManagement.Domain
             builder.Entity<NonConformance>().HasQueryFilter(c => !c.IsDeleted);
             // The audit already removes its reviewer rows; a second cascade from the submitter is one SQL Server refuses.
             builder.Entity<AuditReviewer>().HasOne(c => c.Submitter).WithMany().HasForeignKey(c => c.SubmitterId).OnDelete(DeleteBehavior.Restrict);
+            // A risk category in use by a risk is not deleted; users are never deleted (IsDeleted), and their
+            // links to risks do not cascade, which SQL Server would refuse as multiple cascade paths.
+            builder.Entity<Risk>().HasOne(c => c.RiskCategory).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<Risk>().HasOne(c => c.AssignedTo).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<Risk>().HasOne(c => c.CreatedUser).WithMany().HasForeignKey(c => c.CreatedBy).OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskLog>().HasOne(c => c.RiskCategory).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskLog>().HasOne(c => c.AssignedTo).WithMany().OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskLog>().HasOne(c => c.CreatedByUser).WithMany().HasForeignKey(c => c.CreatedBy).OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskControl>().HasOne(c => c.ResponsibleBy).WithMany().HasForeignKey(c => c.ResponsibleId).OnDelete(DeleteBehavior.Restrict);
+            builder.Entity<RiskReview>().HasOne(c => c.Reviewer).WithMany().OnDelete(DeleteBehavior.Restrict);
         }
     }
 }
