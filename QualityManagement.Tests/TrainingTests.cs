@@ -317,6 +317,26 @@ namespace QualityManagement.Tests
             Assert.Contains("Subject: Training Assignment Notification", smtp.Received);
         }
 
+        [Fact]
+        public async Task QueuedEmailsGoOutThroughTheDefaultSmtpSettingAndAreMarkedSent()
+        {
+            using var smtp = new SmtpServer();
+            Assert.True(await EventuallyAsync(smtp.ListensAsync));
+            var queued = new SendEmail { Id = Guid.NewGuid(), Email = "auditor@qms.local", Subject = "Queued notice", Message = "<p>Audit</p>", CreatedDate = DateTime.UtcNow };
+            await WithContextAsync(async context =>
+            {
+                await context.EmailSMTPSettings.ForEachAsync(s => s.IsDefault = false);
+                context.EmailSMTPSettings.Add(new EmailSMTPSetting { Host = "127.0.0.1", Port = smtp.Port, EmailServerUserName = "", EmailServerPassword = "", FromEmail = "qms@qms.local", IsDefault = true });
+                context.SendEmails.Add(queued);
+                return await context.SaveChangesAsync();
+            });
+
+            Assert.True(await SendAsync(new SendEmailSchedulerCommand()));
+
+            Assert.True((await WithContextAsync(context => context.SendEmails.SingleAsync(e => e.Id == queued.Id))).IsSend);
+            Assert.True(await EventuallyAsync(() => Task.FromResult(smtp.Received.Contains("Subject: Queued notice"))));
+        }
+
         /// <summary>Debian's python3-aiosmtpd on a free loopback port; it prints each message it receives.</summary>
         private sealed class SmtpServer : IDisposable
         {

@@ -81,7 +81,7 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
 services.AddControllers(options => options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true);
 // Sends the scheduler requests that nothing else starts.
 services.AddHostedService<ReminderBackgroundService>();
-services.AddHostedService<AssignCourseEmailBackgroundService>();
+services.AddHostedService<EmailBackgroundService>();
 services.AddHostedService<DocumentBackgroundService>();
 
 var app = builder.Build();
