@@ -1,7 +1,8 @@
--- Seed of a fresh database: the administrator (admin@qms.local / Admin@123) and the claims that
+-- Seed of a fresh database: the administrator (admin@qms.local / Admin@123; also the system user as
+-- whom the retention jobs run) and the claims that
 -- the ClaimCheck attributes of the controllers name, all granted to the administrator.
 INSERT INTO `AspNetUsers` (`Id`, `FirstName`, `LastName`, `IsSuperAdmin`, `IsActive`, `IsDeleted`, `IsSignup`, `IsSystemUser`, `UserName`, `NormalizedUserName`, `Email`, `NormalizedEmail`, `EmailConfirmed`, `PasswordHash`, `SecurityStamp`, `ConcurrencyStamp`, `PhoneNumberConfirmed`, `TwoFactorEnabled`, `LockoutEnabled`, `AccessFailedCount`)
-VALUES ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'Admin', 'Admin', 1, 1, 0, 0, 0, 'admin@qms.local', 'ADMIN@QMS.LOCAL', 'admin@qms.local', 'ADMIN@QMS.LOCAL', 1, 'AQAAAAIAAYagAAAAEIOW6p1yi7XT+w0uwVPHR74XFSOpEEG82syiI2QpnvaySIdIc1XxRC63etMkgfP7fg==', '49a6b2c8-66b0-4ba8-b8cf-99c18e2e63a8', '1c771e31-b698-4e5c-b661-daa063d91f8c', 0, 0, 0, 0);
+VALUES ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'Admin', 'Admin', 1, 1, 0, 0, 1, 'admin@qms.local', 'ADMIN@QMS.LOCAL', 'admin@qms.local', 'ADMIN@QMS.LOCAL', 1, 'AQAAAAIAAYagAAAAEIOW6p1yi7XT+w0uwVPHR74XFSOpEEG82syiI2QpnvaySIdIc1XxRC63etMkgfP7fg==', '49a6b2c8-66b0-4ba8-b8cf-99c18e2e63a8', '1c771e31-b698-4e5c-b661-daa063d91f8c', 0, 0, 0, 0);
 
 INSERT INTO `AspNetUserClaims` (`UserId`, `ClaimType`, `ClaimValue`) VALUES
 ('487ae7c1-387c-47a5-a817-5ccea61d0906', 'ADD_CAPA_ACTION', ''),
