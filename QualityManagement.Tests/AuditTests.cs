@@ -177,12 +177,18 @@ namespace QualityManagement.Tests
             var attachment = await mediator.Send(new SaveAuditResponseAttachmentCommand { AuditId = audit.Id, AuditResponseId = response.Data.Id, FileName = "gauge.png", Extension = "png", FileSize = 3, TotalChunk = 1 });
             var chunk = await mediator.Send(new UploadAuditResponseAttachmenttChunkCommand { File = new FormFile(new MemoryStream(bytes), 0, 3, "file", "gauge.png"), AuditResponseAttachmentId = attachment.Data.Id, Extension = "png", Size = 3 });
             var download = await mediator.Send(new DownloadAuditAttachmentCommand { AuditResponseAttachmentId = attachment.Data.Id });
+            var marked = await mediator.Send(new MarkAuditResponseAttachmentChunksUploadedCommand { AuditResponseAttachmentChunkId = attachment.Data.Id, Status = true });
+            var token = Guid.Parse((await mediator.Send(new MediatR.Capa.GetDocumentTokenByDocumentIdCommand { Id = attachment.Data.Id })).Data);
+            var file = await mediator.Send(new DownloadAuditResponseAttachmentChunkCommand { Id = attachment.Data.Id, Token = token });
             var withAttachment = await mediator.Send(new GetQuestionResponseWithAttachmentByQuestionIdComand { QuestionId = questionId });
             var deleted = await mediator.Send(new DeleteAuditResponseAttachmentCommand { Id = attachment.Data.Id });
 
             Assert.Equal(201, attachment.StatusCode);
             Assert.Equal(200, chunk.StatusCode);
             Assert.Equal(bytes, Convert.FromBase64String(download.Data.Data));
+            Assert.True(marked.Data.Status);
+            Assert.Equal(bytes, file.Data.Data);
+            Assert.Equal(404, (await mediator.Send(new DownloadAuditResponseAttachmentChunkCommand { Id = attachment.Data.Id, Token = Guid.NewGuid() })).StatusCode);
             Assert.Single(withAttachment.AuditResponseAttachments);
             Assert.Equal(200, deleted.StatusCode);
             Assert.Equal("valve.png", (await mediator.Send(new GetQuestionResponseByQuestionIdCommand { AuditId = audit.Id, QuestionId = questionId })).Response);

@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using MediatR;
-using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using QualityManagement.Data.Entities;
@@ -169,35 +168,44 @@ namespace QualityManagement.Tests
             Assert.Equal(HttpStatusCode.NotFound, (await client.DeleteAsync($"api/caparequest/{id}")).StatusCode);
         }
 
+        private static async Task<HttpStatusCode> UploadChunkAsync(HttpClient client, string attachmentId, int chunkIndex, byte[] bytes) =>
+            (await client.PostAsync("api/capaattachment/chunk", new MultipartFormDataContent
+            {
+                { new ByteArrayContent(bytes), "file", "photo.png" }, { new StringContent(attachmentId), "capaAttachmentId" },
+                { new StringContent(chunkIndex.ToString()), "chunkIndex" }, { new StringContent("png"), "extension" }, { new StringContent(bytes.Length.ToString()), "size" },
+            })).StatusCode;
+
         [Fact]
         public async Task AttachmentIsUploadedInChunksListedDownloadedAndDeleted()
         {
-            var (_, id) = await AddCapaAsync("Photo evidence");
-            using var scope = _factory.Services.CreateScope();
-            var mediator = scope.ServiceProvider.GetRequiredService<IMediator>();
-            var capaRequestId = Guid.Parse(id);
-            var bytes = new byte[] { 7, 8, 9 };
-            IFormFile file = new FormFile(new MemoryStream(bytes), 0, bytes.Length, "file", "photo.png");
+            var (client, capaRequestId) = await AddCapaAsync("Photo evidence");
+            var added = await client.PostAsJsonAsync("api/capaattachment", new { capaRequestId, fileName = "photo.png", extension = ".png", totalChunk = 2, isChunk = true });
+            var id = (await added.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetString();
 
-            var attachment = await mediator.Send(new AddCapaAttechmentCommand { CapaRequestId = capaRequestId, FileName = "photo.png", Extension = "png", TotalChunk = 2, IsChunk = true });
-            var chunk = await mediator.Send(new UploadCapaAttechmentChunkCommand { File = file, CapaAttachmentId = attachment.Data.Id, ChunkIndex = 0, Extension = "png", Size = 3 });
-            var download = await mediator.Send(new DownloadCapaAttachmentCommand { CapaAttachmentId = attachment.Data.Id, ChunkIndex = 0 });
-            var incomplete = await mediator.Send(new MarkCapaAttachmentChunksUploadedCommand { CapaAttachmentId = attachment.Data.Id, Status = true });
-            var listed = await mediator.Send(new GetAllCapaAttachmentByCapaRequestIdCommand { CapaRequestId = capaRequestId });
+            Assert.Equal(HttpStatusCode.OK, await UploadChunkAsync(client, id, 0, [7, 8]));
+            Assert.Equal(HttpStatusCode.OK, await UploadChunkAsync(client, id, 1, [9]));
+            var marked = await client.PostAsJsonAsync("api/capaattachment/chunk/uploadstatus", new { capaAttachmentId = id, status = true });
+            var chunk = await client.GetFromJsonAsync<JsonElement>($"api/capaattachment/{id}/chunk/1/download");
+            var listed = await client.GetFromJsonAsync<JsonElement>($"api/capaattachment/{capaRequestId}");
+            var token = (await client.GetFromJsonAsync<JsonElement>($"api/capaattachment/{id}/token")).GetProperty("token").GetString();
+            var file = await client.GetAsync($"api/capaattachment/{id}/officeviewer?token={token}");
 
-            Assert.Equal(201, attachment.StatusCode);
-            Assert.Equal(200, chunk.StatusCode);
-            Assert.Equal(bytes, Convert.FromBase64String(download.Data.Data));
-            Assert.Equal("image/png", download.Data.ContentType);
-            Assert.Equal(500, incomplete.StatusCode);
-            Assert.Empty(listed.Data);
+            Assert.Equal(HttpStatusCode.Created, added.StatusCode);
+            Assert.Equal(HttpStatusCode.OK, marked.StatusCode);
+            Assert.Equal(new byte[] { 9 }, Convert.FromBase64String(chunk.GetProperty("data").GetString()));
+            Assert.True(Assert.Single(listed.EnumerateArray()).GetProperty("isAllChunkUploaded").GetBoolean());
+            Assert.Equal(new byte[] { 7, 8, 9 }, await file.Content.ReadAsByteArrayAsync());
+            Assert.Equal("image/png", file.Content.Headers.ContentType.MediaType);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"api/capaattachment/{id}/officeviewer?token={Guid.NewGuid()}")).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await client.DeleteAsync($"api/capaattachment/{id}")).StatusCode);
+            Assert.Empty((await client.GetFromJsonAsync<JsonElement>($"api/capaattachment/{capaRequestId}")).EnumerateArray());
 
-            var second = await mediator.Send(new AddCapaAttechmentCommand { CapaRequestId = capaRequestId, FileName = "photo.png", Extension = "png", TotalChunk = 1 });
-            await mediator.Send(new UploadCapaAttechmentChunkCommand { File = file, CapaAttachmentId = second.Data.Id, Extension = "png", Size = 3 });
-            var complete = await mediator.Send(new MarkCapaAttachmentChunksUploadedCommand { CapaAttachmentId = second.Data.Id, Status = true });
-            Assert.True(complete.Data.Status);
-            Assert.True(Assert.Single((await mediator.Send(new GetAllCapaAttachmentByCapaRequestIdCommand { CapaRequestId = capaRequestId })).Data).IsAllChunkUploaded);
-            Assert.Equal(404, (await mediator.Send(new AddCapaAttechmentCommand { CapaRequestId = Guid.NewGuid() })).StatusCode);
+            var half = await client.PostAsJsonAsync("api/capaattachment", new { capaRequestId, fileName = "photo.png", extension = ".png", totalChunk = 2 });
+            var halfId = (await half.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetString();
+            await UploadChunkAsync(client, halfId, 0, [7]);
+            Assert.Equal(HttpStatusCode.InternalServerError, (await client.PostAsJsonAsync("api/capaattachment/chunk/uploadstatus", new { capaAttachmentId = halfId, status = true })).StatusCode);
+            Assert.Empty((await client.GetFromJsonAsync<JsonElement>($"api/capaattachment/{capaRequestId}")).EnumerateArray());
+            Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsJsonAsync("api/capaattachment", new { capaRequestId = Guid.NewGuid() })).StatusCode);
         }
 
         [Fact]

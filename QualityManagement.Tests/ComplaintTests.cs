@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using MediatR;
-using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using QualityManagement.Data;
@@ -184,40 +183,58 @@ namespace QualityManagement.Tests
             Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsJsonAsync("api/complaintRootCause", new { complaintId = Guid.NewGuid() })).StatusCode);
         }
 
+        private static async Task<HttpStatusCode> UploadChunkAsync(HttpClient client, Guid attachmentId, int chunkIndex, byte[] bytes) =>
+            (await client.PostAsync("api/complaintattachment/chunk", new MultipartFormDataContent
+            {
+                { new ByteArrayContent(bytes), "file", "damage.pdf" }, { new StringContent(attachmentId.ToString()), "complaintAttachmentId" },
+                { new StringContent(chunkIndex.ToString()), "chunkIndex" }, { new StringContent("pdf"), "extension" }, { new StringContent(bytes.Length.ToString()), "size" },
+            })).StatusCode;
+
+        private static async Task<Guid> AddAttachmentAsync(HttpClient client, Guid complaintId, int totalChunk)
+        {
+            var added = await client.PostAsJsonAsync("api/complaintattachment", new { complaintId, fileName = "damage.pdf", extension = ".pdf", totalChunk });
+            Assert.Equal(HttpStatusCode.Created, added.StatusCode);
+            return (await added.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetGuid();
+        }
+
         [Fact]
         public async Task AttachmentIsUploadedInChunksListedDownloadedAndDeleted()
         {
             var complaint = await AddComplaintAsync("Attached");
-            var content = "photo of the damage"u8.ToArray();
-            var attachment = (await SendAsync(new AddComplaintAttachmentCommand { ComplaintId = complaint.Id, FileName = "damage.pdf", Extension = "pdf", FileSize = content.Length, TotalChunk = 1 })).Data;
+            var client = await _factory.ClientForAsync();
+            var id = await AddAttachmentAsync(client, complaint.Id, 2);
 
-            var chunk = await SendAsync(new UploadComplaintAttachmentChunkCommand { ComplaintAttachmentId = attachment.Id, ChunkIndex = 0, Size = content.Length, Extension = "pdf", File = new FormFile(new MemoryStream(content), 0, content.Length, "file", "damage.pdf") });
-            var marked = await SendAsync(new MarkComplaintAttachmentChunksUploadedCommand { ComplaintAttachmentId = attachment.Id, Status = true });
-            var downloaded = await SendAsync(new DownloadComplaintAttachmentCommand { ComplaintAttachmentId = attachment.Id, ChunkIndex = 0 });
-            var listed = await SendAsync(new GetAllComplaintAttachmentCommand { ComplaintId = complaint.Id });
+            Assert.Equal(HttpStatusCode.OK, await UploadChunkAsync(client, id, 0, "photo of "u8.ToArray()));
+            Assert.Equal(HttpStatusCode.OK, await UploadChunkAsync(client, id, 1, "the damage"u8.ToArray()));
+            var marked = await client.PostAsJsonAsync("api/complaintattachment/chunk/uploadstatus", new { complaintAttachmentId = id, status = true });
+            var chunk = await client.GetFromJsonAsync<JsonElement>($"api/complaintattachment/{id}/chunk/0/download");
+            var listed = await client.GetFromJsonAsync<JsonElement>($"api/complaintattachment/{complaint.Id}");
+            var token = (await client.GetFromJsonAsync<JsonElement>($"api/complaintattachment/{id}/token")).GetProperty("value").GetString();
+            var file = await client.GetAsync($"api/complaintattachment/{id}/officeviewer?token={token}");
 
-            Assert.Equal(200, chunk.StatusCode);
-            Assert.True(marked.Data.Status);
-            Assert.Equal(content, Convert.FromBase64String(downloaded.Data.Data));
-            Assert.Equal("application/pdf", downloaded.Data.ContentType);
-            Assert.True(Assert.Single(listed.Data).IsAllChunkUploaded);
-            Assert.Equal(200, (await SendAsync(new DeleteComplaintAttachmentCommand { Id = attachment.Id })).StatusCode);
-            Assert.Equal(404, (await SendAsync(new DeleteComplaintAttachmentCommand { Id = attachment.Id })).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, marked.StatusCode);
+            Assert.Equal("photo of "u8.ToArray(), Convert.FromBase64String(chunk.GetProperty("data").GetString()));
+            Assert.True(Assert.Single(listed.EnumerateArray()).GetProperty("isAllChunkUploaded").GetBoolean());
+            Assert.Equal("photo of the damage", await file.Content.ReadAsStringAsync());
+            Assert.Equal("application/pdf", file.Content.Headers.ContentType.MediaType);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"api/complaintattachment/{id}/officeviewer?token={Guid.NewGuid()}")).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync($"api/complaintattachment/{id}")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.DeleteAsync($"api/complaintattachment/{id}")).StatusCode);
         }
 
         [Fact]
         public async Task AttachmentWithMissingChunksIsDroppedWhenMarked()
         {
             var complaint = await AddComplaintAsync("Half attached");
-            var content = "part one"u8.ToArray();
-            var attachment = (await SendAsync(new AddComplaintAttachmentCommand { ComplaintId = complaint.Id, FileName = "log.txt", Extension = "txt", TotalChunk = 2 })).Data;
-            await SendAsync(new UploadComplaintAttachmentChunkCommand { ComplaintAttachmentId = attachment.Id, ChunkIndex = 0, Extension = "txt", File = new FormFile(new MemoryStream(content), 0, content.Length, "file", "log.txt") });
+            var client = await _factory.ClientForAsync();
+            var id = await AddAttachmentAsync(client, complaint.Id, 2);
+            await UploadChunkAsync(client, id, 0, "part one"u8.ToArray());
 
-            var marked = await SendAsync(new MarkComplaintAttachmentChunksUploadedCommand { ComplaintAttachmentId = attachment.Id, Status = true });
+            var marked = await client.PostAsJsonAsync("api/complaintattachment/chunk/uploadstatus", new { complaintAttachmentId = id, status = true });
 
-            Assert.Equal(500, marked.StatusCode);
-            Assert.Empty((await SendAsync(new GetAllComplaintAttachmentCommand { ComplaintId = complaint.Id })).Data);
-            Assert.Equal(404, (await SendAsync(new AddComplaintAttachmentCommand { ComplaintId = Guid.NewGuid(), TotalChunk = 1 })).StatusCode);
+            Assert.Equal(HttpStatusCode.InternalServerError, marked.StatusCode);
+            Assert.Empty((await client.GetFromJsonAsync<JsonElement>($"api/complaintattachment/{complaint.Id}")).EnumerateArray());
+            Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsJsonAsync("api/complaintattachment", new { complaintId = Guid.NewGuid(), totalChunk = 1 })).StatusCode);
         }
     }
 }

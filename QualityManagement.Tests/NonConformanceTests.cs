@@ -165,13 +165,13 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
-        public async Task AttachmentChunkIsStoredForItsAttachment()
+        public async Task AttachmentChunkIsStoredForItsAttachmentAndDownloadedWithAToken()
         {
             var (_, id, _) = await AddNonConformanceAsync("Burr on edge");
             using var scope = _factory.Services.CreateScope();
             var context = scope.ServiceProvider.GetRequiredService<QMSDbContext>();
             var response = new NonConformanceResponse { Id = Guid.NewGuid(), NonConformanceId = Guid.Parse(id) };
-            var attachment = new NonConformanceRespAttachment { Id = Guid.NewGuid(), NonConformanceResponseId = response.Id, FileName = "photo.png", Extension = "png", TotalChunk = 1 };
+            var attachment = new NonConformanceRespAttachment { Id = Guid.NewGuid(), NonConformanceResponseId = response.Id, FileName = "photo.png", Extension = ".png", TotalChunk = 1 };
             context.NonConformanceResponses.Add(response);
             context.NonConformanceRespAttachments.Add(attachment);
             await context.SaveChangesAsync();
@@ -181,10 +181,15 @@ namespace QualityManagement.Tests
 
             var stored = await mediator.Send(new UploadNonConformanceRespAttachmenttChunkCommand { File = file, NonConformanceRespAttachmentId = attachment.Id, Extension = "png", Size = 3 });
             var unknown = await mediator.Send(new UploadNonConformanceRespAttachmenttChunkCommand { File = file, NonConformanceRespAttachmentId = Guid.NewGuid() });
+            var token = Guid.Parse((await mediator.Send(new MediatR.Capa.GetDocumentTokenByDocumentIdCommand { Id = attachment.Id })).Data);
+            var downloaded = await mediator.Send(new DownloadNonConformanceRespAttachmenttChunkCommand { Id = attachment.Id, Token = token });
 
             Assert.Equal(200, stored.StatusCode);
             Assert.True(await context.NonConformanceRespAttachmentChunks.AnyAsync(c => c.NonConformanceRespAttachmentId == attachment.Id));
             Assert.Equal(404, unknown.StatusCode);
+            Assert.Equal(bytes, downloaded.Data.Data);
+            Assert.Equal("image/png", downloaded.Data.ContentType);
+            Assert.Equal(404, (await mediator.Send(new DownloadNonConformanceRespAttachmenttChunkCommand { Id = attachment.Id, Token = Guid.NewGuid() })).StatusCode);
         }
     }
 }

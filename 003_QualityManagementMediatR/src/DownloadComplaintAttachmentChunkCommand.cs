@@ -1,7 +1,6 @@
 using MediatR;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
-using QualityManagement.Data.CustomEntities;
 using QualityManagement.Data.Entities;
 using QualityManagement.Helper;
 using QualityManagement.Repository;
