@@ -165,6 +165,21 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task ReviewersOfSubmittedAuditsAreListedForNotificationUntilTheReview()
+        {
+            var (scope, mediator, adminId) = await AdminScopeAsync();
+            using var _ = scope;
+            var (_, audit) = await StartAuditAsync(mediator, adminId, "Store " + Guid.NewGuid());
+            await mediator.Send(new AddAuditReviewerCommand { AuditId = audit.Id, ReviewerId = adminId });
+
+            var listed = (await mediator.Send(new GetAuditReviewersForNorificationCommand())).Data.Single(c => c.AuditId == audit.Id);
+            await mediator.Send(new AddAuditReviewCommand { AuditId = audit.Id, Status = AUDIT_STATUS.Rework });
+
+            Assert.Equal((adminId, ApiFactory.AdminUserName), (listed.ReviewerId, listed.ReviewerEmail));
+            Assert.DoesNotContain((await mediator.Send(new GetAuditReviewersForNorificationCommand())).Data, c => c.AuditId == audit.Id);
+        }
+
+        [Fact]
         public async Task ResponseAttachmentIsUploadedDownloadedAndDeletedFromTheResponse()
         {
             var (scope, mediator, adminId) = await AdminScopeAsync();

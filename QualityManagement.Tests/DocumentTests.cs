@@ -193,6 +193,26 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task FileRequestDocumentsAreStoredUnderTheGivenOrTheirOwnNames()
+        {
+            Microsoft.AspNetCore.Http.IFormFile File(string name, byte[] bytes) => new Microsoft.AspNetCore.Http.FormFile(new MemoryStream(bytes), 0, bytes.Length, "files", name);
+            var request = Guid.NewGuid();
+
+            var added = await SendAsync(new AddFileRequestDocumentCommand { FileRequestId = request, Files = [File("a.txt", "first"u8.ToArray()), File("b.txt", "second"u8.ToArray())], Names = ["Invoice"] });
+            var stored = await WithScopeAsync(async services =>
+            {
+                var setting = await services.GetRequiredService<IStorageSettingRepository>().GetStorageSettingByIdOrLocal(null);
+                return await services.GetRequiredService<StorageServiceFactory>().GetStorageService(setting.StorageType).DownloadFileAsync(added.Data[1].Url, setting.JsonValue, null, null);
+            });
+
+            Assert.Equal(201, added.StatusCode);
+            Assert.Equal(["Invoice", "b.txt"], added.Data.Select(c => c.Name));
+            Assert.Equal("second", Encoding.UTF8.GetString(stored.FileBytes));
+            Assert.Equal(2, await WithScopeAsync(services => services.GetRequiredService<QMSDbContext>().FileRequestDocuments.CountAsync(c => c.FileRequestId == request)));
+            Assert.Equal(409, (await SendAsync(new AddFileRequestDocumentCommand { FileRequestId = request, Files = [] })).StatusCode);
+        }
+
+        [Fact]
         public async Task SharedLinkDownloadsTheFileOnlyWithItsPasswordAndUntilItExpires()
         {
             var document = await AddDocumentAsync(_factory, await AddFolderAsync(), "shared.txt");

@@ -266,6 +266,23 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task AnEmployeesCourseSessionsShowTheProgressAndOneIsReadById()
+        {
+            var (course, started) = await AddCourseWithSessionAsync();
+            var notStarted = (await SendAsync(new AddCourseSessionCommand { CourseId = course, Title = "Later" })).Data.Id;
+            var employee = await AddUserAsync();
+            var employeeSession = (await SendAsync(new CreateEmployeeCourseSessionCommand { EmployeeId = employee.Id, CourseSessionId = started })).Data;
+
+            var sessions = (await SendAsync(new GetEmployeeCourseSessionByCourseIdCommand { CourseId = course, EmployeeId = employee.Id })).Data;
+            var detail = (await SendAsync(new GetEmployeeCourseSessionByIdCommand { Id = employeeSession.Id })).Data;
+
+            Assert.Equal(employeeSession.Id, sessions.Single(c => c.CourseSessionId == started).EmployeeCourseSessionId);
+            Assert.Null(sessions.Single(c => c.CourseSessionId == notStarted).EmployeeCourseSessionId);
+            Assert.Equal(("Session", employee.Id), (detail.Title, detail.EmployeeId));
+            Assert.Equal(404, (await SendAsync(new GetEmployeeCourseSessionByIdCommand { Id = Guid.NewGuid() })).StatusCode);
+        }
+
+        [Fact]
         public async Task EmployeesAreSearchedByNameOrEmail()
         {
             var employee = await AddUserAsync();

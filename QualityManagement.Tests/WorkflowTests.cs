@@ -129,5 +129,24 @@ namespace QualityManagement.Tests
             Assert.NotNull(updated.Data.UpdatedAt);
             Assert.Equal(404, (await SendAsync(update)).StatusCode);
         }
+
+        [Fact]
+        public async Task CurrentInstancesAreTheActiveOnesAndTheDiagramShowsTheWorkflowsSteps()
+        {
+            var workflow = await AddWorkflowAsync();
+            var document = await AddDocumentAsync();
+            var active = await StartAsync(workflow, document);
+            var cancelled = await AddAsync(new WorkflowInstance { WorkflowId = workflow.Id, DocumentId = document.Id, Status = WorkflowInstanceStatus.Cancelled });
+            await SendAsync(new AddWorkflowStepCommand { WorkflowSteps = new() { new() { WorkflowId = workflow.Id, StepName = "Draft" }, new() { WorkflowId = workflow.Id, StepName = "Review" } } });
+
+            var current = (await SendAsync(new GetCurrentWorkflowsInstanceQuery())).Data;
+            var diagram = (await SendAsync(new GetVisualWorkflowInstanceCommand { WorkflowInstanceId = active.Id })).Data;
+
+            Assert.Equal((workflow.Name, "Manual"), current.Where(c => c.Id == active.Id).Select(c => (c.WorkflowName, c.DocumentName)).Single());
+            Assert.DoesNotContain(current, c => c.Id == cancelled.Id);
+            Assert.Equal(workflow.Name, diagram.WorkflowName);
+            Assert.Equal(new[] { "Draft", "Review" }, diagram.WorkflowSteps.Select(c => c.StepName).OrderBy(c => c));
+            Assert.Equal(404, (await SendAsync(new GetVisualWorkflowInstanceCommand { WorkflowInstanceId = Guid.NewGuid() })).StatusCode);
+        }
     }
 }

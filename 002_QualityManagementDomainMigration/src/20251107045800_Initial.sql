@@ -407,6 +407,18 @@ CREATE TABLE [EmployeeCourseSessionQuizzes] (
 GO
 
 
+CREATE TABLE [FileRequestDocuments] (
+    [Id] uniqueidentifier NOT NULL,
+    [FileRequestId] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [Url] nvarchar(max) NOT NULL,
+    [StorageSettingId] uniqueidentifier NULL,
+    [CreatedDate] datetime2 NOT NULL,
+    CONSTRAINT [PK_FileRequestDocuments] PRIMARY KEY ([Id])
+);
+GO
+
+
 CREATE TABLE [MatTableSettings] (
     [Id] uniqueidentifier NOT NULL,
     [UserId] uniqueidentifier NOT NULL,

@@ -379,6 +379,17 @@ CREATE TABLE `EmployeeCourseSessionQuizzes` (
 ) CHARACTER SET=utf8mb4;
 
 
+CREATE TABLE `FileRequestDocuments` (
+    `Id` char(36) COLLATE ascii_general_ci NOT NULL,
+    `FileRequestId` char(36) COLLATE ascii_general_ci NOT NULL,
+    `Name` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `Url` longtext CHARACTER SET utf8mb4 NOT NULL,
+    `StorageSettingId` char(36) COLLATE ascii_general_ci NULL,
+    `CreatedDate` datetime(6) NOT NULL,
+    CONSTRAINT `PK_FileRequestDocuments` PRIMARY KEY (`Id`)
+) CHARACTER SET=utf8mb4;
+
+
 CREATE TABLE `MatTableSettings` (
     `Id` char(36) COLLATE ascii_general_ci NOT NULL,
     `UserId` char(36) COLLATE ascii_general_ci NOT NULL,

@@ -94,6 +94,7 @@ namespace QualityManagement.Domain
         public DbSet<DocumentAuditTrail> DocumentAuditTrails { get; set; }
         public DbSet<DocumentShareableLink> DocumentShareableLinks { get; set; }
         public DbSet<DocumentSignature> DocumentSignatures { get; set; }
+        public DbSet<FileRequestDocument> FileRequestDocuments { get; set; }
         public DbSet<Category> Categories { get; set; }
         public DbSet<CategoryUserPermission> CategoryUserPermissions { get; set; }
         public DbSet<CategoryRolePermission> CategoryRolePermissions { get; set; }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MediatR;
 using QualityManagement.Data.Dto;
-using QualityManagement.Data.Enums;
 using QualityManagement.Data.Model;
 using QualityManagement.Helper;
 

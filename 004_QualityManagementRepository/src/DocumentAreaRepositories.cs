@@ -67,4 +67,11 @@ namespace QualityManagement.Repository
         {
         }
     }
+
+    public class FileRequestDocumentRepository : GenericRepository<Data.Entities.FileRequestDocument, QMSDbContext>, IFileRequestDocumentRepository
+    {
+        public FileRequestDocumentRepository(IUnitOfWork<QMSDbContext> uow) : base(uow)
+        {
+        }
+    }
 }

@@ -48,6 +48,10 @@ namespace QualityManagement.Repository
     {
     }
 
+    public interface IFileRequestDocumentRepository : IGenericRepository<FileRequestDocument>
+    {
+    }
+
     public interface IDocumentAuditTrailRepository : IGenericRepository<DocumentAuditTrail>
     {
         Task<DocumentAuditTrailList> GetDocumentAuditTrails(DocumentResource documentResource);

@@ -56,13 +56,26 @@ namespace QualityManagement.Data.Dto
         public List<Guid> SelectedOptionIds { get; set; } = new();
     }
 
-    /// <summary>Answer of GetEmployeeCourseSessionByCourseIdCommand, which has no handler yet.</summary>
+    /// <summary>A session of a course with the employee's progress in it (GetEmployeeCourseSessionByCourseIdCommand).</summary>
     public class EmployeeAssignedCourseSessionDto
     {
+        public Guid CourseSessionId { get; set; }
+        public string Title { get; set; }
+        public string? Description { get; set; }
+        public Guid? EmployeeCourseSessionId { get; set; }
+        public bool IsPassed { get; set; }
+        public DateTime? CompletedDate { get; set; }
     }
 
-    /// <summary>Answer of GetEmployeeCourseSessionByIdCommand, which has no handler yet.</summary>
+    /// <summary>An employee's course session with its session (GetEmployeeCourseSessionByIdCommand).</summary>
     public class EmployeeCourseSessionDetailDto
     {
+        public Guid Id { get; set; }
+        public Guid EmployeeId { get; set; }
+        public Guid CourseSessionId { get; set; }
+        public string Title { get; set; }
+        public string? Description { get; set; }
+        public bool IsPassed { get; set; }
+        public DateTime? CompletedDate { get; set; }
     }
 }

@@ -46,4 +46,15 @@ namespace QualityManagement.Data.Entities
         public Guid SignatureUserId { get; set; }
         public DateTime SignatureDate { get; set; }
     }
+
+    /// <summary>A file uploaded for a file request; Url is its name in the storage.</summary>
+    public class FileRequestDocument
+    {
+        public Guid Id { get; set; }
+        public Guid FileRequestId { get; set; }
+        public string Name { get; set; }
+        public string Url { get; set; }
+        public Guid? StorageSettingId { get; set; }
+        public DateTime CreatedDate { get; set; }
+    }
 }
