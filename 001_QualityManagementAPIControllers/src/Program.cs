@@ -79,10 +79,18 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
     });
 // A request field is required where its validator or [Required] says so, not by its nullability.
 services.AddControllers(options => options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true);
-// Sends the scheduler requests that nothing else starts.
-services.AddHostedService<ReminderBackgroundService>();
-services.AddHostedService<EmailBackgroundService>();
-services.AddHostedService<DocumentBackgroundService>();
+// The scheduler and clean-up requests that nothing else starts.
+// Reminders: the repeated (daily) and the one-time (custom date) runs fire the reminders that fall due.
+services.AddSingleton<IHostedService>(sp => new RequestSchedulerService(sp, "ReminderServiceIntervalMinutes", 60, true,
+    () => new DailyReminderServicesQuery(), () => new CustomDateReminderServicesQuery()));
+// E-mails: the course-assignment e-mails, then the queued e-mails (SendEmail rows) not yet sent.
+services.AddSingleton<IHostedService>(sp => new RequestSchedulerService(sp, "EmailServiceIntervalMinutes", 5, true,
+    () => new SendEmailSchedulerAssignCourseCommand(), () => new SendEmailSchedulerCommand()));
+// Documents: removes the permissions whose time is up, applies the documents' retention (archive or
+// delete), deletes what stayed in the archive past its retention, and reads the text of new versions.
+services.AddSingleton<IHostedService>(sp => new RequestSchedulerService(sp, "DocumentServiceIntervalMinutes", 60, false,
+    () => new CleanupExpiredPermissionsCommand(), () => new RunArchiveRetensionOnDocumentActionConfigurationCommand(),
+    () => new ArchiveRetentionDocumentBackgroundServiceCommand(), () => new AddDocumentIndexContentCommand()));
 
 var app = builder.Build();
 
