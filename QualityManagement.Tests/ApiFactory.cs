@@ -2,12 +2,14 @@ using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
+using MediatR;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using QualityManagement.Domain;
+using QualityManagement.Helper;
 
 namespace QualityManagement.Tests
 {
@@ -24,6 +26,22 @@ namespace QualityManagement.Tests
         {
             Environment.SetEnvironmentVariable("ConnectionStrings__DbConnectionString",
                 $"Server=127.0.0.1;Port=3306;Database=qms_test_{Guid.NewGuid():N};User=qms;Password=qms;");
+        }
+
+        public static readonly Guid AdminId = Guid.Parse("487ae7c1-387c-47a5-a817-5ccea61d0906");
+
+        /// <summary>Sends the request as the program does for a caller: in a scope of its own, the caller (the administrator unless given) in UserInfoToken.</summary>
+        public async Task<T> SendAsync<T>(IRequest<T> request, Guid? userId = null)
+        {
+            using var scope = Services.CreateScope();
+            scope.ServiceProvider.GetRequiredService<UserInfoToken>().Id = userId ?? AdminId;
+            return await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request);
+        }
+
+        public async Task<TResult> WithContextAsync<TResult>(Func<QMSDbContext, Task<TResult>> work)
+        {
+            using var scope = Services.CreateScope();
+            return await work(scope.ServiceProvider.GetRequiredService<QMSDbContext>());
         }
 
         public async Task<HttpResponseMessage> LoginAsync(string userName, string password) =>

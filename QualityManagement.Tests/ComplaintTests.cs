@@ -16,7 +16,7 @@ namespace QualityManagement.Tests
     [Collection("api")]
     public class ComplaintTests
     {
-        private static readonly Guid AdminId = Guid.Parse("487ae7c1-387c-47a5-a817-5ccea61d0906");
+        private static readonly Guid AdminId = ApiFactory.AdminId;
         private readonly ApiFactory _factory;
 
         public ComplaintTests(ApiFactory factory)
@@ -24,19 +24,9 @@ namespace QualityManagement.Tests
             _factory = factory;
         }
 
-        /// <summary>Sends the request as the program does for the administrator: in a scope of its own.</summary>
-        private async Task<T> SendAsync<T>(IRequest<T> request)
-        {
-            using var scope = _factory.Services.CreateScope();
-            scope.ServiceProvider.GetRequiredService<UserInfoToken>().Id = AdminId;
-            return await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request);
-        }
+        private Task<T> SendAsync<T>(IRequest<T> request) => _factory.SendAsync(request);
 
-        private async Task<TResult> WithContextAsync<TResult>(Func<QMSDbContext, Task<TResult>> work)
-        {
-            using var scope = _factory.Services.CreateScope();
-            return await work(scope.ServiceProvider.GetRequiredService<QMSDbContext>());
-        }
+        private Task<TResult> WithContextAsync<TResult>(Func<QMSDbContext, Task<TResult>> work) => _factory.WithContextAsync(work);
 
         private async Task<ComplaintDto> AddComplaintAsync(string title)
         {

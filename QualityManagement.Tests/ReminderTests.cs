@@ -14,7 +14,7 @@ namespace QualityManagement.Tests
     [Collection("api")]
     public class ReminderTests
     {
-        private static readonly Guid AdminId = Guid.Parse("487ae7c1-387c-47a5-a817-5ccea61d0906");
+        private static readonly Guid AdminId = ApiFactory.AdminId;
         private readonly ApiFactory _factory;
 
         public ReminderTests(ApiFactory factory)
@@ -22,19 +22,9 @@ namespace QualityManagement.Tests
             _factory = factory;
         }
 
-        /// <summary>Sends the request as the program does for a caller: in a scope of its own, the caller in UserInfoToken.</summary>
-        private async Task<T> SendAsync<T>(IRequest<T> request, Guid? userId = null)
-        {
-            using var scope = _factory.Services.CreateScope();
-            scope.ServiceProvider.GetRequiredService<UserInfoToken>().Id = userId ?? AdminId;
-            return await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request);
-        }
+        private Task<T> SendAsync<T>(IRequest<T> request, Guid? userId = null) => _factory.SendAsync(request, userId);
 
-        private async Task<TResult> WithContextAsync<TResult>(Func<QMSDbContext, Task<TResult>> work)
-        {
-            using var scope = _factory.Services.CreateScope();
-            return await work(scope.ServiceProvider.GetRequiredService<QMSDbContext>());
-        }
+        private Task<TResult> WithContextAsync<TResult>(Func<QMSDbContext, Task<TResult>> work) => _factory.WithContextAsync(work);
 
         private async Task<Guid> AddUserAsync()
         {

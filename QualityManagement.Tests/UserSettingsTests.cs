@@ -17,7 +17,7 @@ namespace QualityManagement.Tests
     [Collection("api")]
     public class UserSettingsTests
     {
-        private static readonly Guid AdminId = Guid.Parse("487ae7c1-387c-47a5-a817-5ccea61d0906");
+        private static readonly Guid AdminId = ApiFactory.AdminId;
         private readonly ApiFactory _factory;
 
         public UserSettingsTests(ApiFactory factory)
@@ -25,13 +25,7 @@ namespace QualityManagement.Tests
             _factory = factory;
         }
 
-        /// <summary>Sends the request as the caller that the token would name.</summary>
-        private async Task<T> SendAsync<T>(IRequest<T> request, Guid? callerId = null)
-        {
-            using var scope = _factory.Services.CreateScope();
-            scope.ServiceProvider.GetRequiredService<UserInfoToken>().Id = callerId ?? AdminId;
-            return await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request);
-        }
+        private Task<T> SendAsync<T>(IRequest<T> request, Guid? callerId = null) => _factory.SendAsync(request, callerId);
 
         private async Task<User> CreateUserAsync(string name)
         {

@@ -13,7 +13,7 @@ namespace QualityManagement.Tests
     [Collection("api")]
     public class WorkflowTests
     {
-        private static readonly Guid AdminId = Guid.Parse("487ae7c1-387c-47a5-a817-5ccea61d0906");
+        private static readonly Guid AdminId = ApiFactory.AdminId;
         private readonly ApiFactory _factory;
 
         public WorkflowTests(ApiFactory factory)
@@ -21,12 +21,7 @@ namespace QualityManagement.Tests
             _factory = factory;
         }
 
-        private async Task<T> SendAsync<T>(IRequest<T> request)
-        {
-            using var scope = _factory.Services.CreateScope();
-            scope.ServiceProvider.GetRequiredService<UserInfoToken>().Id = AdminId;
-            return await scope.ServiceProvider.GetRequiredService<IMediator>().Send(request);
-        }
+        private Task<T> SendAsync<T>(IRequest<T> request) => _factory.SendAsync(request);
 
         private async Task<T> AddAsync<T>(T entity) where T : class
         {
