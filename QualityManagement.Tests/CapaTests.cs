@@ -82,7 +82,7 @@ namespace QualityManagement.Tests
             var reviews = await client.GetFromJsonAsync<JsonElement>($"api/capareview/{id}");
             Assert.Equal("fine", Assert.Single(reviews.EnumerateArray()).GetProperty("reviewComment").GetString());
             var log = await client.GetFromJsonAsync<JsonElement>($"api/caparequsetlog?capaRequestId={id}");
-            Assert.Contains(log.EnumerateArray(), l => l.GetProperty("logStatus").GetInt32() == (int)LogStatus.Updated);
+            Assert.Contains(log.EnumerateArray(), l => l.GetProperty("logStatus").GetInt32() == (int)LogStatus.Updated && !string.IsNullOrWhiteSpace(l.GetProperty("createdByName").GetString()));
             Assert.True(await client.GetFromJsonAsync<decimal>("api/caparequest/OnTimeCapa") > 0);
             Assert.True(await client.GetFromJsonAsync<decimal>("api/caparequest/CapaClosureRate") > 0);
             var overview = await client.GetFromJsonAsync<JsonElement>("api/caparequest/CapaOverview");

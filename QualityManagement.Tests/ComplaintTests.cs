@@ -99,6 +99,9 @@ namespace QualityManagement.Tests
             var logs = await response.Content.ReadFromJsonAsync<JsonElement>();
             Assert.Equal(new[] { (int)LogStatus.NewRecord, (int)LogStatus.Updated }, logs.EnumerateArray().Select(l => l.GetProperty("logStatus").GetInt32()));
             Assert.Contains("\"totalCount\":2", response.Headers.GetValues("X-Pagination").Single());
+            var updated = await WithContextAsync(context => context.ComplaintLogs.SingleAsync(l => l.ComplaintId == complaint.Id && l.LogStatus == LogStatus.Updated));
+            Assert.Equal(AdminId, updated.CreatedBy);
+            Assert.True(updated.CreatedDate > DateTime.UtcNow.AddHours(-1));
         }
 
         [Fact]

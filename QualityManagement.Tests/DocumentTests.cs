@@ -36,20 +36,22 @@ namespace QualityManagement.Tests
         private async Task<Guid> AddFolderAsync() => (await SendAsync(new AddCategoryCommand { Name = "Folder " + Guid.NewGuid() })).Id;
 
         /// <summary>Adds a document and stores its file as the chunks given, as the upload does.</summary>
-        internal static async Task<DocumentDto> AddDocumentAsync(ApiFactory factory, Guid folderId, string name, params string[] chunks)
+        internal static Task<DocumentDto> AddDocumentAsync(ApiFactory factory, Guid folderId, string name, params string[] chunks) =>
+            AddDocumentAsync(factory, folderId, name, "txt", chunks.Select(Encoding.UTF8.GetBytes).ToArray());
+
+        internal static async Task<DocumentDto> AddDocumentAsync(ApiFactory factory, Guid folderId, string name, string extension, params byte[][] chunks)
         {
             using var scope = factory.Services.CreateScope();
             var services = scope.ServiceProvider;
             services.GetRequiredService<UserInfoToken>().Id = AdminId;
-            var added = await services.GetRequiredService<IMediator>().Send(new AddDocumentChunkCommand { Name = name, CategoryId = folderId, Extension = "txt", IsAssignToMe = true });
+            var added = await services.GetRequiredService<IMediator>().Send(new AddDocumentChunkCommand { Name = name, CategoryId = folderId, Extension = extension, IsAssignToMe = true });
             var document = await services.GetRequiredService<QMSDbContext>().Documents.FindAsync(added.Data.Id);
             var setting = await services.GetRequiredService<IStorageSettingRepository>().GetStorageSettingByIdOrLocal(null);
             var storage = services.GetRequiredService<StorageServiceFactory>().GetStorageService(setting.StorageType);
             var context = services.GetRequiredService<QMSDbContext>();
             for (var i = 0; i < chunks.Length; i++)
             {
-                var bytes = Encoding.UTF8.GetBytes(chunks[i]);
-                var upload = await storage.UploadFileChunkAsync(new Microsoft.AspNetCore.Http.FormFile(new MemoryStream(bytes), 0, bytes.Length, "file", name), setting, "txt", document.Key, document.IV);
+                var upload = await storage.UploadFileChunkAsync(new Microsoft.AspNetCore.Http.FormFile(new MemoryStream(chunks[i]), 0, chunks[i].Length, "file", name), setting, extension, document.Key, document.IV);
                 context.DocumentChunks.Add(new DocumentChunk { DocumentVersionId = added.Data.DocumentVersionId.Value, ChunkIndex = i, Url = upload.FileName });
             }
             await context.SaveChangesAsync();
@@ -82,6 +84,7 @@ namespace QualityManagement.Tests
             Assert.Equal([0, 1], chunks.Data.Select(c => c.ChunkIndex));
             Assert.True(isChunk.Data);
             Assert.Equal("first part, second part", Encoding.UTF8.GetString(download.Data.Data));
+            Assert.Equal("text/plain", download.Data.ContentType);
             Assert.Equal("second part", Encoding.UTF8.GetString(Convert.FromBase64String(secondChunk.Data.Data)));
             Assert.Equal(404, (await SendAsync(new GetDocumentChunkCommand { DocumentVersionId = document.DocumentVersionId.Value, ChunkIndex = 2 })).StatusCode);
             Assert.Equal(404, (await SendAsync(new GetDocumentQuery { Id = Guid.NewGuid() })).StatusCode);
@@ -262,12 +265,17 @@ namespace QualityManagement.Tests
             var word = "zebra" + Guid.NewGuid().ToString("N");
             var document = await AddDocumentAsync(_factory, folderId, "animals.txt", "A quick ", word + " jumps.");
             await AddDocumentAsync(_factory, folderId, "other.txt", "nothing here");
+            // A picture of the word made into a PDF by LibreOffice: a scan whose page image is a JPEG.
+            var scanPdf = await new LibreOfficeService().ConvertDocToPdfAsync(await File.ReadAllBytesAsync("scan.png"), "scan.png", await WithScopeAsync(s => Task.FromResult(s.GetRequiredService<PathHelper>().libreOfficePath)));
+            var scan = await AddDocumentAsync(_factory, folderId, "scan.pdf", "pdf", scanPdf);
 
             var indexed = await SendAsync(new AddDocumentIndexContentCommand());
             var found = await SendAsync(new DeepSearchCommand { SearchQuery = word + " jumps" });
 
             Assert.True(indexed);
+            Assert.Contains("/DCTDecode", Encoding.ASCII.GetString(scanPdf));
             Assert.Equal([document.Id], found.Data.Select(c => c.Id));
+            Assert.Equal([scan.Id], (await SendAsync(new DeepSearchCommand { SearchQuery = "quokka" })).Data.Select(c => c.Id));
             Assert.True((await WithScopeAsync(s => s.GetRequiredService<QMSDbContext>().Documents.FindAsync(document.Id).AsTask())).IsAddedPageIndxing);
         }
 

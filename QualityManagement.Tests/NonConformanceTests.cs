@@ -83,7 +83,7 @@ namespace QualityManagement.Tests
             Assert.Equal("Missing screw", stored.GetProperty("title").GetString());
             Assert.Equal((int)NonConformanceStatus.Closed, stored.GetProperty("status").GetInt32());
             var log = await client.GetFromJsonAsync<JsonElement>($"api/nonconformancelog?nonConformanceId={id}");
-            Assert.Contains(log.EnumerateArray(), l => l.GetProperty("logStatus").GetInt32() == (int)LogStatus.Edit && l.GetProperty("title").GetString() == "Missing screw");
+            Assert.Contains(log.EnumerateArray(), l => l.GetProperty("logStatus").GetInt32() == (int)LogStatus.Edit && l.GetProperty("title").GetString() == "Missing screw" && !string.IsNullOrWhiteSpace(l.GetProperty("createdByName").GetString()));
             Assert.Equal(HttpStatusCode.NotFound, missing.StatusCode);
         }
 
@@ -155,10 +155,11 @@ namespace QualityManagement.Tests
             scope.ServiceProvider.GetRequiredService<UserInfoToken>().Id = adminId;
 
             var updated = await mediator.Send(new UpdateNonConformanceResponseCommand { Id = response.Id, Title = "Replace <seal>", ResponsiblePersonId = adminId });
-            var read = await mediator.Send(new GetNonConformanceResponseCommand { Id = response.Id });
+            var read = await _factory.SendAsync(new GetNonConformanceResponseCommand { Id = response.Id });
 
             Assert.Equal(200, updated.StatusCode);
             Assert.Equal(adminId, read.Data.ResponsiblePersonId);
+            Assert.False(string.IsNullOrWhiteSpace(read.Data.ResponsiblePersonName));
             Assert.True(await context.SendEmails.AnyAsync(e => e.Subject == "Non-Conformance Response Assignment Notification" && e.Message.Contains("Replace &lt;seal&gt;")));
             Assert.True(await context.UserNotifications.AnyAsync(n => n.ReferenceId == response.Id));
             Assert.Equal(404, (await mediator.Send(new GetNonConformanceResponseCommand { Id = Guid.NewGuid() })).StatusCode);

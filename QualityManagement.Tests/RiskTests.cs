@@ -72,10 +72,12 @@ namespace QualityManagement.Tests
         [Fact]
         public async Task RiskIsReadAndDeleted()
         {
-            var risk = await AddRiskAsync();
+            var risk = await AddRiskAsync(null, RiskStatusEnum.Open);
 
             var read = await SendAsync(new GetRiskCommand { Id = risk.Id });
             Assert.Equal("Supplier delay", read.Data.Title);
+            Assert.StartsWith("Category ", read.Data.RiskCategoryName);
+            Assert.Equal("Control", Assert.Single(read.Data.RiskControls).Title);
             Assert.Equal(200, (await SendAsync(new DeleteRiskCommand { Id = risk.Id })).StatusCode);
             Assert.Equal(404, (await SendAsync(new GetRiskCommand { Id = risk.Id })).StatusCode);
             Assert.Equal(404, (await SendAsync(new DeleteRiskCommand { Id = risk.Id })).StatusCode);

@@ -105,13 +105,13 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
-        public async Task InstanceIsFoundByDocumentOrWorkflowAndItsStatusUpdated()
+        public async Task InstanceIsFoundByIdOrWorkflowAndItsStatusUpdated()
         {
             var workflow = await AddWorkflowAsync();
             var document = await AddDocumentAsync();
             var instance = await StartAsync(workflow, document);
 
-            Assert.Equal(instance.Id, (await SendAsync(new GetWorkflowInstanceQuery { Id = document.Id })).Data.Id);
+            Assert.Equal(instance.Id, (await SendAsync(new GetWorkflowInstanceQuery { Id = instance.Id })).Data.Id);
             Assert.Equal(409, (await SendAsync(new GetWorkflowInstanceQuery { Id = Guid.NewGuid() })).StatusCode);
             Assert.True((await SendAsync(new GetWorkflowInstanceByWorkflowIdQuery { WorkflowId = workflow.Id })).Data);
             Assert.Equal(409, (await SendAsync(new GetWorkflowInstanceByWorkflowIdQuery { WorkflowId = Guid.NewGuid() })).StatusCode);

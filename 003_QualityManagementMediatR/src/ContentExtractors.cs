@@ -31,10 +31,8 @@ namespace QualityManagement.MediatR
                 {
                     foreach (var image in page.GetImages())
                     {
-                        if (image.TryGetPng(out var png))
-                        {
-                            result.AppendLine(ContentExtractorText.ExtractTextBytes(tessdataPath, tessLang, png));
-                        }
+                        // No PNG of a JPEG-compressed scan: its own bytes are an image that Tesseract reads.
+                        result.AppendLine(ContentExtractorText.ExtractTextBytes(tessdataPath, tessLang, image.TryGetPng(out var png) ? png : image.RawBytes.ToArray()));
                     }
                 }
                 else

@@ -32,7 +32,7 @@ public class GetNonConformanceResponseCommandHandler : IRequestHandler<GetNonCon
         {
             // Attachments are eagerly included so the mapped DTO carries them; without the include
             // the attachment collection would not be loaded.
-            var entity = await _nonConformanceResponseRepository.AllIncluding(c=>c.NonConformanceRespAttachments).Where(c => c.Id == request.Id).FirstOrDefaultAsync();
+            var entity = await _nonConformanceResponseRepository.AllIncluding(c=>c.NonConformanceRespAttachments, c => c.ResponseType, c => c.ResponsiblePerson, c => c.VerifiedBy).Where(c => c.Id == request.Id).FirstOrDefaultAsync();
             if (entity == null)
             {
                 // An unknown id returns 404 with no message.

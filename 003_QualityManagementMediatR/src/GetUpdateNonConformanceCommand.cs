@@ -41,7 +41,7 @@ public class UpdateNonConformanceCommandValidator : AbstractValidator<UpdateNonC
 public class UpdateNonConformanceCommandHandler(INonConformanceRepository _nonConformanceRepository,
     INonConformanceLogRepository _nonConformanceLogRepository,
     IMapper _mapper, ILogger<UpdateNonConformanceCommandHandler> _logger,
-    IUnitOfWork<QMSDbContext> _uow) :
+    IUnitOfWork<QMSDbContext> _uow, UserInfoToken _userInfoToken) :
     IRequestHandler<UpdateNonConformanceCommand, ServiceResponse<NonConformanceDto>>
 {
     private INonConformanceRepository _nonConformanceRepository = _nonConformanceRepository;
@@ -63,6 +63,7 @@ public class UpdateNonConformanceCommandHandler(INonConformanceRepository _nonCo
             _mapper.Map(request, existEntity);
             NonConformanceLog nonConformanceLog = _mapper.Map<NonConformanceLog>(existEntity);
             nonConformanceLog.Id = Guid.NewGuid();
+            nonConformanceLog.CreatedBy = _userInfoToken.Id;
             nonConformanceLog.LogStatus = LogStatus.Edit;
 
             _nonConformanceRepository.Update(existEntity);

@@ -22,7 +22,7 @@ namespace QualityManagement.MediatR
 
         public async Task<ServiceResponse<WorkflowInstanceDto>> Handle(GetWorkflowInstanceQuery request, CancellationToken cancellationToken)
         {
-            var _data = await _workflowInstanceRepository.All.FirstOrDefaultAsync(w => w.DocumentId == request.Id);
+            var _data = await _workflowInstanceRepository.All.FirstOrDefaultAsync(w => w.Id == request.Id);
             if (_data == null)
             {
                 return ServiceResponse<WorkflowInstanceDto>.Return409("Not found");

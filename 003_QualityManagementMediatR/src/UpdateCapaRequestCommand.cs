@@ -36,6 +36,7 @@ namespace QualityManagement.MediatR
         private ILogger<QMSDbContext> _logger;
         private readonly ICapaActionRepository _capaActionRepository;
         private readonly ICapaReviewRepository _capaReviewRepository;
+        private readonly UserInfoToken _userInfoToken;
 
         public UpdateCapaRequestCommandHandler(ICapaRequestRepository _capaRequestRepository, ICapaRequestLogRepository _capaRequestLogRepository, UserInfoToken userInfoToken, IUserRepository _userRepository, IMapper _mapper, IUnitOfWork<QMSDbContext> _uow, ILogger<QMSDbContext> _logger, ICapaActionRepository _capaActionRepository, ICapaReviewRepository _capaReviewRepository)
         {
@@ -47,6 +48,7 @@ namespace QualityManagement.MediatR
             this._logger = _logger;
             this._capaActionRepository = _capaActionRepository;
             this._capaReviewRepository = _capaReviewRepository;
+            this._userInfoToken = userInfoToken;
         }
 
         public async Task<ServiceResponse<CapaRequestDto>> Handle(UpdateCapaRequestCommand request, CancellationToken cancellationToken)
@@ -85,6 +87,7 @@ namespace QualityManagement.MediatR
 
                 var log = _mapper.Map<CapaRequestLog>(is_exist);
                 log.Id=Guid.NewGuid();
+                log.CreatedBy = _userInfoToken.Id;
                 log.LogStatus = LogStatus.Updated;
                 _capaRequestRepository.Update(is_exist);
                 _capaRequestLogRepository.Add(log);

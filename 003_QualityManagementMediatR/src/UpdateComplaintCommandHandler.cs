@@ -153,6 +153,8 @@ namespace QualityManagement.MediatR
                 // A fresh id keeps the log row from reusing the complaint's id copied by the
                 // mapper.
                 complaintLogEntity.Id = Guid.NewGuid();
+                complaintLogEntity.CreatedDate = DateTime.UtcNow;
+                complaintLogEntity.CreatedBy = _userInfoToken.Id;
                 complaintLogEntity.LogStatus = LogStatus.Updated;
                 _complaintRepository.Update(entity);
                 // Update and log are saved together by the single SaveAsync below.

@@ -36,10 +36,10 @@ namespace QualityManagement.MediatR.RiskManagement
         {
             try
             {
-                // No Include is used here, so navigation properties such as category, assignee and
-                // creator are left unloaded unless the repository loads them itself; whatever the
-                // mapper reads from them may come out empty.
-                var record = await _riskRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
+                var record = await _riskRepository.AllIncluding(c => c.RiskCategory, c => c.AssignedTo, c => c.CreatedUser)
+                    .Include(c => c.RiskControls).ThenInclude(c => c.ResponsibleBy)
+                    .Include(c => c.RiskReviews).ThenInclude(c => c.Reviewer)
+                    .Where(c => c.Id == request.Id).FirstOrDefaultAsync();
                 if (record == null)
                 {
                     return ServiceResponse<RiskDto>.Return404(" risk not found");
