@@ -104,13 +104,16 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
-        public async Task ReminderUpdatedToOneTimeFiresOnItsDayOnlyOnce()
+        public async Task ReminderUpdatedToOneTimeFiresOnItsDayOnlyOnceAndIsEmailed()
         {
+            using var smtp = new TrainingTests.SmtpServer();
+            Assert.True(await TrainingTests.EventuallyAsync(smtp.ListensAsync));
             var userId = await AddUserAsync();
+            var email = await WithContextAsync(context => context.Users.Where(u => u.Id == userId).Select(u => u.Email).SingleAsync());
             var reminder = await AddReminderAsync("Made one-time", userId, r => { r.IsRepeated = true; r.Frequency = Frequency.Weekly; r.StartDate = DateTime.Now.AddDays(-30); });
             await SendAsync(new UpdateReminderCommand
             {
-                Id = reminder.Id, Subject = "Made one-time", Message = "today", StartDate = DateTime.Now, IsRepeated = false,
+                Id = reminder.Id, Subject = "Made one-time", Message = "today", StartDate = DateTime.Now, IsRepeated = false, IsEmailNotification = true,
                 ReminderUsers = { new ReminderUserDto { UserId = userId } }
             });
 
@@ -118,6 +121,16 @@ namespace QualityManagement.Tests
             Assert.True(await SendAsync(new CustomDateReminderServicesQuery()));
 
             Assert.Equal("Made one-time", Assert.Single(await NotificationSubjectsAsync(userId)));
+            Assert.Single(await WithContextAsync(context => context.SendEmails.Where(e => e.Email == email).ToListAsync()));
+            await WithContextAsync(async context =>
+            {
+                await context.EmailSMTPSettings.ForEachAsync(s => s.IsDefault = false);
+                return await context.SaveChangesAsync();
+            });
+            await SendAsync(new AddEmailSMTPSettingCommand { Host = "127.0.0.1", Port = smtp.Port, EmailServerUserName = "reminders@qms.local", EmailServerPassword = "" });
+            Assert.True(await SendAsync(new SendEmailSchedulerCommand()));
+            Assert.True(await TrainingTests.EventuallyAsync(() => Task.FromResult(smtp.Received.Contains($"To: {email}"))));
+            Assert.Contains("Subject: Made one-time", smtp.Received);
         }
 
         [Fact]

@@ -106,13 +106,18 @@ namespace QualityManagement.Tests
             var course = await AddCourseAsync();
             var first = await SendAsync(new AddCourseSessionCommand { CourseId = course, Title = "Intro" });
             var second = (await SendAsync(new AddCourseSessionCommand { CourseId = course, Title = "Practice" })).Data;
+            await SendAsync(new CreateQuizQuestionCommand { CourseSessionId = second.Id, QuestionText = "Done?", QuizQuestionOptions = [Option("Yes", true)] });
 
             Assert.Equal(200, first.StatusCode);
             Assert.Equal(409, (await SendAsync(new AddCourseSessionCommand { CourseId = course, Title = "INTRO" })).StatusCode);
             Assert.Equal(409, (await SendAsync(new UpdateCourseSessionCommand { Id = second.Id, CourseId = course, Title = "intro" })).StatusCode);
             Assert.Equal("Exercises", (await SendAsync(new UpdateCourseSessionCommand { Id = second.Id, CourseId = course, Title = "Exercises", Description = "Hands on" })).Data.Title);
-            Assert.Equal("Hands on", (await SendAsync(new GetCourseSessionCommand { Id = second.Id })).Data.Description);
-            Assert.Equal(new[] { "Exercises", "Intro" }, (await SendAsync(new GetCourseSessionByCourseCommand { CourseId = course })).Select(s => s.Title).Order());
+            var stored = (await SendAsync(new GetCourseSessionCommand { Id = second.Id })).Data;
+            Assert.Equal(("Hands on", true), (stored.Description, stored.HasQuiz));
+            Assert.StartsWith("Course ", stored.CourseName);
+            var listed = await SendAsync(new GetCourseSessionByCourseCommand { CourseId = course });
+            Assert.Equal(new[] { ("Exercises", true), ("Intro", false) }, listed.Select(s => (s.Title, s.HasQuiz)).Order());
+            Assert.All(listed, s => Assert.Equal(stored.CourseName, s.CourseName));
 
             Assert.Equal(200, (await SendAsync(new DeleteCourseSessionCommand { Id = first.Data.Id })).StatusCode);
             Assert.Equal(404, (await SendAsync(new DeleteCourseSessionCommand { Id = first.Data.Id })).StatusCode);
@@ -181,6 +186,7 @@ namespace QualityManagement.Tests
             var client = await _factory.ClientForAsync();
             var (course, session) = await AddCourseWithSessionAsync();
             var media = await AddMediaAsync(session);
+            var laterMedia = await AddMediaAsync((await SendAsync(new AddCourseSessionCommand { CourseId = course, Title = "Later" })).Data.Id);
             var employee = await AddUserAsync();
             var assignment = new { courseId = course, employeeIds = new[] { employee.Id, AdminId } };
 
@@ -191,19 +197,23 @@ namespace QualityManagement.Tests
             Assert.Equal(2, (await employees.Content.ReadFromJsonAsync<JsonElement>()).GetArrayLength());
             Assert.Contains((await client.GetFromJsonAsync<JsonElement>("api/EmployeeCourse/assignedCourses?pageSize=1000")).EnumerateArray(), c => c.GetProperty("employeeId").GetGuid() == employee.Id);
             var mine = (await client.GetFromJsonAsync<JsonElement>($"api/EmployeeCourse/{AdminId}")).EnumerateArray().Single(c => c.GetProperty("courseId").GetGuid() == course);
+            Assert.Contains((await client.GetFromJsonAsync<JsonElement>("api/EmployeeCourse/my-courses/pending")).EnumerateArray(), c => c.GetProperty("courseId").GetGuid() == course);
+            Assert.Equal(2, (await client.GetFromJsonAsync<JsonElement>($"api/EmployeeCourse/{course}/counts")).GetProperty("coursesPendingCount").GetInt32());
             var id = mine.GetProperty("id").GetGuid();
             var detail = await _factory.CreateClient().GetFromJsonAsync<JsonElement>($"api/EmployeeCourse/link/{mine.GetProperty("link").GetString()}");
-            Assert.Equal(session, detail.GetProperty("courseSessions")[0].GetProperty("id").GetGuid());
+            Assert.Contains(detail.GetProperty("courseSessions").EnumerateArray(), s => s.GetProperty("id").GetGuid() == session);
             Assert.Equal(HttpStatusCode.NotFound, (await _factory.CreateClient().GetAsync("api/EmployeeCourse/link/unknown")).StatusCode);
             Assert.Equal(HttpStatusCode.Conflict, (await client.GetAsync($"api/EmployeeCourse/{id}/download-certificate")).StatusCode);
 
             Assert.True((await SendAsync(new MarkSessionMediaAsReadCommand { MediaId = media, EmployeeCourseId = id })).Success);
+            Assert.Equal(EmployeeCourseStatus.InProgress, (await EmployeeCourseAsync(course, AdminId)).Status);
+            await SendAsync(new MarkSessionMediaAsReadCommand { MediaId = laterMedia, EmployeeCourseId = id });
 
             Assert.Equal(EmployeeCourseStatus.Completed, (await EmployeeCourseAsync(course, AdminId)).Status);
             var counts = await client.GetFromJsonAsync<JsonElement>($"api/EmployeeCourse/{course}/counts");
             Assert.Equal(1, counts.GetProperty("coursesCompleteCount").GetInt32());
             var completed = (await client.GetFromJsonAsync<JsonElement>("api/EmployeeCourse/my-courses/completed")).EnumerateArray().Single(c => c.GetProperty("courseId").GetGuid() == course);
-            Assert.Equal(1, completed.GetProperty("totalCompletedSessionCount").GetInt32());
+            Assert.Equal(2, completed.GetProperty("totalCompletedSessionCount").GetInt32());
             await Assert.AllAsync(new[] { "in-progress", "pending" }, async list => Assert.DoesNotContain((await client.GetFromJsonAsync<JsonElement>($"api/EmployeeCourse/my-courses/{list}")).EnumerateArray(), c => c.GetProperty("courseId").GetGuid() == course));
             var certificate = await client.GetAsync($"api/EmployeeCourse/{id}/download-certificate");
             Assert.Equal("application/pdf", certificate.Content.Headers.ContentType.MediaType);
@@ -215,6 +225,7 @@ namespace QualityManagement.Tests
         public async Task QuizAnswersAreScoredAgainstTheCorrectOptionsAndThePassingScore()
         {
             var (course, session) = await AddCourseWithSessionAsync();
+            var laterMedia = await AddMediaAsync((await SendAsync(new AddCourseSessionCommand { CourseId = course, Title = "Later" })).Data.Id);
             var questions = new List<QuizQuestionDto>();
             foreach (var text in new[] { "One?", "Two?" })
             {
@@ -234,11 +245,15 @@ namespace QualityManagement.Tests
             var passed = (await SendAsync(Answers())).Data;
             Assert.True(passed.IsPassed);
             Assert.Equal(50, passed.ScorePercentage);
+            Assert.Equal(EmployeeCourseStatus.Pending, (await EmployeeCourseAsync(course, employee.Id)).Status);
+            await SendAsync(new MarkSessionMediaAsReadCommand { MediaId = laterMedia, EmployeeCourseId = (await EmployeeCourseAsync(course, employee.Id)).Id });
             Assert.Equal(EmployeeCourseStatus.Completed, (await EmployeeCourseAsync(course, employee.Id)).Status);
 
             await SendAsync(new SaveCourseSessionQuizCommand { CourseSessionId = session, PassingScore = 2 });
             Assert.False((await SendAsync(Answers())).Data.IsPassed);
             Assert.Equal(EmployeeCourseStatus.Pending, (await EmployeeCourseAsync(course, employee.Id)).Status);
+            var pending = (await _factory.SendAsync(new GetEmployeeAsignAllPendingCoursesCommand(), employee.Id)).Data.Single(c => c.CourseId == course);
+            Assert.Equal((2, 1), (pending.TotalSessionCount, pending.TotalCompletedSessionCount));
             Assert.Equal(409, (await SendAsync(new CreateEmployeeCourseSessionQuizAnswerCommand { Link = "unknown", CourseSessionId = session })).StatusCode);
             Assert.Equal(204, (await SendAsync(new DeleteCourseCommand { Id = course })).StatusCode);
         }
@@ -260,14 +275,18 @@ namespace QualityManagement.Tests
         public async Task AnEmployeesCourseSessionsShowTheProgressAndOneIsReadById()
         {
             var (course, started) = await AddCourseWithSessionAsync();
+            var media = await AddMediaAsync(started);
             var notStarted = (await SendAsync(new AddCourseSessionCommand { CourseId = course, Title = "Later" })).Data.Id;
             var employee = await AddUserAsync();
+            await SendAsync(new AssignCourseToEmployeeCommand { CourseId = course, EmployeeIds = [employee.Id] });
             var employeeSession = (await SendAsync(new CreateEmployeeCourseSessionCommand { EmployeeId = employee.Id, CourseSessionId = started })).Data;
+            await SendAsync(new MarkSessionMediaAsReadCommand { MediaId = media, EmployeeCourseId = (await EmployeeCourseAsync(course, employee.Id)).Id });
 
             var sessions = (await SendAsync(new GetEmployeeCourseSessionByCourseIdCommand { CourseId = course, EmployeeId = employee.Id })).Data;
             var detail = (await SendAsync(new GetEmployeeCourseSessionByIdCommand { Id = employeeSession.Id })).Data;
 
-            Assert.Equal(employeeSession.Id, sessions.Single(c => c.CourseSessionId == started).EmployeeCourseSessionId);
+            var passed = sessions.Single(c => c.CourseSessionId == started);
+            Assert.Equal((employeeSession.Id, true), (passed.EmployeeCourseSessionId, passed.IsPassed));
             Assert.Null(sessions.Single(c => c.CourseSessionId == notStarted).EmployeeCourseSessionId);
             Assert.Equal(("Session", employee.Id), (detail.Title, detail.EmployeeId));
             Assert.Equal(404, (await SendAsync(new GetEmployeeCourseSessionByIdCommand { Id = Guid.NewGuid() })).StatusCode);
@@ -314,15 +333,17 @@ namespace QualityManagement.Tests
             {
                 await context.EmployeeCourses.Where(c => c.EmployeeId != employee.Id).ExecuteUpdateAsync(c => c.SetProperty(e => e.EmailStatus, EmailStatus.Sent));
                 await context.EmailSMTPSettings.ForEachAsync(s => s.IsDefault = false);
-                context.EmailSMTPSettings.Add(new EmailSMTPSetting { Host = "127.0.0.1", Port = smtp.Port, EmailServerUserName = "", EmailServerPassword = "", FromEmail = "training@qms.local", FromName = "Training", IsDefault = true });
                 return await context.SaveChangesAsync();
             });
+            Assert.True((await SendAsync(new AddEmailSMTPSettingCommand { Host = "127.0.0.1", Port = smtp.Port, EmailServerUserName = "training@qms.local", EmailServerPassword = "" })).Data.IsDefault);
 
             Assert.True(await SendAsync(new SendEmailSchedulerAssignCourseCommand()));
 
             Assert.Equal(EmailStatus.Sent, (await EmployeeCourseAsync(course, employee.Id)).EmailStatus);
             Assert.True(await EventuallyAsync(() => Task.FromResult(smtp.Received.Contains($"To: {employee.Email}"))));
             Assert.Contains("Subject: Training Assignment Notification", smtp.Received);
+            Assert.Contains("From: training@qms.local", smtp.Received);
+            Assert.Contains($"http://127.0.0.1:4200/course/{(await EmployeeCourseAsync(course, employee.Id)).Link}", smtp.Received.Replace("=\n", ""));
         }
 
         [Fact]
@@ -346,7 +367,7 @@ namespace QualityManagement.Tests
         }
 
         /// <summary>Debian's python3-aiosmtpd on a free loopback port; it prints each message it receives.</summary>
-        private sealed class SmtpServer : IDisposable
+        internal sealed class SmtpServer : IDisposable
         {
             private readonly Process _process;
             private readonly StringBuilder _received = new();
@@ -388,7 +409,7 @@ namespace QualityManagement.Tests
         }
 
         /// <summary>Whether the condition comes true within five seconds.</summary>
-        private static async Task<bool> EventuallyAsync(Func<Task<bool>> condition)
+        internal static async Task<bool> EventuallyAsync(Func<Task<bool>> condition)
         {
             for (var i = 0; i < 50 && !await condition(); i++)
             {

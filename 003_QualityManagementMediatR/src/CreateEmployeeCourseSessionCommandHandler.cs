@@ -19,13 +19,15 @@ namespace QualityManagement.MediatR
         private IUnitOfWork<QMSDbContext> unitOfWork;
         private ILogger<CreateEmployeeCourseSessionCommandHandler> logger;
         private IMapper mapper;
+        private IEmployeeCourseRepository employeeCourseRepository;
 
-        public CreateEmployeeCourseSessionCommandHandler(IEmployeeCourseSessionRepository employeeCourseSessionRepository, IUnitOfWork<QMSDbContext> unitOfWork, ILogger<CreateEmployeeCourseSessionCommandHandler> logger, IMapper mapper, ICourseSessionQuizRepository courseSessionQuizRepository)
+        public CreateEmployeeCourseSessionCommandHandler(IEmployeeCourseSessionRepository employeeCourseSessionRepository, IUnitOfWork<QMSDbContext> unitOfWork, ILogger<CreateEmployeeCourseSessionCommandHandler> logger, IMapper mapper, ICourseSessionQuizRepository courseSessionQuizRepository, IEmployeeCourseRepository employeeCourseRepository)
         {
             this.employeeCourseSessionRepository = employeeCourseSessionRepository;
             this.unitOfWork = unitOfWork;
             this.logger = logger;
             this.mapper = mapper;
+            this.employeeCourseRepository = employeeCourseRepository;
         }
 
         public async Task<ServiceResponse<EmployeeCourseSessionDto>> Handle(CreateEmployeeCourseSessionCommand request, CancellationToken cancellationToken)
@@ -43,7 +45,7 @@ namespace QualityManagement.MediatR
                     {
                         EmployeeId = request.EmployeeId,
                         CourseSessionId = request.CourseSessionId,
-
+                        EmployeeCourseId = await employeeCourseRepository.All.Where(c => c.EmployeeId == request.EmployeeId && c.Course.CourseSessions.Any(s => s.Id == request.CourseSessionId)).Select(c => (Guid?)c.Id).FirstOrDefaultAsync(cancellationToken)
                     };
 
                     employeeCourseSessionRepository.Add(employeeCourseSession);

@@ -150,7 +150,7 @@ namespace QualityManagement.MediatR
                 int courseSessionCount = employeeCourse.EmployeeCourseSessions.Count;
                 
 
-                if (employeeCourse.EmployeeCourseSessions.All(s => s.IsPassed))
+                if (courseSessionCount == courseSessionCompleted && employeeCourse.EmployeeCourseSessions.All(s => s.IsPassed))
                 {
                     employeeCourse.Status = EmployeeCourseStatus.Completed;
                     employeeCourse.CompletedDate = DateTime.UtcNow;

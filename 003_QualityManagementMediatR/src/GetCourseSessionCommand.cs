@@ -1,5 +1,6 @@
 using AutoMapper;
 using MediatR;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using QualityManagement.Data;
 using QualityManagement.Data.Dto;
@@ -13,7 +14,7 @@ namespace QualityManagement.MediatR
         public Guid Id { get; set; }
     }
     /// <summary>
-    /// Looks up one course session by Id and maps it to a DTO.
+    /// Looks up one course session by Id, with its course and quiz, and maps it to a DTO.
     /// </summary>
     public class GetCourseSessionCommandHandler :
  IRequestHandler<GetCourseSessionCommand, ServiceResponse<CourseSessionDto>>
@@ -32,7 +33,7 @@ namespace QualityManagement.MediatR
         {
             try
             {
-                CourseSession? courseSession = await _courseSessionRepository.FindAsync(request.Id);
+                CourseSession? courseSession = await _courseSessionRepository.AllIncluding(c => c.Course, c => c.CourseSessionQuiz).FirstOrDefaultAsync(c => c.Id == request.Id);
                 // A missing session gives 404 rather than a null result.
                 if (courseSession is null)
                 {

@@ -40,7 +40,7 @@ public class GetEmployeeAsignAllPendingCoursesCommandHandler : IRequestHandler<G
             foreach (var item in model)
             {
                 item.TotalSessionCount = item.Course?.CourseSessions?.Count ?? 0;
-                item.TotalCompletedSessionCount = item.EmployeeCourseSessions?.Count ?? 0;
+                item.TotalCompletedSessionCount = item.EmployeeCourseSessions?.Count(s => s.IsPassed) ?? 0;
             }
             return ServiceResponse<List<EmployeeCourseDto>>.ReturnResultWith200(model);
 

@@ -11,15 +11,18 @@ namespace QualityManagement.Repository
     public class ReminderSchedulerRepository : GenericRepository<ReminderScheduler, QMSDbContext>, IReminderSchedulerRepository
     {
         private readonly UserInfoToken _userInfoToken;
+        private readonly ISendEmailRepository _sendEmailRepository;
 
-        public ReminderSchedulerRepository(IUnitOfWork<QMSDbContext> uow, UserInfoToken _userInfoToken) : base(uow)
+        public ReminderSchedulerRepository(IUnitOfWork<QMSDbContext> uow, UserInfoToken _userInfoToken, ISendEmailRepository _sendEmailRepository) : base(uow)
         {
             this._userInfoToken = _userInfoToken;
+            this._sendEmailRepository = _sendEmailRepository;
         }
 
         /// <summary>
         /// Fires the reminders: one notification for each of their users, and saves them. A user who
-        /// got the reminder today already gets no second one, so the runs may repeat within a day.
+        /// got the reminder today already gets no second one, so the runs may repeat within a day. A
+        /// reminder with IsEmailNotification also queues an e-mail to each user it notifies.
         /// </summary>
         public async Task<bool> AddMultiReminder(List<Reminder> reminders)
         {
@@ -39,6 +42,19 @@ namespace QualityManagement.Repository
                 .Where(n => !sentToday.Any(s => s.ReminderId == n.ReminderId && s.UserId == n.UserId))
                 .ToList();
             AddRange(notifications);
+            var emailReminders = reminders.Where(r => r.IsEmailNotification).ToDictionary(r => r.Id);
+            var emailed = notifications.Where(n => emailReminders.ContainsKey(n.ReminderId)).ToList();
+            var userIds = emailed.Select(n => n.UserId).ToList();
+            var users = await Context.Users.Where(u => userIds.Contains(u.Id) && u.Email != null).ToDictionaryAsync(u => u.Id);
+            _sendEmailRepository.AddRange(emailed.Where(n => users.ContainsKey(n.UserId)).Select(n => new SendEmail
+            {
+                Email = users[n.UserId].Email,
+                ToName = users[n.UserId].FirstName + " " + users[n.UserId].LastName,
+                Subject = n.Subject,
+                Message = n.Message,
+                CreatedBy = emailReminders[n.ReminderId].CreatedBy,
+                CreatedDate = DateTime.UtcNow
+            }).ToList());
             return await Context.SaveChangesAsync() >= 0;
         }
 

@@ -79,10 +79,11 @@ namespace QualityManagement.Data
 
 namespace QualityManagement.Data.Entities
 {
+    /// <summary>A course just assigned and one whose quiz was failed are both Pending, the same value as Assigned.</summary>
     public enum EmployeeCourseStatus
     {
         Assigned = 0,
-        Pending = 1,
+        Pending = Assigned,
         InProgress = 2,
         Completed = 3
     }

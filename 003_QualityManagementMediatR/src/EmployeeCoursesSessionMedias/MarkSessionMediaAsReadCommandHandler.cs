@@ -133,8 +133,9 @@ namespace QualityManagement.MediatR.EmployeeCoursesSessionMedias
                 return ServiceResponse<bool>.ReturnSuccess();
             }
 
-            //update employee course status 
-            if (await _employeeCourseSessionRepository.All.Where(s => s.EmployeeCourseId == employeeCourse.Id).AllAsync(s => s.IsPassed, cancellationToken))
+            //update employee course status: completed when every session of the course is passed
+            var courseSessionCount = await _employeeCourseRepository.All.Where(c => c.Id == employeeCourse.Id).Select(c => c.Course.CourseSessions.Count).FirstAsync(cancellationToken);
+            if (await _employeeCourseSessionRepository.All.CountAsync(s => s.EmployeeCourseId == employeeCourse.Id && s.IsPassed, cancellationToken) == courseSessionCount)
             {
                 employeeCourse.Status = EmployeeCourseStatus.Completed;
                 employeeCourse.CompletedDate = DateTime.UtcNow;

@@ -73,7 +73,7 @@ namespace QualityManagement.MediatR.ReminderServices
                             {
                                 UserName = emailSMTPSetting.EmailServerUserName,
                                 Password = emailSMTPSetting.EmailServerPassword, //Email Password
-                                FromAddress = emailSMTPSetting.FromEmail, //From email id
+                                FromAddress = emailSMTPSetting.FromEmail ?? emailSMTPSetting.EmailServerUserName, //From email id
                                 ToAddress = entity.Employee.Email,
                                 Body = template,
                                 Host = emailSMTPSetting.Host,
