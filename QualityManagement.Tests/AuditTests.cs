@@ -30,6 +30,15 @@ namespace QualityManagement.Tests
             return (scope, scope.ServiceProvider.GetRequiredService<IMediator>(), adminId);
         }
 
+        /// <summary>A user other than the caller, to be auditor or reviewer.</summary>
+        private async Task<Data.User> AddUserAsync()
+        {
+            var user = new Data.User { Id = Guid.NewGuid(), UserName = Guid.NewGuid() + "@qms.local", FirstName = "Audit", LastName = "User" };
+            user.Email = user.UserName;
+            await _factory.WithContextAsync(context => { context.Users.Add(user); return context.SaveChangesAsync(); });
+            return user;
+        }
+
         private static AddAuditTemplateCommand Template(string name) => new()
         {
             Name = name,
@@ -60,15 +69,16 @@ namespace QualityManagement.Tests
             var name = "Shop floor " + Guid.NewGuid();
 
             var added = await mediator.Send(Template(name));
+            var department = await mediator.Send(new AddDepartmentCommand { Name = name });
             var duplicate = await mediator.Send(Template(name.ToUpper()));
-            var questions = await mediator.Send(new GetAuditQuestionsByTemplateIdCommand { TemplateId = added.Data.Id });
+            var questions = await _factory.SendAsync(new GetAuditQuestionsByTemplateIdCommand { TemplateId = added.Data.Id });
             var list = await mediator.Send(new GetAllAuditTemplateCommand { auditTemplateResource = new AuditTemplateResource { Name = name } });
             // As in the program, each request has a scope (and a unit of work) of its own.
             var (updateScope, updateMediator, _) = await AdminScopeAsync();
             using var __ = updateScope;
             var updated = await updateMediator.Send(new UpdateAuditTemplateCommand
             {
-                Id = added.Data.Id, Name = name, Questions = new() { new AuditTemplateQuestionDto { Question = "Are exits free?", MaxScore = 3, Id = questions.Data[0].Id } }
+                Id = added.Data.Id, Name = name, DepartmentId = department.Data.Id, Questions = new() { new AuditTemplateQuestionDto { Question = "Are exits free?", MaxScore = 3, Id = questions.Data[0].Id } }
             });
             var read = await updateMediator.Send(new GetAuditTemplateCommand { Id = added.Data.Id });
             var deleted = await updateMediator.Send(new DeleteAuditTemplateCommand { Id = added.Data.Id });
@@ -76,9 +86,11 @@ namespace QualityManagement.Tests
             Assert.Equal(201, added.StatusCode);
             Assert.Equal(409, duplicate.StatusCode);
             Assert.Equal(new[] { "Is the floor clean?", "Which guards are fitted?" }, questions.Data.Select(q => q.Question));
+            Assert.Equal(2, questions.Data[1].QuestionOptions.Count);
             Assert.Equal(added.Data.Id, Assert.Single(list).Id);
             Assert.Equal(201, updated.StatusCode);
             Assert.Equal("Are exits free?", Assert.Single(read.Data.Questions).Question);
+            Assert.Equal(name, read.Data.DepartmentName);
             Assert.Equal(200, deleted.StatusCode);
             Assert.Equal(404, (await updateMediator.Send(new GetAuditTemplateCommand { Id = added.Data.Id })).StatusCode);
         }
@@ -88,7 +100,8 @@ namespace QualityManagement.Tests
         {
             var (scope, mediator, adminId) = await AdminScopeAsync();
             using var _ = scope;
-            var (template, audit) = await StartAuditAsync(mediator, adminId, "Warehouse " + Guid.NewGuid());
+            var auditorId = (await AddUserAsync()).Id;
+            var (template, audit) = await StartAuditAsync(mediator, auditorId, "Warehouse " + Guid.NewGuid());
 
             var again = await mediator.Send(new AddAuditCommand { AuditTemplateId = template.Id, AuditorId = adminId, Title = "Again" });
             var read = await mediator.Send(new GetAuditCommand { Id = audit.Id });
@@ -105,7 +118,7 @@ namespace QualityManagement.Tests
             Assert.Equal(audit.Id, Assert.Single(list).Id);
             Assert.Equal(LogStatus.New, Assert.Single(log).LogStatus);
             Assert.Equal(adminId, Assert.Single(reviewers.Data).SubmitterId);
-            Assert.True(await context.UserNotifications.AnyAsync(n => n.ReferenceId == audit.Id && n.NotificationsType == Data.NotificationsType.AuditRelated));
+            Assert.True(await context.UserNotifications.AnyAsync(n => n.ReferenceId == audit.Id && n.NotificationsType == Data.NotificationsType.AuditRelated && n.UserId == auditorId));
             Assert.True(await context.SendEmails.AnyAsync(e => e.Subject == "Audit Notification" && e.Message.Contains(audit.Title)));
         }
 
@@ -115,7 +128,8 @@ namespace QualityManagement.Tests
             var (scope, mediator, adminId) = await AdminScopeAsync();
             using var _ = scope;
             var (template, audit) = await StartAuditAsync(mediator, adminId, "Press line " + Guid.NewGuid());
-            var questions = (await mediator.Send(new GetAuditTemplateCommand { Id = template.Id })).Data.Questions.OrderBy(q => q.OrderNo).ToList();
+            var read = (await mediator.Send(new GetAuditTemplateCommand { Id = template.Id })).Data;
+            var questions = read.Questions.OrderBy(q => q.OrderNo).ToList();
             var options = questions[1].QuestionOptions;
 
             var text = await mediator.Send(new AddAuditResponseCommand { AuditId = audit.Id, QuestionId = questions[0].Id, Response = "Yes", Score = 4 });
@@ -125,6 +139,7 @@ namespace QualityManagement.Tests
             var log = await mediator.Send(new GetAuditResponseLogListCommand { AuditResponseResource = new AuditResponseResource { AuditId = audit.Id } });
             var report = await mediator.Send(new GetAuditReportDetailsCommand { Id = audit.Id });
 
+            Assert.Equal(audit.Id, read.AuditId);
             Assert.Equal(201, text.StatusCode);
             Assert.Equal(201, choice.StatusCode);
             Assert.Equal(409, twice.StatusCode);
@@ -134,9 +149,10 @@ namespace QualityManagement.Tests
             Assert.Equal("Mostly", changed.Data.Response);
             Assert.Equal(8, (await mediator.Send(new GetAuditCommand { Id = audit.Id })).Data.EffectiveScore);
             Assert.Equal(404, (await mediator.Send(new UpdateAuditResponseCommand { Id = Guid.NewGuid(), Response = "x" })).StatusCode);
-            Assert.Contains(log, l => l.LogStatus == LogStatus.LogCreated && l.Response == "Front, Back");
+            Assert.Contains(log, l => l.LogStatus == LogStatus.LogCreated && l.Response == "Front, Back" && l.Status == AUDIT_STATUS.InProgress);
             Assert.Equal(2, report.Data.AuditQuestionResponses.Count);
             Assert.Contains(report.Data.AuditQuestionResponses, r => r.Response == "Yes" && r.TotalScore == 5);
+            Assert.Contains(report.Data.AuditQuestionResponses, r => r.Response == "Front, Back");
         }
 
         [Fact]
@@ -144,7 +160,8 @@ namespace QualityManagement.Tests
         {
             var (scope, mediator, adminId) = await AdminScopeAsync();
             using var _ = scope;
-            var (_, audit) = await StartAuditAsync(mediator, adminId, "Paint shop " + Guid.NewGuid());
+            var auditorId = (await AddUserAsync()).Id;
+            var (_, audit) = await StartAuditAsync(mediator, auditorId, "Paint shop " + Guid.NewGuid());
 
             var submitted = await mediator.Send(new AddAuditReviewerCommand { AuditId = audit.Id, ReviewerId = adminId, Comments = "please review" });
             var toReview = await mediator.Send(new AddAuditReviewCommand { AuditId = audit.Id, Status = AUDIT_STATUS.AuditToBeReviewed });
@@ -159,7 +176,7 @@ namespace QualityManagement.Tests
             Assert.Equal(audit.Id, Assert.Single(forReview).Id);
             Assert.Equal(201, rework.StatusCode);
             Assert.Equal(AUDIT_STATUS.Rework, (await mediator.Send(new GetAuditCommand { Id = audit.Id })).Data.Status);
-            Assert.True(await context.UserNotifications.AnyAsync(n => n.ReferenceId == audit.Id && n.NotificationsType == Data.NotificationsType.ReworkRequested && n.Message.Contains("missing photos")));
+            Assert.True(await context.UserNotifications.AnyAsync(n => n.ReferenceId == audit.Id && n.NotificationsType == Data.NotificationsType.ReworkRequested && n.Message.Contains("missing photos") && n.UserId == auditorId));
             Assert.Equal(4, (await mediator.Send(new GetReviewersByAuditIdCommand { AuditId = audit.Id })).Data.Count);
             Assert.Equal(404, (await mediator.Send(new AddAuditReviewCommand { AuditId = Guid.NewGuid() })).StatusCode);
         }
@@ -170,12 +187,14 @@ namespace QualityManagement.Tests
             var (scope, mediator, adminId) = await AdminScopeAsync();
             using var _ = scope;
             var (_, audit) = await StartAuditAsync(mediator, adminId, "Store " + Guid.NewGuid());
-            await mediator.Send(new AddAuditReviewerCommand { AuditId = audit.Id, ReviewerId = adminId });
+            var reviewer = await AddUserAsync();
+            await mediator.Send(new AddAuditReviewerCommand { AuditId = audit.Id, ReviewerId = reviewer.Id });
 
             var listed = (await mediator.Send(new GetAuditReviewersForNorificationCommand())).Data.Single(c => c.AuditId == audit.Id);
             await mediator.Send(new AddAuditReviewCommand { AuditId = audit.Id, Status = AUDIT_STATUS.Rework });
 
-            Assert.Equal((adminId, ApiFactory.AdminUserName), (listed.ReviewerId, listed.ReviewerEmail));
+            Assert.Equal((reviewer.Id, reviewer.Email), (listed.ReviewerId, listed.ReviewerEmail));
+            Assert.True(await scope.ServiceProvider.GetRequiredService<QMSDbContext>().UserNotifications.AnyAsync(n => n.ReferenceId == audit.Id && n.NotificationsType == Data.NotificationsType.Assign_Reviewer && n.UserId == reviewer.Id));
             Assert.DoesNotContain((await mediator.Send(new GetAuditReviewersForNorificationCommand())).Data, c => c.AuditId == audit.Id);
         }
 
@@ -202,6 +221,7 @@ namespace QualityManagement.Tests
             Assert.Equal(200, chunk.StatusCode);
             Assert.Equal(bytes, Convert.FromBase64String(download.Data.Data));
             Assert.True(marked.Data.Status);
+            Assert.Equal(422, (await mediator.Send(new MarkAuditResponseAttachmentChunksUploadedCommand { AuditResponseAttachmentChunkId = attachment.Data.Id, Status = false })).StatusCode);
             Assert.Equal(bytes, file.Data.Data);
             Assert.Equal(404, (await mediator.Send(new DownloadAuditResponseAttachmentChunkCommand { Id = attachment.Data.Id, Token = Guid.NewGuid() })).StatusCode);
             Assert.Single(withAttachment.AuditResponseAttachments);

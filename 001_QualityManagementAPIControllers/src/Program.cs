@@ -59,7 +59,7 @@ services.AddMediatR(cfg =>
     cfg.RegisterServicesFromAssembly(typeof(DbMigrationCommand).Assembly);
     cfg.AddOpenBehavior(typeof(ValidationBehavior<,>));
 });
-services.AddValidatorsFromAssembly(typeof(DbMigrationCommand).Assembly);
+services.AddValidatorsFromAssembly(typeof(DbMigrationCommand).Assembly, includeInternalTypes: true);
 services.AddAutoMapper(cfg => { }, typeof(Program).Assembly);
 
 services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)

@@ -93,7 +93,7 @@ namespace QualityManagement.MediatR
                 var obj = new NotificationAuditDto()
                 {
                     AuditId = entity.Id,
-                    UserId =(Guid) _userInfoToken.Id,
+                    UserId = request.AuditorId,
                     Message = $"You have been assigned the audit \"{entity.Title}.\"",
                     Title = entity.Title,
                     NotificationsType = NotificationsType.AuditRelated

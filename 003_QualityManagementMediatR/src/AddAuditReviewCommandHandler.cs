@@ -87,7 +87,7 @@ namespace QualityManagement.MediatR
                     NotificationAuditDto notificationAudit = new NotificationAuditDto
                     {
                         AuditId = (Guid)audit.Id,
-                        UserId = _userInfoToken.Id,
+                        UserId = audit.AuditorId,
                         Message = notificationMessage,
                         Title = audit.Title,
                         NotificationsType = ((int)request.Status == (int)AUDIT_STATUS.ReviewRejected) ? NotificationsType.ReviewRejected : NotificationsType.ReworkRequested

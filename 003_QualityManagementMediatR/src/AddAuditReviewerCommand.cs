@@ -86,7 +86,7 @@ namespace QualityManagement.MediatR
                 var notificationAudit = new NotificationAuditDto()
                 {
                     AuditId = audit.Id,
-                    UserId = _userInfoToken.Id,
+                    UserId = request.ReviewerId,
                     Message = "You have been assigned the audit \"" + audit.Title + "\" for review.",
                     Title = audit.Title,
                     NotificationsType = NotificationsType.Assign_Reviewer

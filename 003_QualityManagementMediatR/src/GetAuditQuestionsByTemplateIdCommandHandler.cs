@@ -22,7 +22,7 @@ namespace QualityManagement.MediatR
        public async Task<ServiceResponse<List<AuditTemplateQuestionDto>>> Handle(GetAuditQuestionsByTemplateIdCommand request, CancellationToken cancellationToken)
      {
          // Questions come back in ascending OrderNo.
-         List<AuditTemplateQuestion> questions = await auditTemplateQuestionRepository.All.OrderBy(c => c.OrderNo).Where(c => c.AuditTemplateId == request.TemplateId).ToListAsync();
+         List<AuditTemplateQuestion> questions = await auditTemplateQuestionRepository.All.Include(c => c.QuestionOptions).OrderBy(c => c.OrderNo).Where(c => c.AuditTemplateId == request.TemplateId).ToListAsync();
          // An empty result is reported as 404 with a message, never as 200 with an empty list.
          if (questions == null || questions.Count == 0)
             {

@@ -35,7 +35,7 @@ public class GetAuditTemplateCommandHandler : IRequestHandler<GetAuditTemplateCo
         {
             AuditTemplate _requestFromDatabase = await _auditTemplateRepository.All
                 .Include(a => a.Questions).ThenInclude(c => c.QuestionOptions)
-                .Include(d => d.Audits)
+                .Include(d => d.Audits).Include(d => d.Department)
                 .Where(a => a.Id == request.Id).FirstOrDefaultAsync();
 
             if (_requestFromDatabase == null) return ServiceResponse<AuditTemplateDto>.Return404();

@@ -2,11 +2,11 @@ namespace QualityManagement.Data.Entities
 {
     public enum AUDIT_STATUS
     {
-        NOT_STARTED,
-        IN_PROGRESS,
         Created,
         InProgress,
-        Submitted,
+        NOT_STARTED = Created,
+        IN_PROGRESS = InProgress,
+        Submitted = 4,
         AuditToBeReviewed,
         ReviewRejected,
         Rework,
@@ -28,9 +28,9 @@ namespace QualityManagement.Data.Entities
         NUMBER,
         SINGLE_SELECT,
         MULTI_SELECT,
-        MULTIPLE_CHOICE_RADIO,
-        MULTIPLE_CHOICE_CHECKBOX,
-        FILE_UPLOAD
+        MULTIPLE_CHOICE_RADIO = SINGLE_SELECT,
+        MULTIPLE_CHOICE_CHECKBOX = MULTI_SELECT,
+        FILE_UPLOAD = 7
     }
 
     /// <summary>A template of audits: its questions, each with a maximum score.</summary>
