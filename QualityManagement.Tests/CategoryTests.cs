@@ -39,8 +39,10 @@ namespace QualityManagement.Tests
             var name = "Folder " + Guid.NewGuid();
             var parent = await SendAsync(new AddCategoryCommand { Name = name });
             var duplicate = await SendAsync(new AddCategoryCommand { Name = name });
+            var other = await SendAsync(new AddCategoryCommand { Name = name + " too" });
             var userId = await AddUserAsync();
-            var shared = await SendAsync(new CategoryPermissionUserRoleCommand { Categories = [parent.Id.ToString()], Users = [userId.ToString()], IsAllowEmailNotification = true });
+            var shared = await SendAsync(new CategoryPermissionUserRoleCommand { Categories = [parent.Id.ToString(), other.Id.ToString()], Users = [userId.ToString()], IsAllowEmailNotification = true,
+                IsTimeBound = true, StartDate = DateTime.UtcNow.AddDays(-1), EndDate = DateTime.UtcNow.AddDays(5), IsAllowDownload = true });
             var child = await SendAsync(new AddCategoryCommand { Name = "Child", ParentId = parent.Id });
             var document = await DocumentTests.AddDocumentAsync(_factory, parent.Id, "in shared folder.txt", "x");
 
@@ -51,9 +53,10 @@ namespace QualityManagement.Tests
             Assert.True(shared);
             Assert.Equal(userId, Assert.Single(permissions).UserId);
             Assert.NotNull(permissions[0].ParentId);
+            Assert.True(permissions[0].IsTimeBound && permissions[0].IsAllowDownload && permissions[0].EndDate > DateTime.UtcNow.AddDays(5));
             Assert.Equal([child.Id], descendants.Data.Select(c => c.Id));
             Assert.True((await SendAsync(new GetDocumentQuery { Id = document.Id })).Data.IsShared);
-            Assert.True(await WithContextAsync(c => c.SendEmails.AnyAsync(e => e.Email == "user@qms.local")));
+            Assert.True(await WithContextAsync(c => c.SendEmails.AnyAsync(e => e.Email == "user@qms.local" && e.Message.Contains(name + " too"))));
         }
 
         [Fact]
@@ -83,6 +86,7 @@ namespace QualityManagement.Tests
             var archivedRoots = await SendAsync(new GetArchiveCategoriesByParentIdCommand());
             var mine = await SendAsync(new GetAllAssignToMeCategoryQuery());
             var mineTop = await SendAsync(new GetAllAssignToMeCategorySearchQuery { IsParentOnly = true });
+            var roots = await SendAsync(new GetAllCategoryQuery { IsParentOnly = true });
             var forList = await SendAsync(new GetCategoriesForListDocumentCommand());
             var counts = await SendAsync(new GetDocumentsByCategoryQuery());
             var isShared = await SendAsync(new CheckShareUserByCategoryCommand { CategoryId = child.Id });
@@ -93,6 +97,8 @@ namespace QualityManagement.Tests
             Assert.Contains(mine, c => c.Id == child.Id);
             Assert.Contains(mineTop, c => c.Id == parent.Id);
             Assert.DoesNotContain(mineTop, c => c.Id == child.Id);
+            Assert.Contains(roots, c => c.Id == parent.Id);
+            Assert.DoesNotContain(roots, c => c.Id == child.Id);
             Assert.DoesNotContain(forList, c => c.Id == archivedChild.Id);
             Assert.Equal(1, counts.Single(c => c.CategoryId == child.Id).DocumentCount);
             Assert.True(isShared.Data);

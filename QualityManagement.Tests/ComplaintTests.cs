@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using MediatR;
+using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using QualityManagement.Data;
@@ -79,6 +80,8 @@ namespace QualityManagement.Tests
             Assert.Matches($"^{DateTime.UtcNow.Year}-\\d{{5}}$", first.ComplaintNo);
             Assert.Equal(int.Parse(first.ComplaintNo[5..]) + 1, int.Parse(second.ComplaintNo[5..]));
             Assert.Equal(409, (await SendAsync(new AddComplaintCommand { Title = "LATE DELIVERY", ComplaintTypeId = first.ComplaintTypeId })).StatusCode);
+            await WithContextAsync(context => context.Complaints.Where(c => c.Id == first.Id).ExecuteDeleteAsync());
+            Assert.Equal(int.Parse(second.ComplaintNo[5..]) + 1, int.Parse((await AddComplaintAsync("Torn label")).ComplaintNo[5..]));
             await WithContextAsync(async context =>
             {
                 Assert.Equal(LogStatus.NewRecord, (await context.ComplaintLogs.SingleAsync(l => l.ComplaintId == first.Id)).LogStatus);
@@ -160,6 +163,24 @@ namespace QualityManagement.Tests
             Assert.Equal("seal glue", Assert.Single(listed.EnumerateArray()).GetProperty("findings").GetString());
             Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync($"api/complaintInvestigation/{id}")).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, (await client.DeleteAsync($"api/complaintInvestigation/{id}")).StatusCode);
+        }
+
+        [Fact]
+        public async Task InvestigationIsNotChangedWithoutTheClaim()
+        {
+            var complaint = await AddComplaintAsync("Investigated by another");
+            var added = await SendAsync(new AddComplaintInvestigationCommand { ComplaintId = complaint.Id, InvestigatorId = AdminId, Findings = "seal", Recommendations = "r", Status = ComplaintStatusEnum.Open });
+            using (var scope = _factory.Services.CreateScope())
+            {
+                var user = new User { UserName = "noinvestigation@qms.local", Email = "noinvestigation@qms.local", FirstName = "No", LastName = "Claims" };
+                Assert.True((await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, "NoClaims@123")).Succeeded);
+            }
+            var client = await _factory.ClientForAsync("noinvestigation@qms.local", "NoClaims@123");
+
+            var changed = await client.PutAsJsonAsync($"api/complaintInvestigation/{added.Data.Id}", new { investigatorId = AdminId, findings = "changed", recommendations = "r", status = (int)ComplaintStatusEnum.Closed });
+
+            Assert.Equal(HttpStatusCode.Forbidden, changed.StatusCode);
+            Assert.Equal("seal", await WithContextAsync(context => context.ComplaintInvestigations.Where(i => i.Id == added.Data.Id).Select(i => i.Findings).SingleAsync()));
         }
 
         [Fact]

@@ -45,6 +45,7 @@ namespace QualityManagement.API.Controllers
         }
 
         [HttpPut("{id}")]
+        [ClaimCheck("ADD_COMPLAINT_INVESTIGATION")]
         public async Task<IActionResult> UpdateComplaintInvestigation(Guid id, UpdateComplaintInvestigationCommand command)
         {
             command.Id = id;

@@ -72,10 +72,10 @@ namespace QualityManagement.MediatR
                             CategoryId = entity.Id,
                             UserId = perm.UserId,
                             ParentId = perm.ParentId == null ? perm.Id : perm.ParentId,
-                            StartDate = null,
-                            EndDate = null,
-                            IsTimeBound = false,
-                            IsAllowDownload = false
+                            StartDate = perm.StartDate,
+                            EndDate = perm.EndDate,
+                            IsTimeBound = perm.IsTimeBound,
+                            IsAllowDownload = perm.IsAllowDownload
                         };
                         userPermissionToAdd.Add(newAssignment);
                     }
@@ -93,10 +93,10 @@ namespace QualityManagement.MediatR
                             CategoryId = entity.Id,
                             RoleId = perm.RoleId,
                             ParentId = perm.ParentId == null ? perm.Id : perm.ParentId,
-                            StartDate = null,
-                            EndDate = null,
-                            IsTimeBound = false,
-                            IsAllowDownload = false
+                            StartDate = perm.StartDate,
+                            EndDate = perm.EndDate,
+                            IsTimeBound = perm.IsTimeBound,
+                            IsAllowDownload = perm.IsAllowDownload
                         };
                         rolePermissionToAdd.Add(newAssignment);
                     }

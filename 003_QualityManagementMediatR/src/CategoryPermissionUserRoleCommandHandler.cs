@@ -113,6 +113,7 @@ namespace QualityManagement.MediatR
             if (request.Users != null && request.Users.Count() > 0)
             {
                 var lstCategoryUserPermission = new List<CategoryUserPermission>();
+                var roleUserIds = userIds.ToList();
                 foreach (var categoryId in request.Categories)
                 {
                     foreach (var userId in request.Users)
@@ -139,7 +140,7 @@ namespace QualityManagement.MediatR
                         });
                     };
 
-                    var filterUsers = request.Users.Where(c => !userIds.Contains(Guid.Parse(c))).ToList();
+                    var filterUsers = request.Users.Where(c => !roleUserIds.Contains(Guid.Parse(c))).ToList();
                     categoryInfo = await _categoryRepository.FindAsync(Guid.Parse(categoryId));
                     users = await _userRepository.GetUsersByIds(filterUsers.Select(c => Guid.Parse(c)).ToList());
                     if (request.IsAllowEmailNotification && filterUsers.Count() > 0)

@@ -27,10 +27,11 @@ public class GetAllCategoryQueryHandler : IRequestHandler<GetAllCategoryQuery, L
     /// </summary>
     public async Task<List<CategoryDto>> Handle(GetAllCategoryQuery request, CancellationToken cancellationToken)
     {
-        // Archived categories are dropped after the repository call, and ToList materializes the
-        // result before mapping. No remaining categories give an empty list.
+        // Archived categories, and with IsParentOnly the child categories, are dropped after the
+        // repository call, and ToList materializes the result before mapping. No remaining
+        // categories give an empty list.
         var list = _categoryRepository.GetAllDescendantsUsingCTE()
-            .Where(c => !c.IsArchive)
+            .Where(c => !c.IsArchive && (!request.IsParentOnly || c.ParentId == null))
             .ToList();
 
         return _mapper.Map<List<CategoryDto>>(list);

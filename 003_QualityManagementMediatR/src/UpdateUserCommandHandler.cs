@@ -54,7 +54,7 @@ namespace QualityManagement.MediatR
             var deletingRoles = userRoles.Where(c => !request.UserRoles.Select(cs => cs.RoleId).Contains(c.RoleId)).ToList();
             _userRoleRepository.RemoveRange(deletingRoles);
 
-            if (await _uow.SaveAsync() <= -1 && !result.Succeeded)
+            if (await _uow.SaveAsync() <= -1 || !result.Succeeded)
             {
                 return new UserDto
                 {

@@ -21,7 +21,8 @@ namespace QualityManagement.Repository
         public async Task<string> GenerateCompalintNumberAsync()
         {
             int year = DateTime.UtcNow.Year;
-            int count = await All.Where(d => d.ComplaintNo.StartsWith($"{year}-")).CountAsync() + 1;
+            var last = await All.Where(d => d.ComplaintNo.StartsWith($"{year}-")).OrderByDescending(d => d.ComplaintNo).Select(d => d.ComplaintNo).FirstOrDefaultAsync();
+            int count = last == null ? 1 : int.Parse(last.Substring(5)) + 1;
 
             return $"{year}-{count:D5}";
         }
