@@ -71,7 +71,7 @@ namespace QualityManagement.Tests
             Assert.Equal(409, (await SendAsync(new CreatePageHelperCommand { Name = "HELPER taken", Description = "" })).StatusCode);
             Assert.Equal(409, (await SendAsync(new UpdatePageHelperCommand { Id = other.Id, Name = "helper taken" })).StatusCode);
             Assert.Equal(200, (await SendAsync(new UpdatePageHelperCommand { Id = helper.Id, Name = "Helper Taken" })).StatusCode);
-            Assert.Equal(409, (await SendAsync(new UpdatePageHelperCommand { Id = Guid.NewGuid(), Name = "Helper Nowhere" })).StatusCode);
+            Assert.Equal(404, (await SendAsync(new UpdatePageHelperCommand { Id = Guid.NewGuid(), Name = "Helper Nowhere" })).StatusCode);
             Assert.Equal(404, (await SendAsync(new GetPageHelperByCodeCommand { Code = "HELPER_NOWHERE" })).StatusCode);
         }
     }

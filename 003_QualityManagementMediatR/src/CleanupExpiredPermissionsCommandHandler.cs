@@ -151,7 +151,8 @@ namespace QualityManagement.MediatR
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex.Message);
+                _logger.LogError(ex, ex.Message);
+                return false;
             }
 
             return true;

@@ -44,7 +44,7 @@ public class DeleteWorkflowCommandHandler : IRequestHandler<DeleteWorkflowComman
         var HasWorkflow = _documentRepository.All.Any(c => c.IsDeleted == false && c.WorkflowInstances.Any(w => w.WorkflowId == request.Id));
         if (HasWorkflow)
         {
-            return new ServiceResponse<bool>() { StatusCode = 404, Errors = new List<string>() { "Workflow can not be deleted. Document is assigned to this workflow." } };
+            return new ServiceResponse<bool>() { StatusCode = 409, Errors = new List<string>() { "Workflow can not be deleted. Document is assigned to this workflow." } };
         }
 
         _workflowRepository.Delete(result);

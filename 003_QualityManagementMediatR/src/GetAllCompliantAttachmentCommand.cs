@@ -36,7 +36,7 @@ namespace QualityManagement.MediatR
             try
             {
                 var result = await _complaintAttchmentRepository.All.Where(d => d.ComplaintId == request.ComplaintId).ToListAsync();
-                return ServiceResponse<List<ComplaintAttachmentDto>>.ReturnResultWith201(_mapper.Map<List<ComplaintAttachmentDto>>(result));
+                return ServiceResponse<List<ComplaintAttachmentDto>>.ReturnResultWith200(_mapper.Map<List<ComplaintAttachmentDto>>(result));
             }
             catch (Exception ex)
             {

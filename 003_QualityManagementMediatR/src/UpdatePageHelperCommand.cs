@@ -44,7 +44,7 @@ namespace QualityManagement.MediatR
             entityExist = await _repository.All.FirstOrDefaultAsync(c => c.Id == request.Id);
             if(entityExist==null)
             {
-                return ServiceResponse<PageHelperDto>.Return409("Page Helper does not exists.");
+                return ServiceResponse<PageHelperDto>.Return404("Page Helper does not exists.");
             }
 
             entityExist.Name= request.Name;

@@ -127,7 +127,7 @@ namespace QualityManagement.MediatR
 
             workflowSteps.ForEach(e =>
             {
-                e.StepName = request.WorkflowSteps.Find(c => c.Id == e.Id)!.StepName;
+                e.StepName = request.WorkflowSteps.Find(c => c.Id == e.Id)?.StepName ?? e.StepName;
                 e.UpdatedAt = DateTime.UtcNow;
             });
 

@@ -35,6 +35,7 @@ namespace QualityManagement.API.Controllers.Client
         [AuthChecker.ClaimCheck("EDIT_CLIENTS")]
         public async Task<IActionResult> UpdateClient(Guid id, UpdateClientCommand command)
         {
+            command.Id = id;
             var commandResult = await _mediator.Send(command);
             return GenerateResponse(commandResult);
         }
