@@ -132,11 +132,13 @@ namespace QualityManagement.Tests
             var yes = second.QuizQuestionOptions.Single(o => o.OptionText == "Yes");
 
             var updated = await SendAsync(new UpdateQuizeQuestionCommand { Id = second.Id, QuestionText = "Second, changed?", OrderNo = 2, QuizQuestionOptions = [new() { Id = yes.Id, OptionText = "Yes!", IsCorrect = true }, Option("Maybe", false)] });
+            var unchanged = await SendAsync(new UpdateQuizeQuestionCommand { Id = first.Id, QuestionText = "First?", OrderNo = 1 });
             Assert.Equal(200, (await SendAsync(new SaveCourseSessionQuizCommand { CourseSessionId = session, PassingScore = 2 })).StatusCode);
             var quiz = (await SendAsync(new GetCourseSessionQuizCommand { CourseSessionId = session })).Data;
 
             Assert.Equal(first.CourseSessionQuizId, second.CourseSessionQuizId);
             Assert.Equal(new[] { "Maybe", "Yes!" }, updated.Data.QuizQuestionOptions.Select(o => o.OptionText).Order());
+            Assert.Equal("A", Assert.Single(unchanged.Data.QuizQuestionOptions).OptionText);
             Assert.Equal(2, quiz.PassingScore);
             Assert.Equal(new[] { "First?", "Second, changed?" }, quiz.QuizQuestions.Select(q => q.QuestionText));
             Assert.Equal(new[] { "Maybe", "Yes!" }, quiz.QuizQuestions[1].QuizQuestionOptions.Select(o => o.OptionText).Order());
@@ -166,6 +168,8 @@ namespace QualityManagement.Tests
             var whole = (await SendAsync(new DownloadSessionMediaCommand { SessionMediaId = media })).Data;
             Assert.Equal(parts[0].Concat(parts[1]), whole.Data);
             Assert.Equal("text/plain", whole.ContentType);
+            await WithContextAsync(context => context.CourseSessionMediaChunks.Where(c => c.CourseSessionMediaId == media && c.ChunkIndex == 1).ExecuteUpdateAsync(c => c.SetProperty(x => x.Url, "missing")));
+            Assert.Equal(404, (await SendAsync(new DownloadSessionMediaCommand { SessionMediaId = media })).StatusCode);
         }
 
         [Fact]
@@ -229,28 +233,29 @@ namespace QualityManagement.Tests
             var questions = new List<QuizQuestionDto>();
             foreach (var text in new[] { "One?", "Two?" })
             {
-                questions.Add((await SendAsync(new CreateQuizQuestionCommand { CourseSessionId = session, QuestionText = text, QuizQuestionOptions = [Option("Right", true), Option("Wrong", false)] })).Data);
+                questions.Add((await SendAsync(new CreateQuizQuestionCommand { CourseSessionId = session, QuestionText = text, QuizQuestionOptions = [Option("Right", true), Option("Also right", true), Option("Wrong", false)] })).Data);
             }
             var employee = await AddUserAsync();
             Assert.True((await SendAsync(new AssignCourseToEmployeeCommand { CourseId = course, IsAssignToAllEmployee = true })).Success);
             var link = (await EmployeeCourseAsync(course, employee.Id)).Link;
             Guid OptionId(int question, string text) => questions[question].QuizQuestionOptions.Single(o => o.OptionText == text).Id.Value;
-            CreateEmployeeCourseSessionQuizAnswerCommand Answers() => new()
+            CreateEmployeeCourseSessionQuizAnswerCommand Answers(params string[] second) => new()
             {
                 Link = link,
                 CourseSessionId = session,
-                EmployeeCourseSessionQuizQuestions = [new() { QuestionId = questions[0].Id, SelectedOptionIds = [OptionId(0, "Right")] }, new() { QuestionId = questions[1].Id, SelectedOptionIds = [OptionId(1, "Right"), OptionId(1, "Wrong")] }]
+                EmployeeCourseSessionQuizQuestions = [new() { QuestionId = questions[0].Id, SelectedOptionIds = [OptionId(0, "Right"), OptionId(0, "Also right")] }, new() { QuestionId = questions[1].Id, SelectedOptionIds = second.Select(o => OptionId(1, o)).ToList() }]
             };
 
-            var passed = (await SendAsync(Answers())).Data;
+            await SendAsync(new SaveCourseSessionQuizCommand { CourseSessionId = session, PassingScore = 50 });
+            var passed = (await SendAsync(Answers("Right"))).Data;
             Assert.True(passed.IsPassed);
             Assert.Equal(50, passed.ScorePercentage);
             Assert.Equal(EmployeeCourseStatus.Pending, (await EmployeeCourseAsync(course, employee.Id)).Status);
             await SendAsync(new MarkSessionMediaAsReadCommand { MediaId = laterMedia, EmployeeCourseId = (await EmployeeCourseAsync(course, employee.Id)).Id });
             Assert.Equal(EmployeeCourseStatus.Completed, (await EmployeeCourseAsync(course, employee.Id)).Status);
 
-            await SendAsync(new SaveCourseSessionQuizCommand { CourseSessionId = session, PassingScore = 2 });
-            Assert.False((await SendAsync(Answers())).Data.IsPassed);
+            await SendAsync(new SaveCourseSessionQuizCommand { CourseSessionId = session, PassingScore = 75 });
+            Assert.False((await SendAsync(Answers("Right", "Also right", "Wrong"))).Data.IsPassed);
             Assert.Equal(EmployeeCourseStatus.Pending, (await EmployeeCourseAsync(course, employee.Id)).Status);
             var pending = (await _factory.SendAsync(new GetEmployeeAsignAllPendingCoursesCommand(), employee.Id)).Data.Single(c => c.CourseId == course);
             Assert.Equal((2, 1), (pending.TotalSessionCount, pending.TotalCompletedSessionCount));
@@ -328,10 +333,12 @@ namespace QualityManagement.Tests
             Assert.True(await EventuallyAsync(smtp.ListensAsync));
             var (course, _) = await AddCourseWithSessionAsync();
             var employee = await AddUserAsync();
-            await SendAsync(new AssignCourseToEmployeeCommand { CourseId = course, EmployeeIds = [employee.Id] });
+            var unreachable = await AddUserAsync();
+            await SendAsync(new AssignCourseToEmployeeCommand { CourseId = course, EmployeeIds = [employee.Id, unreachable.Id] });
             await WithContextAsync(async context =>
             {
-                await context.EmployeeCourses.Where(c => c.EmployeeId != employee.Id).ExecuteUpdateAsync(c => c.SetProperty(e => e.EmailStatus, EmailStatus.Sent));
+                await context.Users.Where(u => u.Id == unreachable.Id).ExecuteUpdateAsync(u => u.SetProperty(e => e.Email, "no address"));
+                await context.EmployeeCourses.Where(c => c.CourseId != course).ExecuteUpdateAsync(c => c.SetProperty(e => e.EmailStatus, EmailStatus.Sent));
                 await context.EmailSMTPSettings.ForEachAsync(s => s.IsDefault = false);
                 return await context.SaveChangesAsync();
             });
@@ -340,6 +347,7 @@ namespace QualityManagement.Tests
             Assert.True(await SendAsync(new SendEmailSchedulerAssignCourseCommand()));
 
             Assert.Equal(EmailStatus.Sent, (await EmployeeCourseAsync(course, employee.Id)).EmailStatus);
+            Assert.Equal(EmailStatus.Pending, (await EmployeeCourseAsync(course, unreachable.Id)).EmailStatus);
             Assert.True(await EventuallyAsync(() => Task.FromResult(smtp.Received.Contains($"To: {employee.Email}"))));
             Assert.Contains("Subject: Training Assignment Notification", smtp.Received);
             Assert.Contains("From: training@qms.local", smtp.Received);

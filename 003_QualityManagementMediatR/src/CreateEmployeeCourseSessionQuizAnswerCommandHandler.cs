@@ -115,7 +115,7 @@ namespace QualityManagement.MediatR
                     {
                         EmployeeCourseSessionQuizId = employeeCousseSessionQuiz.Id,
                         QuestionId = answer.QuestionId,
-                        IsCorrect = answer.SelectedOptionIds.Any() && answer.SelectedOptionIds.All(o => correctOptions.Contains(o)),
+                        IsCorrect = answer.SelectedOptionIds.Any() && answer.SelectedOptionIds.All(o => correctOptions.Contains(o)) && correctOptions.All(o => answer.SelectedOptionIds.Contains(o)),
                         EmployeeCourseSessionQuizAnswerOptions = answer.SelectedOptionIds.Select(d => new EmployeeCourseSessionQuizAnswerOption()
                         {
                             OptionId = d
@@ -126,9 +126,9 @@ namespace QualityManagement.MediatR
                     employeeCourseSessionQuizAnswers.Add(employeeCourseSessionQuizAnswer);
                 }
 
-                employeeCousseSessionQuiz.IsPassed = employeeCourseSessionQuizAnswers.Count(x => x.IsCorrect) >= passingScore;
                 employeeCousseSessionQuiz.SubmittedDate = DateTime.UtcNow;
                 employeeCousseSessionQuiz.ScorePercentage = (decimal)employeeCourseSessionQuizAnswers.Count(x => x.IsCorrect) / questionIds.Count * 100;
+                employeeCousseSessionQuiz.IsPassed = employeeCousseSessionQuiz.ScorePercentage >= passingScore;
                 employeeCousseSessionQuiz.EmployeeCourseSessionQuizAnswers = employeeCourseSessionQuizAnswers;
                 employeeCourseSession.CompletedDate = DateTime.UtcNow;
                 employeeCourseSession.IsPassed = employeeCousseSessionQuiz.IsPassed;

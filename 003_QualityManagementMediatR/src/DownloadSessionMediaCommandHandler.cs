@@ -28,6 +28,8 @@ public class DownloadSessionMediaCommandHandler(
         if (courseSessionMedia.IsChunk)
         {
             var mergedContent = await CombineChunkBytes(courseSessionMedia);
+            if (mergedContent == null)
+                return ServiceResponse<SessionMediaDownloadDto?>.ReturnFailed(404, "Media is not found in storage");
             var chunkResult = new SessionMediaDownloadDto()
             {
                 Data = mergedContent,
@@ -61,7 +63,7 @@ public class DownloadSessionMediaCommandHandler(
     /// Reads the media’s storage setting, loads all chunk rows ordered by index, downloads each chunk’s bytes from storage (passing the media's key and IV), and concatenates into one byte array. Used only for chunked media.
     /// </summary>
     /// <param name="courseSessionMedia">Entity with IsChunk true; ChunkRepository has rows for this id.</param>
-    /// <returns>Merged byte array, or null if storage setting is missing.</returns>
+    /// <returns>Merged byte array, or null if storage setting is missing or a chunk fails to download.</returns>
     private async Task<byte[]?> CombineChunkBytes(CourseSessionMedia courseSessionMedia)
     {
         var storeageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(courseSessionMedia.StorageSettingId);
@@ -78,6 +80,8 @@ public class DownloadSessionMediaCommandHandler(
         foreach (var chunk in chunks)
         {
             var downloadedFile = await storageService.DownloadFileAsync(chunk.Url, storeageSetting.JsonValue, courseSessionMedia.Key, courseSessionMedia.IV);
+            if (!string.IsNullOrWhiteSpace(downloadedFile.ErrorMessage))
+                return null;
             lstBytes.Add(downloadedFile.FileBytes);
         }
         using var memoryStream = new MemoryStream();

@@ -56,7 +56,7 @@ public class GetSessionMediaCommandHandler(
         catch (Exception e)
         {
             _logger.LogError(e,"Error while getting session media");
-            return [];
+            throw;
         }
     }
 }

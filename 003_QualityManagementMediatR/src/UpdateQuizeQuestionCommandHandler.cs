@@ -51,6 +51,7 @@ public class UpdateQuizeQuestionCommandHandler : IRequestHandler<UpdateQuizeQues
             question.QuestionText = request.QuestionText;
             question.QuestionType = request.QuestionType;
             question.OrderNo = request.OrderNo;
+            request.QuizQuestionOptions ??= _mapper.Map<List<QuizQuestionOptionDto>>(existingOptions);
             
             var newOptions = request.QuizQuestionOptions.Where(c => !c.Id.HasValue).ToList();
             var updateOptions = request.QuizQuestionOptions.Where(c => c.Id.HasValue).ToList();

@@ -1,6 +1,6 @@
 namespace QualityManagement.Data
 {
-    /// <summary>The quiz of a course session: PassingScore is the number of right answers that passes it.</summary>
+    /// <summary>The quiz of a course session: PassingScore is the percentage of right answers that passes it.</summary>
     public class CourseSessionQuiz
     {
         public Guid Id { get; set; }

@@ -130,7 +130,7 @@ namespace QualityManagement.MediatR.EmployeeCoursesSessionMedias
             if (await _uow.SaveAsync(cancellationToken) < 0)
             {
                 _logger.LogError($"error while saving employee course session media tracking");
-                return ServiceResponse<bool>.ReturnSuccess();
+                return ServiceResponse<bool>.Return500();
             }
 
             //update employee course status: completed when every session of the course is passed
@@ -148,6 +148,7 @@ namespace QualityManagement.MediatR.EmployeeCoursesSessionMedias
             if (await _uow.SaveAsync() < 0)
             {
                 _logger.LogError($"error while saving employee course session media tracking");
+                return ServiceResponse<bool>.Return500();
             }
             return ServiceResponse<bool>.ReturnSuccess();
         }

@@ -90,7 +90,7 @@ namespace QualityManagement.MediatR.ReminderServices
                         {
                             // Handle any errors during email sending
                             _logger.LogError(ex.Message, "error while sending Email Specification");
-                            return false;
+                            continue;
                         }
                     }
                     entity.EmailStatus = EmailStatus.Sent;
@@ -98,7 +98,7 @@ namespace QualityManagement.MediatR.ReminderServices
                     entity.Course = null;
                     entity.Employee = null;
                 }
-                _employeeCourseRepository.UpdateRange(entities);
+                _employeeCourseRepository.UpdateRange(entities.Where(c => c.EmailStatus == EmailStatus.Sent));
                 if (await _uow.SaveAsync() <= 0)
                 {
                     return false;
