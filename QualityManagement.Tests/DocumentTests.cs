@@ -236,6 +236,7 @@ namespace QualityManagement.Tests
             var expired = await SendAsync(new DownloadSharedDocumentCommand { Code = expiredCode });
 
             Assert.True(link.Data.HasPassword);
+            Assert.Null(link.Data.Password);
             Assert.True(await SendAsync(new CheckDocumentLinkPasswordCommand { Id = link.Data.Id, Password = "secret" }));
             Assert.False(await SendAsync(new CheckDocumentLinkPasswordCommand { Id = link.Data.Id, Password = "guess" }));
             Assert.Equal("shared.txt", (await SendAsync(new GetDocumenetByLinkIdQuery { Id = link.Data.Id })).Data.DocumentName);
@@ -243,6 +244,31 @@ namespace QualityManagement.Tests
             Assert.Equal("whole file", Encoding.UTF8.GetString(download.Data.Data));
             Assert.Equal(document.DocumentNumber, download.Data.DocumentNumber);
             Assert.Equal(["Link is expired"], expired.Errors);
+        }
+
+        [Fact]
+        public async Task DocumentWithAChunkGoneOrNoCurrentVersionIsNeitherDownloadedNorConverted()
+        {
+            var folderId = await AddFolderAsync();
+            var torn = await AddDocumentAsync(_factory, folderId, "torn.txt", "first part");
+            var unversioned = await AddDocumentAsync(_factory, folderId, "unversioned.txt", "x");
+            var tornCode = Guid.NewGuid().ToString("N");
+            var unversionedCode = Guid.NewGuid().ToString("N");
+            await WithScopeAsync(async services =>
+            {
+                var context = services.GetRequiredService<QMSDbContext>();
+                context.DocumentChunks.Add(new DocumentChunk { DocumentVersionId = torn.DocumentVersionId.Value, ChunkIndex = 1, Url = Guid.NewGuid() + ".txt" });
+                (await context.DocumentVersions.FindAsync(unversioned.DocumentVersionId)).IsCurrentVersion = false;
+                context.DocumentShareableLinks.Add(new DocumentShareableLink { DocumentId = torn.Id, LinkCode = tornCode });
+                context.DocumentShareableLinks.Add(new DocumentShareableLink { DocumentId = unversioned.Id, LinkCode = unversionedCode });
+                return await context.SaveChangesAsync();
+            });
+
+            Assert.Equal(404, (await SendAsync(new DownloadDocumentChunkCommand { Id = torn.Id })).StatusCode);
+            Assert.Equal(404, (await SendAsync(new DownloadSharedDocumentCommand { Code = tornCode })).StatusCode);
+            Assert.False(await SendAsync(new ConvertDocToPDFCommand { DocumentId = torn.Id }));
+            Assert.Equal(404, (await SendAsync(new DownloadSharedDocumentCommand { Code = unversionedCode })).StatusCode);
+            Assert.Equal(404, (await SendAsync(new GetDocumentDetailById { Id = unversioned.Id })).StatusCode);
         }
 
         [Fact]
@@ -268,6 +294,11 @@ namespace QualityManagement.Tests
             // A picture of the word made into a PDF by LibreOffice: a scan whose page image is a JPEG.
             var scanPdf = await new LibreOfficeService().ConvertDocToPdfAsync(await File.ReadAllBytesAsync("scan.png"), "scan.png", await WithScopeAsync(s => Task.FromResult(s.GetRequiredService<PathHelper>().libreOfficePath)));
             var scan = await AddDocumentAsync(_factory, folderId, "scan.pdf", "pdf", scanPdf);
+            var workbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            workbook.CreateSheet().CreateRow(0).CreateCell(0).SetCellValue("okapi" + word);
+            var xls = new MemoryStream();
+            workbook.Write(xls);
+            var sheet = await AddDocumentAsync(_factory, folderId, "animals.xls", "xls", xls.ToArray());
 
             var indexed = await SendAsync(new AddDocumentIndexContentCommand());
             var found = await SendAsync(new DeepSearchCommand { SearchQuery = word + " jumps" });
@@ -276,6 +307,7 @@ namespace QualityManagement.Tests
             Assert.Contains("/DCTDecode", Encoding.ASCII.GetString(scanPdf));
             Assert.Equal([document.Id], found.Data.Select(c => c.Id));
             Assert.Equal([scan.Id], (await SendAsync(new DeepSearchCommand { SearchQuery = "quokka" })).Data.Select(c => c.Id));
+            Assert.Equal([sheet.Id], (await SendAsync(new DeepSearchCommand { SearchQuery = "okapi" + word })).Data.Select(c => c.Id));
             Assert.True((await WithScopeAsync(s => s.GetRequiredService<QMSDbContext>().Documents.FindAsync(document.Id).AsTask())).IsAddedPageIndxing);
         }
 

@@ -84,9 +84,10 @@ namespace QualityManagement.MediatR
                     string pdfName = Path.GetFileNameWithoutExtension(documentVersion.Url) + ".pdf";
                     // this function uses the same URL with the word file but with pdf format:
                     await storageService.UploadBytesAsync(pdfBytes, storeageSetting, pdfName);
+                    return true;
                 }
             }
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -108,6 +109,10 @@ namespace QualityManagement.MediatR
             foreach (var chunk in lstChunks)
             {
                 DownloadFileResponse fileResponse = await storageService.DownloadFileAsync(chunk.Url, storeageSetting.JsonValue, document.Key, document.IV);
+                if (fileResponse.FileBytes == null)
+                {
+                    return null;
+                }
                 lstBytes.Add(fileResponse.FileBytes);
             }
 

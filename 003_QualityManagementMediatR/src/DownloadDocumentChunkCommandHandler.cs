@@ -47,6 +47,10 @@ namespace QualityManagement.MediatR
             if (documentVersion.IsChunk)
             {
                 var bytes = await CombineChunkBytes(documentVersion, document);
+                if (bytes == null)
+                {
+                    return ServiceResponse<DocumentDownload>.ReturnFailed(404, "File not found.");
+                }
 
                 return ServiceResponse<DocumentDownload>.ReturnResultWith200(new DocumentDownload
                 {
@@ -81,6 +85,7 @@ namespace QualityManagement.MediatR
             foreach (var chunk in chunks)
             {
                 var data = await storageService.DownloadFileAsync(chunk.Url, storeageSetting.JsonValue, document.Key, document.IV);
+                if (data.FileBytes == null) { return null; }
                 lstBytes.Add(data.FileBytes);
             }
 

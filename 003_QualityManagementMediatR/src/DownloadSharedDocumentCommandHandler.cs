@@ -48,18 +48,26 @@ namespace QualityManagement.MediatR
                 return ServiceResponse<DocumentDownload>.ReturnFailed(404, "Link is expired");
             }
 
-            if (link.HasPassword && link.Password != request.Password)
+            if (link.HasPassword && !await _mediator.Send(new CheckDocumentLinkPasswordCommand { Id = link.Id, Password = request.Password }))
             {
                 return ServiceResponse<DocumentDownload>.ReturnFailed(404, "Invalid password");
             }
 
 
             var documentVersion = _documentVersionRepository.All.Where(c => (c.DocumentId == link.DocumentId && c.IsCurrentVersion) || c.Id == link.DocumentId).FirstOrDefault();
+            if (documentVersion == null)
+            {
+                return ServiceResponse<DocumentDownload>.ReturnFailed(404, "Document version Is not found");
+            }
             var document = _documentRepository.All.Where(c => c.Id == documentVersion.DocumentId).FirstOrDefault();
 
             if (documentVersion.IsChunk)
             {
                 var lstBytes = await CombineChunkBytes(documentVersion, document);
+                if (lstBytes == null)
+                {
+                    return ServiceResponse<DocumentDownload>.ReturnFailed(404, "File not found.");
+                }
 
                 return ServiceResponse<DocumentDownload>.ReturnResultWith200(new DocumentDownload
                 {
@@ -111,6 +119,10 @@ namespace QualityManagement.MediatR
             {
 
                 var responeDownloadChunk = await storageService.DownloadFileAsync(itemChunk.Url, storeageSetting.JsonValue, document.Key, document.IV);
+                if (responeDownloadChunk.FileBytes == null)
+                {
+                    return null;
+                }
 
                 lstBytes.Add(responeDownloadChunk.FileBytes);
             }

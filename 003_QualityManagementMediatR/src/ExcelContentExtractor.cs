@@ -15,13 +15,13 @@ namespace QualityManagement.MediatR
 
         /// <summary>
         /// Reads only the first sheet and joins non-empty cells with a space. Both .xls and .xlsx
-        /// reach here, but only the XLSX format is opened.
+        /// reach here, and both formats are opened.
         /// </summary>
         public string ExtractContentByBytes(byte[] documentBytes , string tessdataPath, string tessLang)
         {
             using (var stream = new MemoryStream(documentBytes))
             {
-                var workbook = new XSSFWorkbook(stream, false);  // Open XLSX
+                var workbook = WorkbookFactory.Create(stream, false);  // Open XLS or XLSX
                 var sheet = workbook.GetSheetAt(0);
                 string result = string.Empty;
                 // LastRowNum is a zero-based index, hence the inclusive bound; missing rows come
@@ -69,7 +69,7 @@ namespace QualityManagement.MediatR
             using (var stream = file.OpenReadStream())
             {
                 // Load the workbook using NPOI
-                XSSFWorkbook workbook = new XSSFWorkbook(stream, false);  // Use the IFormFile stream
+                IWorkbook workbook = WorkbookFactory.Create(stream, false);  // Use the IFormFile stream
 
                 for (int sheetIndex = 0; sheetIndex < workbook.NumberOfSheets; sheetIndex++)
                 {

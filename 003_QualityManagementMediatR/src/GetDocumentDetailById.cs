@@ -26,6 +26,10 @@ namespace QualityManagement.MediatR
         public async Task<DocumentDto> Handle(GetDocumentDetailById request, CancellationToken cancellationToken)
         {
             var documentVersion = await documentVersionRepository.All.Where(c => (c.DocumentId == request.Id && c.IsCurrentVersion == true) || c.Id==request.Id).FirstOrDefaultAsync();
+            if (documentVersion == null)
+            {
+                return new DocumentDto { StatusCode = 404, Messages = new List<string> { "Document is not found." } };
+            }
             var document = await _documentRepository.All.Where(c => c.Id == documentVersion.DocumentId).FirstOrDefaultAsync();
 
             return mapper.Map<DocumentDto>(document);

@@ -40,9 +40,7 @@ namespace QualityManagement.MediatR
             if (!string.IsNullOrWhiteSpace(documentShareableLink.Password))
             {
                 item.HasPassword = true;
-                var passwordBytes = Convert.FromBase64String(item.Password);
-                string password = Encoding.UTF8.GetString(passwordBytes);
-                item.Password = password;
+                item.Password = null;
             }
             if (documentShareableLink.LinkExpiryTime != null)
             {

@@ -31,7 +31,7 @@ namespace QualityManagement.MediatR
             var documentMetaTagexistWithId = await _documentMetaTagRepository.All.FirstOrDefaultAsync(c => c.Id == request.Id);
             if (documentMetaTagexistWithId == null)
             {
-                return ServiceResponse<DocumentMetaTagDto>.Return409("DocumentMetaTag does not exists.");
+                return ServiceResponse<DocumentMetaTagDto>.Return404("DocumentMetaTag does not exists.");
             }
             var documentMetaTag = _mapper.Map(request, documentMetaTagexistWithId);
             _documentMetaTagRepository.Update(documentMetaTag);

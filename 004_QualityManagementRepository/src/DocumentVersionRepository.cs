@@ -24,6 +24,10 @@ namespace QualityManagement.Repository
         public async Task UpdateCurrentVersion(Guid documentId)
         {
             var data = await All.Where(c => c.DocumentId == documentId && c.IsCurrentVersion==true).FirstOrDefaultAsync();
+            if (data == null)
+            {
+                return;
+            }
             
             data.IsCurrentVersion = false;
 
