@@ -96,6 +96,23 @@ namespace QualityManagement.Tests
         }
 
         [Fact]
+        public async Task TemplateChangeRescoresEveryOpenAuditAndWaitsForAllOfTheirResponses()
+        {
+            var (scope, mediator, adminId) = await AdminScopeAsync();
+            using var _ = scope;
+            var (template, _) = await StartAuditAsync(mediator, adminId, "Dock " + Guid.NewGuid());
+            var second = new Audit { Id = Guid.NewGuid(), AuditNumber = "AUD-T-0002", Title = "Dock again", AuditTemplateId = template.Id, AuditorId = adminId, Status = AUDIT_STATUS.InProgress, TotalScore = 15 };
+            await _factory.WithContextAsync(context => { context.Audits.Add(second); return context.SaveChangesAsync(); });
+            UpdateAuditTemplateCommand Update(int maxScore) => new() { Id = template.Id, Name = template.Name, Questions = new() { new AuditTemplateQuestionDto { Question = "Is the dock clear?", MaxScore = maxScore } } };
+
+            Assert.Equal(201, (await _factory.SendAsync(Update(3))).StatusCode);
+            Assert.Equal(new decimal[] { 3, 3 }, await _factory.WithContextAsync(context => context.Audits.Where(a => a.AuditTemplateId == template.Id).Select(a => a.TotalScore).ToListAsync()));
+            var questionId = (await _factory.SendAsync(new GetAuditQuestionsByTemplateIdCommand { TemplateId = template.Id })).Data[0].Id;
+            await _factory.SendAsync(new AddAuditResponseCommand { AuditId = second.Id, QuestionId = questionId, Response = "Yes", Score = 3 });
+            Assert.Equal(409, (await _factory.SendAsync(Update(4))).StatusCode);
+        }
+
+        [Fact]
         public async Task AddedAuditIsNumberedScoredNotifiedLoggedAndRefusedTwice()
         {
             var (scope, mediator, adminId) = await AdminScopeAsync();
@@ -153,6 +170,23 @@ namespace QualityManagement.Tests
             Assert.Equal(2, report.Data.AuditQuestionResponses.Count);
             Assert.Contains(report.Data.AuditQuestionResponses, r => r.Response == "Yes" && r.TotalScore == 5);
             Assert.Contains(report.Data.AuditQuestionResponses, r => r.Response == "Front, Back");
+        }
+
+        [Fact]
+        public async Task ReportKeepsTheResponsesOfReplacedQuestions()
+        {
+            var (scope, mediator, adminId) = await AdminScopeAsync();
+            using var _ = scope;
+            var (template, audit) = await StartAuditAsync(mediator, adminId, "Roof " + Guid.NewGuid());
+            var questionId = (await mediator.Send(new GetAuditTemplateCommand { Id = template.Id })).Data.Questions.First(q => q.OrderNo == 1).Id;
+            await mediator.Send(new AddAuditResponseCommand { AuditId = audit.Id, QuestionId = questionId, Response = "Yes", Score = 5 });
+            await mediator.Send(new AddAuditReviewerCommand { AuditId = audit.Id, ReviewerId = adminId });
+            await _factory.SendAsync(new UpdateAuditTemplateCommand { Id = template.Id, Name = template.Name, Questions = new() { new AuditTemplateQuestionDto { Question = "Is the roof sealed?", MaxScore = 5 } } });
+
+            var report = await _factory.SendAsync(new GetAuditReportDetailsCommand { Id = audit.Id });
+
+            Assert.Equal(200, report.StatusCode);
+            Assert.Equal("Yes", Assert.Single(report.Data.AuditQuestionResponses).Response);
         }
 
         [Fact]
@@ -246,6 +280,19 @@ namespace QualityManagement.Tests
             Assert.InRange(compliance, 0, 100);
             Assert.NotNull(dropdown);
             Assert.True(byDepartment.Sum(g => g.Count) >= 1);
+        }
+
+        [Fact]
+        public async Task ComplianceRateCountsOnlyTheFindingsOfTheAuditsInTheRange()
+        {
+            var (scope, mediator, adminId) = await AdminScopeAsync();
+            using var _ = scope;
+            var (template, audit) = await StartAuditAsync(mediator, adminId, "Archive " + Guid.NewGuid());
+            var old = new Audit { Id = Guid.NewGuid(), AuditNumber = "AUD-T-0003", Title = "Archive 2001", AuditTemplateId = template.Id, AuditorId = adminId, Status = AUDIT_STATUS.Completed, CreatedDate = new DateTime(2001, 1, 1) };
+            var finding = new CapaRequest { Id = Guid.NewGuid(), ReferenceNo = "CAPA-T-0002", Title = "From archive " + Guid.NewGuid(), AuditId = audit.Id };
+            await _factory.WithContextAsync(context => { context.Audits.Add(old); context.CapaRequests.Add(finding); return context.SaveChangesAsync(); });
+
+            Assert.Equal(100, await mediator.Send(new GetAuditComplianceRateCommand { StartDate = old.CreatedDate, EndDate = old.CreatedDate }));
         }
     }
 }

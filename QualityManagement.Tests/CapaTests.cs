@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using MediatR;
+using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using QualityManagement.Data.Entities;
@@ -154,6 +155,36 @@ namespace QualityManagement.Tests
             Assert.Equal(HttpStatusCode.OK, deletedMethodology.StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"api/caparootcausemethodology/{methodology.Id}")).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsJsonAsync("api/caparootcause", new { capaRequestId = Guid.NewGuid() })).StatusCode);
+        }
+
+        [Fact]
+        public async Task CallerWithoutTheClaimCannotDeleteARootCause()
+        {
+            var (client, id) = await AddCapaAsync("Bent bracket");
+            var added = await client.PostAsJsonAsync("api/caparootcause", new { capaRequestId = id, description = "Dropped in transit" });
+            var rootCauseId = (await added.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetString();
+            using (var scope = _factory.Services.CreateScope())
+            {
+                var user = new Data.User { UserName = "norootcause@qms.local", Email = "norootcause@qms.local", FirstName = "No", LastName = "Claims" };
+                Assert.True((await scope.ServiceProvider.GetRequiredService<UserManager<Data.User>>().CreateAsync(user, "NoClaims@123")).Succeeded);
+            }
+            var other = await _factory.ClientForAsync("norootcause@qms.local", "NoClaims@123");
+
+            Assert.Equal(HttpStatusCode.Forbidden, (await other.DeleteAsync($"api/caparootcause/{rootCauseId}")).StatusCode);
+            Assert.Single((await client.GetFromJsonAsync<JsonElement>($"api/caparootcause/{id}")).EnumerateArray());
+        }
+
+        [Fact]
+        public async Task ClosureRateIsTheShareOfClosedAmongClosedAndDraftCapas()
+        {
+            var (client, id) = await AddCapaAsync("Worn gasket");
+            Assert.Equal(HttpStatusCode.OK, (await client.PutAsJsonAsync($"api/caparequest/{id}", Update("Worn gasket", (int)CapaRequestStatus.Closed))).StatusCode);
+
+            var rate = await client.GetFromJsonAsync<decimal>("api/caparequest/CapaClosureRate");
+
+            var statuses = await _factory.WithContextAsync(c => c.CapaRequests.Select(r => r.CapaRequestStatus).ToListAsync());
+            var counted = statuses.Count(s => s == CapaRequestStatus.Closed || s == CapaRequestStatus.Draft);
+            Assert.Equal(Math.Round((decimal)statuses.Count(s => s == CapaRequestStatus.Closed) / counted * 100, 2), rate);
         }
 
         [Fact]

@@ -51,6 +51,10 @@ public class AddAuditResponseCommandHandler : IRequestHandler<AddAuditResponseCo
             }
             var entity = _mapper.Map<AuditResponse>(request);
             var audit = await this._auditRepository.All.Where(a => a.Id == request.AuditId).FirstOrDefaultAsync();
+            if (audit == null)
+            {
+                return ServiceResponse<AuditResponseDto>.Return404("Audit not found.");
+            }
             var totalScore = await _auditResponseRepository.All.Where(c => c.AuditId == request.AuditId).SumAsync(c => c.Score);
             totalScore = totalScore + request.Score;
             var templateMaxScore = await _auditTemplateQuestionRepository.All.Where(c => c.AuditTemplateId == audit.AuditTemplateId).SumAsync(c => c.MaxScore);

@@ -61,6 +61,10 @@ namespace QualityManagement.MediatR
                 // SubmitterId are set further down.
                 var entity = _mapper.Map<AuditReviewer>(request);
                 var audit = await _auditRepository.FindAsync(request.AuditId);
+                if (audit == null)
+                {
+                    return ServiceResponse<AuditReviewerDto>.Return404("Audit not found");
+                }
                 if (audit != null)
                 {
                     // The status is set before the log is mapped, so the log copies the Submitted

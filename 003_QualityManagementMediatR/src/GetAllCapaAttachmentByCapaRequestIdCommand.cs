@@ -27,7 +27,7 @@ public class GetAllCapaAttachmentByCapaRequestIdCommandHandler(ICapaAttachmentRe
         {
             var capaAttachmentList = await _capaAttachmentRepository.All
                        .Where(d => d.CapaRequestId == request.CapaRequestId).ToListAsync();
-            return ServiceResponse<List<CapaAttachmentDto>>.ReturnResultWith201(mapper.Map<List<CapaAttachmentDto>>(capaAttachmentList));
+            return ServiceResponse<List<CapaAttachmentDto>>.ReturnResultWith200(mapper.Map<List<CapaAttachmentDto>>(capaAttachmentList));
         }
         catch (Exception ex)
         {

@@ -28,9 +28,6 @@ namespace QualityManagement.MediatR
 
         public async Task<decimal> Handle(GetAuditComplianceRateCommand request, CancellationToken cancellationToken)
         {
-            int ncCount = await _nonConformanceRepository.All.Where(c => c.AuditId != null).CountAsync();
-            int capaCount = await _capaRequestRepository.All.Where(c => c.AuditId != null).CountAsync();
-
             IQueryable<Data.Entities.Audit> audits = _auditRepository.All;
 
             if (request.StartDate != null && request.EndDate != null)
@@ -41,6 +38,8 @@ namespace QualityManagement.MediatR
                 audits = audits.Where(c => c.CreatedDate >= startDate && c.CreatedDate <= endDate);
             }
 
+            int ncCount = await _nonConformanceRepository.All.Where(c => audits.Any(a => a.Id == c.AuditId)).CountAsync();
+            int capaCount = await _capaRequestRepository.All.Where(c => audits.Any(a => a.Id == c.AuditId)).CountAsync();
             int auditCount = await audits.CountAsync();
             if (auditCount == 0)
                 return 0;

@@ -76,10 +76,10 @@ namespace QualityManagement.MediatR
                     return new AuditQuestionResponseDto
                     {
                         QuestionId = auditResponse.QuestionId,
-                        Question = question.Question,
-                        InputType = question.InputType,
+                        Question = question?.Question,
+                        InputType = question?.InputType ?? default,
                         EffectiveScore = (decimal)auditResponse.Score,
-                        TotalScore = (decimal)question.MaxScore,
+                        TotalScore = (decimal)(question?.MaxScore ?? 0),
                         Response = auditResponse.Response,
                         AuditResponseAttachments = auditResponse.AuditResponseAttachments?.Where(c => !c.IsDeleted)?.Select(a => new AuditResponseAttachmentDto
                         {

@@ -62,8 +62,8 @@ public class UpdateAuditTemplateCommandHandler : IRequestHandler<UpdateAuditTemp
             {
                 return ServiceResponse<AuditTemplateDto>.Return404();
             }
-            var audit = await _auditRepository.All.Where(c => c.AuditTemplateId == existEntity.Id && (c.Status == AUDIT_STATUS.Created || c.Status == AUDIT_STATUS.InProgress)).FirstOrDefaultAsync();
-            if (audit != null)
+            var audits = await _auditRepository.All.Where(c => c.AuditTemplateId == existEntity.Id && (c.Status == AUDIT_STATUS.Created || c.Status == AUDIT_STATUS.InProgress)).ToListAsync();
+            foreach (var audit in audits)
             {
                 var auditResponse = await _auditResponseRepository.All.Where(c => c.AuditId == audit.Id).FirstOrDefaultAsync();
                 if (auditResponse != null)
@@ -78,7 +78,7 @@ public class UpdateAuditTemplateCommandHandler : IRequestHandler<UpdateAuditTemp
                 _auditTamplateQuestionRepository.RemoveRange(existEntity.Questions);
             _mapper.Map(request, existEntity);
             _auditTemplateRepository.Update(existEntity);
-            if (audit != null)
+            foreach (var audit in audits)
             {
                 audit.TotalScore = (decimal)existEntity.Questions.Sum(q => q.MaxScore);
                 _auditRepository.Update(audit);

@@ -34,6 +34,7 @@ public class CapaRootCauseController : BaseController
         return GenerateResponse(response);
     }
     [HttpDelete("{id}")]
+    [ClaimCheck("MANAGE_CAPA_ROOT_CAUSE")]
     public async Task<IActionResult> DeleteCapaRootCause(Guid id)
     {
         var response = await _mediator.Send(new DeleteCapaRootCauseCommand() { Id = id });

@@ -30,10 +30,10 @@ namespace QualityManagement.MediatR.Capa
                 int closedCount = capaRecords.Count(c => c.CapaRequestStatus == CapaRequestStatus.Closed);
                 int draftCount = capaRecords.Count(c => c.CapaRequestStatus == CapaRequestStatus.Draft);
 
-                if (closedCount == 0 || draftCount == 0)
+                if (closedCount == 0)
                     return 0;
 
-                return Math.Round((decimal)closedCount / draftCount * 100, 2);
+                return Math.Round((decimal)closedCount / (closedCount + draftCount) * 100, 2);
             }
             catch (Exception)
             {
