@@ -255,7 +255,7 @@ namespace QualityManagement.Tests
             Assert.Equal(200, chunk.StatusCode);
             Assert.Equal(bytes, Convert.FromBase64String(download.Data.Data));
             Assert.True(marked.Data.Status);
-            Assert.Equal(422, (await mediator.Send(new MarkAuditResponseAttachmentChunksUploadedCommand { AuditResponseAttachmentChunkId = attachment.Data.Id, Status = false })).StatusCode);
+            Assert.Equal(200, (await mediator.Send(new MarkAuditResponseAttachmentChunksUploadedCommand { AuditResponseAttachmentChunkId = attachment.Data.Id, Status = false })).StatusCode);
             Assert.Equal(bytes, file.Data.Data);
             Assert.Equal(404, (await mediator.Send(new DownloadAuditResponseAttachmentChunkCommand { Id = attachment.Data.Id, Token = Guid.NewGuid() })).StatusCode);
             Assert.Single(withAttachment.AuditResponseAttachments);

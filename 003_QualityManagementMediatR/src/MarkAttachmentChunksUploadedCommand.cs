@@ -133,7 +133,7 @@ public class MarkAttachmentChunksUploadedCommandValidator : AbstractValidator<Ma
     {
         RuleFor(c => c.NonConformanceRespAttachmentId).Must(NotGuidEmpty).WithMessage("NonConformanceRespAttachment Id is required");
         // NotEmpty on a bool rejects false, so only Status = true passes validation.
-        RuleFor(c => c.Status).NotEmpty().WithMessage("status is required");
+        RuleFor(c => c.Status).NotNull().WithMessage("status is required");
     }
     bool NotGuidEmpty(Guid p)
     {

@@ -123,7 +123,7 @@ internal class MarkAuditResponseAttachmentChunksUploadedCommandValidator : Abstr
     public MarkAuditResponseAttachmentChunksUploadedCommandValidator()
     {
         this.RuleFor(c => c.AuditResponseAttachmentChunkId).Must(NotGuidEmpty).WithMessage("AuditResponseAttachment Id is required");
-        this.RuleFor(c => c.Status).NotEmpty().WithMessage("status is required");
+        this.RuleFor(c => c.Status).NotNull().WithMessage("status is required");
 
     }
 
