@@ -5,9 +5,11 @@ using System.Text.Json;
 using MediatR;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
+using QualityManagement.Data;
 using QualityManagement.Domain;
 using QualityManagement.Helper;
 
@@ -54,6 +56,17 @@ namespace QualityManagement.Tests
             var client = CreateClient();
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", login.GetProperty("data").GetProperty("bearerToken").GetString());
             return client;
+        }
+
+        /// <summary>An HTTP client of a new user who holds no claims.</summary>
+        public async Task<HttpClient> ClientWithoutClaimsAsync(string userName)
+        {
+            using (var scope = Services.CreateScope())
+            {
+                var user = new User { UserName = userName, Email = userName, FirstName = "No", LastName = "Claims" };
+                Assert.True((await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, "NoClaims@123")).Succeeded);
+            }
+            return await ClientForAsync(userName, "NoClaims@123");
         }
 
         // The test server leaves the caller's address empty; login reads it, as Kestrel gives it.

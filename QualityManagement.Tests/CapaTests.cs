@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using MediatR;
-using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using QualityManagement.Data.Entities;
@@ -163,12 +162,7 @@ namespace QualityManagement.Tests
             var (client, id) = await AddCapaAsync("Bent bracket");
             var added = await client.PostAsJsonAsync("api/caparootcause", new { capaRequestId = id, description = "Dropped in transit" });
             var rootCauseId = (await added.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetString();
-            using (var scope = _factory.Services.CreateScope())
-            {
-                var user = new Data.User { UserName = "norootcause@qms.local", Email = "norootcause@qms.local", FirstName = "No", LastName = "Claims" };
-                Assert.True((await scope.ServiceProvider.GetRequiredService<UserManager<Data.User>>().CreateAsync(user, "NoClaims@123")).Succeeded);
-            }
-            var other = await _factory.ClientForAsync("norootcause@qms.local", "NoClaims@123");
+            var other = await _factory.ClientWithoutClaimsAsync("norootcause@qms.local");
 
             Assert.Equal(HttpStatusCode.Forbidden, (await other.DeleteAsync($"api/caparootcause/{rootCauseId}")).StatusCode);
             Assert.Single((await client.GetFromJsonAsync<JsonElement>($"api/caparootcause/{id}")).EnumerateArray());

@@ -1,9 +1,6 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
-using Microsoft.AspNetCore.Identity;
-using Microsoft.Extensions.DependencyInjection;
-using QualityManagement.Data;
 
 namespace QualityManagement.Tests
 {
@@ -79,13 +76,7 @@ namespace QualityManagement.Tests
         [Fact]
         public async Task CallerWithoutTheClaimIsForbidden()
         {
-            using (var scope = _factory.Services.CreateScope())
-            {
-                var userManager = scope.ServiceProvider.GetRequiredService<UserManager<User>>();
-                var user = new User { UserName = "noclaims@qms.local", Email = "noclaims@qms.local", FirstName = "No", LastName = "Claims" };
-                Assert.True((await userManager.CreateAsync(user, "NoClaims@123")).Succeeded);
-            }
-            var client = await _factory.ClientForAsync("noclaims@qms.local", "NoClaims@123");
+            var client = await _factory.ClientWithoutClaimsAsync("noclaims@qms.local");
 
             var response = await client.PostAsJsonAsync("api/client", new { companyName = "Forbidden" });
 

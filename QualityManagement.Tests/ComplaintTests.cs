@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using MediatR;
-using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using QualityManagement.Data;
@@ -170,12 +169,7 @@ namespace QualityManagement.Tests
         {
             var complaint = await AddComplaintAsync("Investigated by another");
             var added = await SendAsync(new AddComplaintInvestigationCommand { ComplaintId = complaint.Id, InvestigatorId = AdminId, Findings = "seal", Recommendations = "r", Status = ComplaintStatusEnum.Open });
-            using (var scope = _factory.Services.CreateScope())
-            {
-                var user = new User { UserName = "noinvestigation@qms.local", Email = "noinvestigation@qms.local", FirstName = "No", LastName = "Claims" };
-                Assert.True((await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, "NoClaims@123")).Succeeded);
-            }
-            var client = await _factory.ClientForAsync("noinvestigation@qms.local", "NoClaims@123");
+            var client = await _factory.ClientWithoutClaimsAsync("noinvestigation@qms.local");
 
             var changed = await client.PutAsJsonAsync($"api/complaintInvestigation/{added.Data.Id}", new { investigatorId = AdminId, findings = "changed", recommendations = "r", status = (int)ComplaintStatusEnum.Closed });
 
