@@ -78,7 +78,7 @@ namespace QualityManagement.Repository
 
             if (courseResource.CourseStatus != null)
             {
-                collection = collection.Where(c => (int)c.CourseStatus == (int)courseResource.CourseStatus);
+                collection = collection.Where(c => c.CourseStatus == courseResource.CourseStatus);
             }
             if (!string.IsNullOrWhiteSpace(courseResource.Title))
             {
