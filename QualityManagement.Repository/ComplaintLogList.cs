@@ -22,8 +22,7 @@ namespace QualityManagement.Repository
             TotalCount = count;
             PageSize = pageSize;
             Skip = skip;
-            int totalPages = (int)Math.Ceiling(count / (double)pageSize);
-            TotalPages = totalPages;
+            TotalPages = (int)Math.Ceiling(count / (double)pageSize);
 
             this.AddRange(items);
         }

@@ -18,7 +18,7 @@ namespace QualityManagement.Repository
         /// <summary>A page of the audit trail, newest first, of one document, folder, user or operation when the resource names one.</summary>
         public async Task<DocumentAuditTrailList> GetDocumentAuditTrails(DocumentResource documentResource)
         {
-            var collection = All.AsQueryable();
+            var collection = All;
             if (documentResource.Id.HasValue)
                 collection = collection.Where(c => c.DocumentId == documentResource.Id);
             if (documentResource.CategoryId.HasValue)

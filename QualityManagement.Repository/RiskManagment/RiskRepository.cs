@@ -101,8 +101,7 @@ namespace QualityManagement.Repository.RiskManagment
             }
             catch (Exception ex)
             {
-                var Message = "Error while getting Risk";
-                throw new DataException(Message, ex);
+                throw new DataException("Error while getting Risk", ex);
             }
         }
         #endregion
