@@ -15,19 +15,19 @@ public class DeleteCapaAttachmentCommand : IRequest<ServiceResponse<CapaAttachme
 }
 public class DeleteCapaAttachmentCommandHandler(ICapaAttachmentRepository capaAttachmentRepository, IUnitOfWork<QMSDbContext> uow, ILogger<DeleteCapaAttachmentCommandHandler> logger) : IRequestHandler<DeleteCapaAttachmentCommand, ServiceResponse<CapaAttachmentDto>>
 {
-    private readonly ICapaAttachmentRepository capaAttachment = capaAttachmentRepository;
+    private readonly ICapaAttachmentRepository capaAttachmentRepository = capaAttachmentRepository;
     private readonly IUnitOfWork<QMSDbContext> uow = uow;
     private readonly ILogger<DeleteCapaAttachmentCommandHandler> logger = logger;
 
     public async Task<ServiceResponse<CapaAttachmentDto>> Handle(DeleteCapaAttachmentCommand request, CancellationToken cancellationToken)
     {
-        var capaAttachmentById = await capaAttachment.FindAsync(request.Id);
+        var capaAttachmentById = await capaAttachmentRepository.FindAsync(request.Id);
         if (capaAttachmentById == null)
         {
             logger.LogError($"Not found");
             return ServiceResponse<CapaAttachmentDto>.Return404();
         }
-        capaAttachment.Delete(capaAttachmentById);
+        capaAttachmentRepository.Delete(capaAttachmentById);
         var result = await uow.SaveAsync(cancellationToken);
         if (result <= 0)
         {

@@ -25,10 +25,10 @@ namespace QualityManagement.MediatR
             try
             {
 
-                var entities = await _complaintCommentRepository.All.FirstOrDefaultAsync(c => c.Id == request.Id);
-                if (entities == null) { return ServiceResponse<bool>.Return404(); }
+                var entity = await _complaintCommentRepository.All.FirstOrDefaultAsync(c => c.Id == request.Id);
+                if (entity == null) { return ServiceResponse<bool>.Return404(); }
 
-                _complaintCommentRepository.Remove(entities);
+                _complaintCommentRepository.Remove(entity);
                 if (await _uow.SaveAsync(cancellationToken) < 0) { return ServiceResponse<bool>.Return500(); }
 
                 return ServiceResponse<bool>.ReturnResultWith200(true);

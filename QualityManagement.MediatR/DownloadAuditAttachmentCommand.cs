@@ -49,13 +49,13 @@ public class DownloadAuditAttachmentCommandHandler : IRequestHandler<DownloadAud
                 return ServiceResponse<AuditAttachmentDownload>.ReturnFailed(404, "AuditAttachment Chunk is not found");
             }
             // Handle file storage
-            var _StorageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(auditAttachment.StorageSettingId);
-            if(_StorageSetting == null)
+            var storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(auditAttachment.StorageSettingId);
+            if(storageSetting == null)
             {
                 return ServiceResponse<AuditAttachmentDownload>.ReturnFailed(404, "Storage setting not found");
             }
-            var response = await _storageServiceFactory.GetStorageService(_StorageSetting.StorageType)
-                    .DownloadFileAsync(auditAttachmentChunk.Url, _StorageSetting.JsonValue, auditAttachment.Key, auditAttachment.IV);
+            var response = await _storageServiceFactory.GetStorageService(storageSetting.StorageType)
+                    .DownloadFileAsync(auditAttachmentChunk.Url, storageSetting.JsonValue, auditAttachment.Key, auditAttachment.IV);
 
         if (string.IsNullOrWhiteSpace(response.ErrorMessage))
             {

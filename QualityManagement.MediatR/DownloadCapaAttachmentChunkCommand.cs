@@ -20,8 +20,8 @@ public class DownloadCapaAttachmentChunkCommandHandler(
     ILogger<DownloadRiskAttachmentChunkCommandHandler> _logger, IMediator _mediator) : IRequestHandler<DownloadCapaAttachmentChunkCommand, ServiceResponse<DocumentDownload>>
 {
     private readonly IDocumentTokenRepository documentTokenRepository = _documentTokenRepository;
-    private readonly ICapaAttachmentRepository capaAttachment = capaAttachmentRepository;
-    private readonly ICapaAttachmentChunkRepository capaAttachmentChunk = capaAttachmentChunkRepository;
+    private readonly ICapaAttachmentRepository capaAttachmentRepository = capaAttachmentRepository;
+    private readonly ICapaAttachmentChunkRepository capaAttachmentChunkRepository = capaAttachmentChunkRepository;
     private readonly ILogger<DownloadRiskAttachmentChunkCommandHandler> logger = _logger;
     private readonly IMediator mediator = _mediator;
 
@@ -34,12 +34,12 @@ public class DownloadCapaAttachmentChunkCommandHandler(
             {
                 return ServiceResponse<DocumentDownload>.Return404("Token not found");
             }
-            var documentAttachment = await capaAttachment.All.Where(c=>c.Id == request.Id).FirstOrDefaultAsync();
-            if (documentAttachment == null)
+            var capaAttachment = await capaAttachmentRepository.All.Where(c=>c.Id == request.Id).FirstOrDefaultAsync();
+            if (capaAttachment == null)
             {
                 return ServiceResponse<DocumentDownload>.Return404("capa  attachment not found");
             }
-            var  chunks = await capaAttachmentChunk.All.Where(c => c.CapaAttachmentId == documentAttachment.Id).OrderBy(c=>c.ChunkIndex).ToListAsync();
+            var  chunks = await capaAttachmentChunkRepository.All.Where(c => c.CapaAttachmentId == capaAttachment.Id).OrderBy(c=>c.ChunkIndex).ToListAsync();
             if (chunks.Count <= 0)
             {
                 return ServiceResponse<DocumentDownload>.Return404("capa attachment chunk not found");
@@ -47,12 +47,12 @@ public class DownloadCapaAttachmentChunkCommandHandler(
             var chunkList = chunks.Select(c => new FileChunk { ChunkIndex = c.ChunkIndex, Url = c.Url }).ToList();
             var fileRequest = new FileDownloadRequestCommand
             {
-                StorageSettingId = documentAttachment.StorageSettingId,
-                Key = documentAttachment.Key,
-                IV = documentAttachment.IV,
-                Extension = documentAttachment.Extension,
+                StorageSettingId = capaAttachment.StorageSettingId,
+                Key = capaAttachment.Key,
+                IV = capaAttachment.IV,
+                Extension = capaAttachment.Extension,
                 Chunks = chunkList,
-                FileName = documentAttachment.FileName
+                FileName = capaAttachment.FileName
             };
 
             var response = await mediator.Send(fileRequest);

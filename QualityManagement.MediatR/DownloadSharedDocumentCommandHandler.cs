@@ -63,15 +63,15 @@ namespace QualityManagement.MediatR
 
             if (documentVersion.IsChunk)
             {
-                var lstBytes = await CombineChunkBytes(documentVersion, document);
-                if (lstBytes == null)
+                var bytes = await CombineChunkBytes(documentVersion, document);
+                if (bytes == null)
                 {
                     return ServiceResponse<DocumentDownload>.ReturnFailed(404, "File not found.");
                 }
 
                 return ServiceResponse<DocumentDownload>.ReturnResultWith200(new DocumentDownload
                 {
-                    Data = lstBytes,
+                    Data = bytes,
                     ContentType = FileHelper.GetMimeTypeByExtension(documentVersion.Extension),
                     FileName = document.Url,
                     DocumentNumber = document.DocumentNumber

@@ -36,8 +36,8 @@ namespace QualityManagement.MediatR
 
                 // The cancellation token is honoured here, unlike the other lookups in these
                 // handlers.
-                var docs = await _complaintTypeRepository.All.ToListAsync(cancellationToken);
-                return ServiceResponse<List<ComplaintTypeDto>>.ReturnResultWith200(_mapper.Map<List<ComplaintTypeDto>>(docs));
+                var complaintTypes = await _complaintTypeRepository.All.ToListAsync(cancellationToken);
+                return ServiceResponse<List<ComplaintTypeDto>>.ReturnResultWith200(_mapper.Map<List<ComplaintTypeDto>>(complaintTypes));
             }
             catch (Exception ex)
             {

@@ -37,8 +37,8 @@ namespace QualityManagement.MediatR
         {
             try
             {
-                var All = await _nonConformanceResponseTypeRepository.All.ToListAsync();
-                return ServiceResponse<List<NonConformanceResponseTypeDto>>.ReturnResultWith200(_mapper.Map<List<NonConformanceResponseTypeDto>>(All));
+                var responseTypes = await _nonConformanceResponseTypeRepository.All.ToListAsync();
+                return ServiceResponse<List<NonConformanceResponseTypeDto>>.ReturnResultWith200(_mapper.Map<List<NonConformanceResponseTypeDto>>(responseTypes));
             }
             catch (Exception ex)
             {

@@ -26,7 +26,7 @@ namespace QualityManagement.MediatR
         {
             try
             {
-                var response = await _auditRepository.All
+                var audit = await _auditRepository.All
                     .Include(c => c.AuditReviewers.OrderByDescending(c => c.ReviewedOn))
                     .ThenInclude(c => c.Submitter)
                     .Include(c => c.AuditReviewers.OrderByDescending(c => c.ReviewedOn))
@@ -45,9 +45,9 @@ namespace QualityManagement.MediatR
                     .Include(c => c.CapaRequests).ThenInclude(c => c.CapaReviews).ThenInclude(c => c.ReviewedBy)
                     .Include(c => c.AuditResponses).ThenInclude(c => c.AuditResponseAttachments)
                     .AsNoTracking().AsSplitQuery().FirstOrDefaultAsync(a => a.Id == request.Id);
-                if (response == null) return ServiceResponse<AuditReportDetailsDto>.Return404();
-                var result = _mapper.Map<AuditReportDetailsDto>(response);
-                result.AuditQuestionResponses = response.AuditResponses.Select(auditResponse =>
+                if (audit == null) return ServiceResponse<AuditReportDetailsDto>.Return404();
+                var result = _mapper.Map<AuditReportDetailsDto>(audit);
+                result.AuditQuestionResponses = audit.AuditResponses.Select(auditResponse =>
                 {
                     var question = _auditTemplateQuestionRepository.AllIncluding(c => c.QuestionOptions).Where(x => x.Id == auditResponse.QuestionId).FirstOrDefault();
                     if (question != null && (question.InputType == Data.Entities.AUDIT_TEMPLATE_QUESTION_TYPE.MULTI_SELECT || question.InputType == Data.Entities.AUDIT_TEMPLATE_QUESTION_TYPE.SINGLE_SELECT))

@@ -33,16 +33,16 @@ public class GetAuditTemplateCommandHandler : IRequestHandler<GetAuditTemplateCo
     {
         try
         {
-            AuditTemplate _requestFromDatabase = await _auditTemplateRepository.All
+            AuditTemplate auditTemplate = await _auditTemplateRepository.All
                 .Include(a => a.Questions).ThenInclude(c => c.QuestionOptions)
                 .Include(d => d.Audits).Include(d => d.Department)
                 .Where(a => a.Id == request.Id).FirstOrDefaultAsync();
 
-            if (_requestFromDatabase == null) return ServiceResponse<AuditTemplateDto>.Return404();
+            if (auditTemplate == null) return ServiceResponse<AuditTemplateDto>.Return404();
 
-            AuditTemplateDto result = _mapper.Map<AuditTemplateDto>(_requestFromDatabase);
+            AuditTemplateDto result = _mapper.Map<AuditTemplateDto>(auditTemplate);
 
-            result.AuditId = _requestFromDatabase.Audits.Where(a => a.AuditTemplateId == request.Id && (a.Status == AUDIT_STATUS.NOT_STARTED || a.Status == AUDIT_STATUS.IN_PROGRESS)).Select(a => a.Id).FirstOrDefault();
+            result.AuditId = auditTemplate.Audits.Where(a => a.AuditTemplateId == request.Id && (a.Status == AUDIT_STATUS.NOT_STARTED || a.Status == AUDIT_STATUS.IN_PROGRESS)).Select(a => a.Id).FirstOrDefault();
 
             return ServiceResponse<AuditTemplateDto>.ReturnResultWith200(result);
         }

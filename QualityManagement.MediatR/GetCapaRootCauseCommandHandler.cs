@@ -24,11 +24,11 @@ namespace QualityManagement.MediatR
         {
             try
             {
-                var CapaRootCause = await _capaRootCauseRepository.All
+                var capaRootCauses = await _capaRootCauseRepository.All
                     .Include(c=>c.CapaRootCauseMethodology)
                     .Include(c=>c.CreatedBy)
                     .Where(c => c.CapaRequestId == request.CapaRequestId).ToListAsync();
-                return ServiceResponse<List<CapaRootCauseDto>>.ReturnResultWith200(_mapper.Map<List<CapaRootCauseDto>>(CapaRootCause));             
+                return ServiceResponse<List<CapaRootCauseDto>>.ReturnResultWith200(_mapper.Map<List<CapaRootCauseDto>>(capaRootCauses));             
             }
             catch (Exception ex)
             {

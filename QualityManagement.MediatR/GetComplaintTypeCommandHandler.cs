@@ -36,15 +36,15 @@ namespace QualityManagement.MediatR
 
                 // FindAsync may return an entity already tracked by the context without querying
                 // the database.
-                var docs = await _complaintTypeRepository.FindAsync(request.Id);
+                var complaintType = await _complaintTypeRepository.FindAsync(request.Id);
 
 
-                if (docs == null)
+                if (complaintType == null)
                 {
                     return ServiceResponse<ComplaintTypeDto>.Return404("Not Found");
                 }
 
-                return ServiceResponse<ComplaintTypeDto>.ReturnResultWith200(_mapper.Map<ComplaintTypeDto>(docs)); ;
+                return ServiceResponse<ComplaintTypeDto>.ReturnResultWith200(_mapper.Map<ComplaintTypeDto>(complaintType));
             }
             catch (Exception ex)
             {

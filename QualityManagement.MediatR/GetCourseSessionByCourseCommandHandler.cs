@@ -23,7 +23,7 @@ public class GetCourseSessionByCourseCommandHandler : IRequestHandler<GetCourseS
     public async Task<List<CourseSessionDto>> Handle(GetCourseSessionByCourseCommand request,
         CancellationToken cancellationToken)
     {
-        var resultTodo = await _courseSessionRepository.AllIncluding(d => d.Course, d => d.CourseSessionQuiz).Where(d => d.CourseId == request.CourseId).ToListAsync();
-        return _mapper.Map<List<CourseSessionDto>>(resultTodo);
+        var courseSessions = await _courseSessionRepository.AllIncluding(d => d.Course, d => d.CourseSessionQuiz).Where(d => d.CourseId == request.CourseId).ToListAsync();
+        return _mapper.Map<List<CourseSessionDto>>(courseSessions);
     }
 }
