@@ -43,8 +43,7 @@ namespace QualityManagement.MediatR
 
             _repository.Delete(request.Id);
 
-            int i =  await _uow.SaveAsync(cancellationToken);
-            if (i <= 0)
+            if (await _uow.SaveAsync(cancellationToken) <= 0)
                 return ServiceResponse<PageDto>.Return500();
             return ServiceResponse<PageDto>.ReturnSuccess();
         }

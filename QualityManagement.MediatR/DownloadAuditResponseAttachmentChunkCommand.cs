@@ -73,8 +73,7 @@ public class DownloadAuditResponseAttachmentChunkCommandHandler : IRequestHandle
                 Chunks = chunks,
                 FileName = auditAttachment.FileName
             };
-            var result = await _mediator.Send(file);
-            return result;
+            return await _mediator.Send(file);
         }
         catch (Exception ex)
         {

@@ -55,8 +55,7 @@ public class DownloadCapaAttachmentChunkCommandHandler(
                 FileName = capaAttachment.FileName
             };
 
-            var response = await mediator.Send(fileRequest);
-            return response;
+            return await mediator.Send(fileRequest);
         }
         catch (Exception ex)
         {

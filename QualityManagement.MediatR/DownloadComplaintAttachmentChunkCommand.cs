@@ -43,8 +43,7 @@ namespace QualityManagement.MediatR
                     return ServiceResponse<DocumentDownload>.Return404("Token not found");
                 }
 
-                var complaintAttachments = await complaintAttchmentRepository.All.FirstOrDefaultAsync(c => c.Id == request.Id);
-                var complaintAttachment = complaintAttachments;
+                var complaintAttachment = await complaintAttchmentRepository.All.FirstOrDefaultAsync(c => c.Id == request.Id);
                 if (complaintAttachment is null)
                 {
                     return ServiceResponse<DocumentDownload>.Return404("Complaint  attachment not found");

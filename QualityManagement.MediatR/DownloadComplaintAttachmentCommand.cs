@@ -57,19 +57,14 @@ namespace QualityManagement.MediatR
                 {
                     extention = "." + extention;
                 }
-                var response = new ServiceResponse<ComplaintAttachmentDownload>()
+                return ServiceResponse<ComplaintAttachmentDownload>.ReturnResultWith200(new ComplaintAttachmentDownload()
                 {
-                    Data = new ComplaintAttachmentDownload()
-                    {
-                        Data = Convert.ToBase64String(fileResponse.FileBytes),
+                    Data = Convert.ToBase64String(fileResponse.FileBytes),
 
-                        ContentType = FileHelper.GetMimeTypeByExtension(extention),
-                        FileName = complaintAttachmentChunk.Url,
-                        ChunkIndex = complaintAttachmentChunk.ChunkIndex
-                    }
-                };
-
-                return ServiceResponse<ComplaintAttachmentDownload>.ReturnResultWith200(response.Data);
+                    ContentType = FileHelper.GetMimeTypeByExtension(extention),
+                    FileName = complaintAttachmentChunk.Url,
+                    ChunkIndex = complaintAttachmentChunk.ChunkIndex
+                });
             }
             return ServiceResponse<ComplaintAttachmentDownload>.ReturnFailed(500, fileResponse.ErrorMessage);
         }

@@ -81,13 +81,12 @@ namespace QualityManagement.MediatR
             else
             {
                 //download document
-                DownloadDocumentCommand _download = new DownloadDocumentCommand()
+                DownloadDocumentCommand downloadCommand = new DownloadDocumentCommand()
                 {
                     Id = link.DocumentId,
                     IsVersion = false,
                 };
-                var response = await _mediator.Send(_download);
-                return response;
+                return await _mediator.Send(downloadCommand);
             }
 
 

@@ -13,8 +13,7 @@ namespace QualityManagement.MediatR
 
         public async Task<AuditList> Handle(GetAllAuditCommand request, CancellationToken cancellationToken)
         {
-            var result = await _auditRepository.GetAudits(request.auditResource);
-            return result;
+            return await _auditRepository.GetAudits(request.auditResource);
         }
     }
 }

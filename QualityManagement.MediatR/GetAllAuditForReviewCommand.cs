@@ -19,8 +19,7 @@ namespace QualityManagement.MediatR
 
         public async Task<AuditList> Handle(GetAllAuditForReviewCommand request, CancellationToken cancellationToken)
         {
-            var result = await _auditRepository.GetAuditForReview(request.auditResource);
-            return result;
+            return await _auditRepository.GetAuditForReview(request.auditResource);
         }
     }
 }

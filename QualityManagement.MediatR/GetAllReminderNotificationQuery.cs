@@ -24,9 +24,7 @@ namespace QualityManagement.MediatR
         }
         public async Task<PagedList<ReminderScheduler>> Handle(GetAllReminderNotificationQuery request, CancellationToken cancellationToken)
         {
-            var list = await _reminderSchedulerRepository.GetReminders(request.ReminderResource);
-
-            return list;
+            return await _reminderSchedulerRepository.GetReminders(request.ReminderResource);
         }
     }
 }

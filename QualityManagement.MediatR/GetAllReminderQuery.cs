@@ -23,9 +23,7 @@ namespace QualityManagement.MediatR
         }
         public async Task<ReminderList> Handle(GetAllReminderQuery request, CancellationToken cancellationToken)
         {
-            var list = await _reminderRepository.GetReminders(request.ReminderResource);
-
-            return list;
+            return await _reminderRepository.GetReminders(request.ReminderResource);
         }
     }
 }

@@ -45,8 +45,7 @@ namespace QualityManagement.MediatR
 
         public async Task<CapaRequestLogList> Handle(GetCapaRequestLogListCommand request, CancellationToken cancellationToken)
         {
-            var items = await _capaRequestLogRepository.GetCapaRequestLog(request.CapaRequestLogResource);
-            return items;
+            return await _capaRequestLogRepository.GetCapaRequestLog(request.CapaRequestLogResource);
 
         }
     }

@@ -23,7 +23,6 @@ public class GetCourseListCommandHandler : IRequestHandler<GetCourseListCommand,
     /// </summary>
     public async Task<CourseList> Handle(GetCourseListCommand request, CancellationToken cancellationToken)
     {
-        var response = await _courseRepository.GetCourses(request.CourseResource);
-        return response;
+        return await _courseRepository.GetCourses(request.CourseResource);
     }
 }

@@ -17,7 +17,7 @@ namespace QualityManagement.MediatR
         }
         public async Task<List<DocumentCommentDto>> Handle(GetDocumentCommentByIdQuery request, CancellationToken cancellationToken)
         {
-            var result = await _documentCommentRepository.All.Include(c=>c.CreatedByUser).Where(c => c.DocumentId == request.DocumentId).Select(c=>new DocumentCommentDto
+            return await _documentCommentRepository.All.Include(c=>c.CreatedByUser).Where(c => c.DocumentId == request.DocumentId).Select(c=>new DocumentCommentDto
             {
                 Id = c.Id,
                 CreatedBy = string.Format("{0} {1}",c.CreatedByUser.FirstName,c.CreatedByUser.LastName),
@@ -26,8 +26,6 @@ namespace QualityManagement.MediatR
                 DocumentId = c.DocumentId,
                 
             }).ToListAsync();
-
-            return result;
         }
     }
 

@@ -17,7 +17,7 @@ namespace QualityManagement.MediatR
         }
         public async Task<List<DocumentMetaDataDto>> Handle(GetDocumentMetaDataByIdQuery request, CancellationToken cancellationToken)
         {
-            var result = await _documentMetaDataRepository.All.Include(c => c.DocumentMetaTag).Where(c => c.DocumentId== request.DocumentId).Select(c => new DocumentMetaDataDto
+            return await _documentMetaDataRepository.All.Include(c => c.DocumentMetaTag).Where(c => c.DocumentId== request.DocumentId).Select(c => new DocumentMetaDataDto
             {
                 Id = c.Id,
                 Metatag = c.Metatag,
@@ -27,7 +27,6 @@ namespace QualityManagement.MediatR
                 MetaTagType=c.DocumentMetaTag.Type
 
             }).ToListAsync();
-           return result;
         }
     }
 }
