@@ -46,7 +46,7 @@ namespace QualityManagement.MediatR
 
             int totalFindings = ncCount + capaCount;
 
-            decimal complianceRate = ((decimal)auditCount - totalFindings) / (decimal)auditCount * 100;
+            decimal complianceRate = ((decimal)auditCount - totalFindings) / auditCount * 100;
 
             return Math.Round(complianceRate < 0 ? 0 : complianceRate, 2);
 

@@ -59,8 +59,8 @@ namespace QualityManagement.MediatR
                             QuestionId = question.Id,
                             Question = question.Question,
                             InputType = question.InputType,
-                            EffectiveScore = (decimal)auditResponse.Score,
-                            TotalScore = (decimal)question.MaxScore,
+                            EffectiveScore = auditResponse.Score,
+                            TotalScore = question.MaxScore,
                             Response = string.Join(", ", responses),
                             AuditResponseAttachments = auditResponse.AuditResponseAttachments?.Where(c => !c.IsDeleted)?.Select(a => new AuditResponseAttachmentDto
                             {
@@ -78,8 +78,8 @@ namespace QualityManagement.MediatR
                         QuestionId = auditResponse.QuestionId,
                         Question = question?.Question,
                         InputType = question?.InputType ?? default,
-                        EffectiveScore = (decimal)auditResponse.Score,
-                        TotalScore = (decimal)(question?.MaxScore ?? 0),
+                        EffectiveScore = auditResponse.Score,
+                        TotalScore = question?.MaxScore ?? 0,
                         Response = auditResponse.Response,
                         AuditResponseAttachments = auditResponse.AuditResponseAttachments?.Where(c => !c.IsDeleted)?.Select(a => new AuditResponseAttachmentDto
                         {
