@@ -63,15 +63,15 @@ namespace QualityManagement.MediatR
 
             if (documentVersion.IsChunk)
             {
-                var lstBytes = await CombineChunkBytes(documentVersion, document);
-                if (lstBytes == null)
+                var bytes = await CombineChunkBytes(documentVersion, document);
+                if (bytes == null)
                 {
                     return ServiceResponse<DocumentDownload>.ReturnFailed(404, "File not found.");
                 }
 
                 return ServiceResponse<DocumentDownload>.ReturnResultWith200(new DocumentDownload
                 {
-                    Data = lstBytes,
+                    Data = bytes,
                     ContentType = FileHelper.GetMimeTypeByExtension(documentVersion.Extension),
                     FileName = document.Url,
                     DocumentNumber = document.DocumentNumber
@@ -81,13 +81,12 @@ namespace QualityManagement.MediatR
             else
             {
                 //download document
-                DownloadDocumentCommand _download = new DownloadDocumentCommand()
+                DownloadDocumentCommand downloadCommand = new DownloadDocumentCommand()
                 {
                     Id = link.DocumentId,
                     IsVersion = false,
                 };
-                var response = await _mediator.Send(_download);
-                return response;
+                return await _mediator.Send(downloadCommand);
             }
 
 
