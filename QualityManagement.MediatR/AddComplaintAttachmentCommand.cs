@@ -86,7 +86,7 @@ namespace QualityManagement.MediatR
     {
         public AddComplaintAttachmentCommandValidatorL()
         {
-            RuleFor(c => c.ComplaintId).Must(c => Test.GuidNotEmpty(c)).WithMessage("RiskId is required");
+            RuleFor(c => c.ComplaintId).Must(c => ValidatorHelper.GuidNotEmpty(c)).WithMessage("RiskId is required");
         }
     }
 }

@@ -8,7 +8,7 @@ namespace QualityManagement.MediatR
         public AddComplaintCommentCommandValidator()
         {
 
-            RuleFor(c => c.ComplaintId).Must(c => Test.GuidNotEmpty(c)).WithMessage("Complaint id is required");
+            RuleFor(c => c.ComplaintId).Must(c => ValidatorHelper.GuidNotEmpty(c)).WithMessage("Complaint id is required");
 
             RuleFor(c => c.CommentText).NotEmpty().WithMessage("comment text is required");
         }

@@ -10,9 +10,9 @@ namespace QualityManagement.MediatR
         public UpdateComplaintCommandValidator()
 
         {
-            RuleFor(c => c.Id).Must(c => Test.GuidNotEmpty(c)).WithMessage("Complaint id is required");
-            RuleFor(c => c.ComplaintTypeId).Must(c => Test.GuidNotEmpty(c)).WithMessage("ComplaintType id is required");
-            RuleFor(c => c.AssignedToId).Must(c => Test.GuidNotEmpty(c)).WithMessage("AssignedTo id is required");
+            RuleFor(c => c.Id).Must(c => ValidatorHelper.GuidNotEmpty(c)).WithMessage("Complaint id is required");
+            RuleFor(c => c.ComplaintTypeId).Must(c => ValidatorHelper.GuidNotEmpty(c)).WithMessage("ComplaintType id is required");
+            RuleFor(c => c.AssignedToId).Must(c => ValidatorHelper.GuidNotEmpty(c)).WithMessage("AssignedTo id is required");
             // NotEmpty also rejects null, so the handler's ToLower on Title does not see null from
             // here.
             RuleFor(c => c.Title).NotEmpty().WithMessage("Title is required");

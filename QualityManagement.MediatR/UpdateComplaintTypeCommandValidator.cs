@@ -10,7 +10,7 @@ namespace QualityManagement.MediatR
         public UpdateComplaintTypeCommandValidator()
         {
             // Rejects an empty Guid, which would otherwise match no row.
-            RuleFor(c => c.Id).Must(c => Test.GuidNotEmpty(c)).WithMessage("id is required");
+            RuleFor(c => c.Id).Must(c => ValidatorHelper.GuidNotEmpty(c)).WithMessage("id is required");
             RuleFor(c => c.Name).NotEmpty().WithMessage("name is required");
         }
     }

@@ -7,7 +7,7 @@ namespace QualityManagement.MediatR
     {
         public UploadComplaintAttachmentChunkCommandValidator()
         {
-            RuleFor(c => c.ComplaintAttachmentId).Must(c => Test.GuidNotEmpty(c)).WithMessage(" ComplaintAttachment Id is required");
+            RuleFor(c => c.ComplaintAttachmentId).Must(c => ValidatorHelper.GuidNotEmpty(c)).WithMessage(" ComplaintAttachment Id is required");
         }
     }
 }

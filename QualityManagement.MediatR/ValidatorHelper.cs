@@ -1,7 +1,7 @@
 namespace QualityManagement.MediatR
 {
     /// <summary>Checks that the validators share.</summary>
-    public static class Test
+    public static class ValidatorHelper
     {
         public static bool GuidNotEmpty(Guid id)
         {
