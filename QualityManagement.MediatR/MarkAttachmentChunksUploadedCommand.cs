@@ -132,7 +132,6 @@ public class MarkAttachmentChunksUploadedCommandValidator : AbstractValidator<Ma
     public MarkAttachmentChunksUploadedCommandValidator()
     {
         RuleFor(c => c.NonConformanceRespAttachmentId).Must(NotGuidEmpty).WithMessage("NonConformanceRespAttachment Id is required");
-        // NotEmpty on a bool rejects false, so only Status = true passes validation.
         RuleFor(c => c.Status).NotNull().WithMessage("status is required");
     }
     bool NotGuidEmpty(Guid p)
