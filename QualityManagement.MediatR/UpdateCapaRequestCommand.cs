@@ -56,13 +56,11 @@ namespace QualityManagement.MediatR
             try
             {
 
-                CapaRequest existEntity;
-                var is_exist = await _capaRequestRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
-                if (is_exist == null)
+                var existEntity = await _capaRequestRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
+                if (existEntity == null)
                 {
                     return ServiceResponse<CapaRequestDto>.Return404("CapaRequest not  found");
                 }
-                existEntity = is_exist;
                 var is_exist_name = await _capaRequestRepository.All.Where(c => c.Id != request.Id && c.Title.ToLower() == request.Title.ToLower()).FirstOrDefaultAsync();
                 if (is_exist_name != null)
                 {
@@ -83,13 +81,13 @@ namespace QualityManagement.MediatR
                     
                 }
                 
-                is_exist = _mapper.Map(request, is_exist);
+                existEntity = _mapper.Map(request, existEntity);
 
-                var log = _mapper.Map<CapaRequestLog>(is_exist);
+                var log = _mapper.Map<CapaRequestLog>(existEntity);
                 log.Id=Guid.NewGuid();
                 log.CreatedBy = _userInfoToken.Id;
                 log.LogStatus = LogStatus.Updated;
-                _capaRequestRepository.Update(is_exist);
+                _capaRequestRepository.Update(existEntity);
                 _capaRequestLogRepository.Add(log);
                 if (await _uow.SaveAsync(cancellationToken) < 0)
                 {

@@ -41,8 +41,7 @@ IComplaintInvestigationRepository _complaintInvestigationRepository, IUserReposi
         {
             try
             {
-                var dr = await _complaintActionRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
-                var entityExit = dr;
+                var entityExit = await _complaintActionRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
                 if (entityExit is null)
                 {
                     return ServiceResponse<ComplaintActionDto>.Return404("complaint action not found");

@@ -54,11 +54,10 @@ namespace QualityManagement.MediatR
                     return ServiceResponse<ComplaintTypeDto>.Return404("ComplaintType does not exists.");
                 }
 
-                // Copies request fields onto the tracked entity in place; the returned reference
-                // is the same object.
-                var _complaintType = _mapper.Map(request, complaintType);
+                // Copies request fields onto the tracked entity in place.
+                _mapper.Map(request, complaintType);
 
-                _complaintTypeRepository.Update(_complaintType);
+                _complaintTypeRepository.Update(complaintType);
 
                 // Here zero rows saved is treated as failure, so an update that changes nothing
                 // returns 500.
@@ -70,7 +69,7 @@ namespace QualityManagement.MediatR
 
 
                 // Success returns 201 rather than 200.
-                return ServiceResponse<ComplaintTypeDto>.ReturnResultWith201(_mapper.Map<ComplaintTypeDto>(_complaintType));
+                return ServiceResponse<ComplaintTypeDto>.ReturnResultWith201(_mapper.Map<ComplaintTypeDto>(complaintType));
             }
             catch (Exception ex)
             {

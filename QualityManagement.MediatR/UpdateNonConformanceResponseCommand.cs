@@ -118,7 +118,6 @@ public class UpdateNonConformanceResponseCommandHandler : IRequestHandler<Update
             // Maps the request onto the tracked entity in place; null fields in the request
             // overwrite stored values according to the mapping profile.
             _mapper.Map<UpdateNonConformanceResponseCommand, NonConformanceResponse>(request, existEntity);
-            existEntity.NonConformanceId = existEntity.NonConformanceId;
             _nonConformanceResponseRepository.Update(existEntity);
 
             // Email and notice are queued through their repositories before this save, so they are

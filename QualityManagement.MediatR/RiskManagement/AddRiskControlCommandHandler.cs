@@ -113,7 +113,6 @@ namespace QualityManagement.MediatR.RiskManagement
                         // The title is HTML-encoded because it is placed inside markup in the mail
                         // body.
                         var mailBody = $"You have been assigned as the responsible person for a Risk Control : <b>" + WebUtility.HtmlEncode(entity.Title) + "</b>. Please log in to the system to review the control details, implement the required control measures, and ensure it is completed and effective by the due date.";
-                        var sendEmailRepo = _sendEmailRepository;
                         // currentUser is not null-checked; a missing current user throws here and
                         // is caught by the inner handler, so no e-mail is queued.
                         var sendEmail = new SendEmail
@@ -124,7 +123,7 @@ namespace QualityManagement.MediatR.RiskManagement
                         };
                         sendEmail.CreatedBy = currentUser.Id;
                         sendEmail.CreatedDate = DateTime.UtcNow;
-                        sendEmailRepo.AddAsignmentEmails(sendEmail, mailBody, titleAssigment, type);
+                        _sendEmailRepository.AddAsignmentEmails(sendEmail, mailBody, titleAssigment, type);
                         var notifications = new UserNotificationDto
                         {
 
