@@ -13,7 +13,7 @@ namespace QualityManagement.MediatR;
 
 public class UpdateCapaActionCommandHandler(ICapaActionRepository _capaActionRepository, IMapper _mapper, IUnitOfWork<QMSDbContext> _uow, ILogger<UpdateCapaActionCommandHandler> _logger, IUserRepository _userRepository, UserInfoToken _userInfoToken, IEmailSMTPSettingRepository _emailSMTPSettingRepository, ISendEmailRepository _sendEmailRepository) : IRequestHandler<UpdateCapaActionCommand, ServiceResponse<CapaActionDto>>
 {
-    private readonly ICapaActionRepository capaAction = _capaActionRepository;
+    private readonly ICapaActionRepository capaActionRepository = _capaActionRepository;
     private readonly IMapper mapper = _mapper;
     private readonly IUnitOfWork<QMSDbContext> uow = _uow;
     private readonly ILogger<UpdateCapaActionCommandHandler> logger = _logger;
@@ -26,7 +26,7 @@ public class UpdateCapaActionCommandHandler(ICapaActionRepository _capaActionRep
     {
         try
         {
-            var entity = await capaAction.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
+            var entity = await capaActionRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
             if (entity == null)
             {
                 return ServiceResponse<CapaActionDto>.Return404("capa action not found");
@@ -37,7 +37,7 @@ public class UpdateCapaActionCommandHandler(ICapaActionRepository _capaActionRep
             {
                 entity.CompletedDate = DateTime.UtcNow;
             }
-            capaAction.Update(entity);
+            capaActionRepository.Update(entity);
 
             var defaultSmtp = await emailSMTPSettingRepository.FindBy(c => c.IsDefault).FirstOrDefaultAsync();
             var userIds = new Guid?[] { userInfoToken.Id, entity.AssignToId };
@@ -52,8 +52,8 @@ public class UpdateCapaActionCommandHandler(ICapaActionRepository _capaActionRep
                     if (previousAssignToId != request.AssignToId)
                     {
                         string mailBody = "You have been assigned a new Corrective and Preventive Action (CAPA).";
-                        string subject = "Corrective and Preventive Action (CAPA)Assignment";
-                        string requestType = "CAPA Action Assignment Notification";
+                        string title = "Corrective and Preventive Action (CAPA)Assignment";
+                        string subject = "CAPA Action Assignment Notification";
 
                         sendEmailRepository.AddAsignmentEmails(new()
                         {
@@ -64,13 +64,13 @@ public class UpdateCapaActionCommandHandler(ICapaActionRepository _capaActionRep
                             CreatedBy = currentUserData.Id,
                             CreatedDate = DateTime.UtcNow
 
-                        }, mailBody, requestType, subject);
+                        }, mailBody, subject, title);
                     }
                 }
             }
-            catch (Exception Email)
+            catch (Exception emailEx)
             {
-                logger.LogError(Email, $"email does not sent");
+                logger.LogError(emailEx, $"email does not sent");
             }
 
             var result = await uow.SaveAsync();

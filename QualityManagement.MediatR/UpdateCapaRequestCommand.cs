@@ -68,13 +68,13 @@ namespace QualityManagement.MediatR
                 }
                 if (request.CapaRequestStatus == CapaRequestStatus.Closed || request.CapaRequestStatus == CapaRequestStatus.Rejected || request.CapaRequestStatus == CapaRequestStatus.Cancelled)
                 {
-                    int actionsStatus = await  _capaActionRepository.All.Where(c => c.CapaRequestId == existEntity.Id && (c.Status == CapaActionStatus.InProgress || c.Status == CapaActionStatus.NotStarted || c.Status == CapaActionStatus.Blocked)).CountAsync();
-                    int reviewsStatus =await _capaReviewRepository.All.Where(c => c.CapaRequestId == existEntity.Id && c.Status == CapaReviewStatus.Pending).CountAsync();
-                    if (actionsStatus >= 1)
+                    int openActionCount = await  _capaActionRepository.All.Where(c => c.CapaRequestId == existEntity.Id && (c.Status == CapaActionStatus.InProgress || c.Status == CapaActionStatus.NotStarted || c.Status == CapaActionStatus.Blocked)).CountAsync();
+                    int pendingReviewCount =await _capaReviewRepository.All.Where(c => c.CapaRequestId == existEntity.Id && c.Status == CapaReviewStatus.Pending).CountAsync();
+                    if (openActionCount >= 1)
                     {
                         return ServiceResponse<CapaRequestDto>.Return409("All CAPA actions must be completed or rejected first.");
                     }
-                    if (reviewsStatus >= 1)
+                    if (pendingReviewCount >= 1)
                     {
                         return ServiceResponse<CapaRequestDto>.Return409("All CAPA reviews must be approved or rejected first.");
                     }

@@ -78,7 +78,7 @@ namespace QualityManagement.MediatR
                     return ServiceResponse<CapaAttachmentChunkDto>.Return422("Settings are not properly setup.");
                 }
 
-                var capaAttachment = new CapaAttachmentChunk
+                var capaAttachmentChunk = new CapaAttachmentChunk
                 {
                     Id = Guid.NewGuid(),
                     ChunkIndex = request.ChunkIndex,
@@ -87,13 +87,13 @@ namespace QualityManagement.MediatR
                     Size = request.Size,
                     Url = uploadResult.FileName,
                 };
-                _capaAttachmentChunkRepository.Add(capaAttachment);
+                _capaAttachmentChunkRepository.Add(capaAttachmentChunk);
                 var result = await _uow.SaveAsync(cancellationToken);
                 if (result < 0)
                 {
                     return ServiceResponse<CapaAttachmentChunkDto>.ReturnFailed(500, "Error While Added Document");
                 }
-                return ServiceResponse<CapaAttachmentChunkDto>.ReturnResultWith200(_mapper.Map<CapaAttachmentChunkDto>(capaAttachment));
+                return ServiceResponse<CapaAttachmentChunkDto>.ReturnResultWith200(_mapper.Map<CapaAttachmentChunkDto>(capaAttachmentChunk));
             }
             catch (Exception ex)
             {
