@@ -68,19 +68,19 @@ namespace QualityManagement.MediatR.RiskManagement
                 // it is not part of that check.
                 if (request.Status == RiskStatusEnum.Closed || request.Status == RiskStatusEnum.Accepted)
                 {
-                    var result = await _riskRepository.All
+                    var risk = await _riskRepository.All
                         .Where(c => c.Id == entity.RiskId)
                         .FirstOrDefaultAsync();
 
 
-                    var Exist = await _riskControlRepository.All
+                    var hasOpenControls = await _riskControlRepository.All
                    .Where(c => c.RiskId == entity.RiskId)
                    .AnyAsync(c => c.Status == RiskStatusEnum.Inprogress || c.Status == RiskStatusEnum.Open || c.Status == RiskStatusEnum.UnderReiview)
                  ;
-                    if (result is not null && !Exist)
+                    if (risk is not null && !hasOpenControls)
                     {
-                        result.Status = request.Status;
-                        _riskRepository.Update(result);
+                        risk.Status = request.Status;
+                        _riskRepository.Update(risk);
                     }
 
                 }
@@ -108,7 +108,7 @@ namespace QualityManagement.MediatR.RiskManagement
 
                     if (responsibleUser is not null)
                     {
-                        var titleAssigment = "Risk Control Assignment Notification";
+                        var subject = "Risk Control Assignment Notification";
                         var type = "Risk Control Assignment";
                         // The title is HTML-encoded because it is placed inside markup in the mail
                         // body.
@@ -123,7 +123,7 @@ namespace QualityManagement.MediatR.RiskManagement
                         };
                         sendEmail.CreatedBy = currentUser.Id;
                         sendEmail.CreatedDate = DateTime.UtcNow;
-                        _sendEmailRepository.AddAsignmentEmails(sendEmail, mailBody, titleAssigment, type);
+                        _sendEmailRepository.AddAsignmentEmails(sendEmail, mailBody, subject, type);
                         var notifications = new UserNotificationDto
                         {
 
@@ -144,20 +144,20 @@ namespace QualityManagement.MediatR.RiskManagement
                 }
 
                 // A negative count is treated as a failed save.
-                var result1 = await _uow.SaveAsync(cancellationToken);
+                var result = await _uow.SaveAsync(cancellationToken);
               
 
-                if (result1 < 0)
+                if (result < 0)
                 {
                     return ServiceResponse<RiskControlDto>.Return500();
                 }
 
                 // The responsible user is attached after saving so the returned DTO can include
                 // that user's details.
-                var userName = await _userRepository.All.FirstOrDefaultAsync(c => c.Id == entity.ResponsibleId);
-                if (userName != null)
+                var responsibleBy = await _userRepository.All.FirstOrDefaultAsync(c => c.Id == entity.ResponsibleId);
+                if (responsibleBy != null)
                 {
-                    entity.ResponsibleBy = userName;
+                    entity.ResponsibleBy = responsibleBy;
                 }
               
 

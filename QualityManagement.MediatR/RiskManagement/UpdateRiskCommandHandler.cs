@@ -59,7 +59,7 @@ namespace QualityManagement.MediatR.RiskManagement
         public async Task<ServiceResponse<RiskDto>> Handle(UpdateRiskCommand request, CancellationToken cancellationToken)
         {
             RiskMatrixLevel matrix;
-            RiskLog riskLogDto;
+            RiskLog riskLog;
             Risk? entityExist;
             try
             {
@@ -158,11 +158,11 @@ namespace QualityManagement.MediatR.RiskManagement
                 // The log row is copied from the already-updated entity, so it records the state
                 // after the change; it needs a fresh id because the mapped id would be the risk's
                 // own.
-                riskLogDto = _mapper.Map<RiskLog>(entityExist);
-                riskLogDto.Id = Guid.NewGuid();
-                riskLogDto.LogStatus = LogStatus.Update;
+                riskLog = _mapper.Map<RiskLog>(entityExist);
+                riskLog.Id = Guid.NewGuid();
+                riskLog.LogStatus = LogStatus.Update;
                 _riskRepository.Update(entityExist);
-                _riskLogRepository.Add(riskLogDto);
+                _riskLogRepository.Add(riskLog);
                 // The risk update and its log row are committed together in one save.
                 var result = await _uow.SaveAsync(cancellationToken);
 

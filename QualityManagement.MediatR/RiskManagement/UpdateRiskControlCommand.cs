@@ -74,19 +74,19 @@ namespace QualityManagement.MediatR.RiskManagement
                 // Inprogress, Open or UnderReiview.
                 if (request.Status == RiskStatusEnum.Closed || request.Status == RiskStatusEnum.Accepted)
                 {
-                    var result = await _riskRepository.All
+                    var risk = await _riskRepository.All
                         .Where(c => c.Id ==  entityExist.RiskId)
                         .FirstOrDefaultAsync();
                     // The control being updated is excluded because its stored status is still the
                     // old one until the save.
-                    var Exist = await _riskControlRepository.All
+                    var hasOpenControls = await _riskControlRepository.All
                  .Where(c => c.RiskId == entityExist.RiskId && c.Id != request.Id)
                  .AnyAsync(c => c.Status == RiskStatusEnum.Inprogress || c.Status == RiskStatusEnum.Open || c.Status == RiskStatusEnum.UnderReiview)
                ;
-                    if (result is not null && !Exist)
+                    if (risk is not null && !hasOpenControls)
                     {
-                        result.Status = request.Status;
-                        _riskRepository.Update(result);
+                        risk.Status = request.Status;
+                        _riskRepository.Update(risk);
                     }
 
                 }
@@ -96,19 +96,19 @@ namespace QualityManagement.MediatR.RiskManagement
 
                 // A negative count is treated as a failed save; a missing control has already
                 // returned 404 above.
-                var result1 = await _uow.SaveAsync(cancellationToken);
+                var result = await _uow.SaveAsync(cancellationToken);
 
-                if (result1 < 0)
+                if (result < 0)
                 {
                     return ServiceResponse<RiskControlDto>.Return500();
                 }
 
                 // The responsible user is reloaded so the returned DTO reflects a changed
                 // ResponsibleId.
-                var userName = await _userRepository.All.FirstOrDefaultAsync(c => c.Id == entityExist.ResponsibleId);
-                if (userName != null)
+                var responsibleBy = await _userRepository.All.FirstOrDefaultAsync(c => c.Id == entityExist.ResponsibleId);
+                if (responsibleBy != null)
                 {
-                    entityExist.ResponsibleBy = userName;
+                    entityExist.ResponsibleBy = responsibleBy;
                 }
 
                 return ServiceResponse<RiskControlDto>.ReturnResultWith201(_mapper.Map<RiskControlDto>(entityExist));
