@@ -117,7 +117,7 @@ namespace QualityManagement.MediatR
                         {
 
                             var subjectAssigmentText = "Complaint Assignment Notification";
-                            var emailSubjectText = "Complaint Assignment";
+                            var emailTitleText = "Complaint Assignment";
                             var emailBodyText = $"You have been assigned a new complaint : <b>{WebUtility.HtmlEncode(request.Title)}</b>. Please log in to the system to review the complaint details, take the necessary actions, and update the status accordingly.";
                             _sendEmailRepository.AddAsignmentEmails(new SendEmail
                             {
@@ -127,7 +127,7 @@ namespace QualityManagement.MediatR
                                 CreatedBy = fromUser.Id,
                                 CreatedDate = DateTime.UtcNow
 
-                            }, emailBodyText, subjectAssigmentText, emailSubjectText);
+                            }, emailBodyText, subjectAssigmentText, emailTitleText);
 
                             var userNotificationDto = new UserNotificationDto
                             {

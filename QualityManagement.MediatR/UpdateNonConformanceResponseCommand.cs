@@ -85,7 +85,7 @@ public class UpdateNonConformanceResponseCommandHandler : IRequestHandler<Update
                     // An id that matches no user sends nothing, yet the update still proceeds.
                     if (newResponsiblePerson != null)
                     {
-                        string title = "Non-Conformance Response Assignment Notification";
+                        string subject = "Non-Conformance Response Assignment Notification";
                         string notificationTitle = "Non-Conformance Response Assignment";
                         // The title is HTML-encoded because it is embedded in the HTML email body.
                         string body = "You have been assigned as the responsible person for a Non-Conformance Response : <b>" + System.Net.WebUtility.HtmlEncode(request.Title) + "</b>.  Please log in to the system to review the details, provide your response, and complete the required actions before the due date.";
@@ -98,16 +98,16 @@ public class UpdateNonConformanceResponseCommandHandler : IRequestHandler<Update
                             ToName = newResponsiblePerson.FirstName + " " + newResponsiblePerson.LastName,
                             CreatedBy = currentUser.Id,
                             CreatedDate = DateTime.UtcNow
-                        }, body, title, notificationTitle);
+                        }, body, subject, notificationTitle);
 
-                        var request2 = new UserNotificationDto()
+                        var notification = new UserNotificationDto()
                         {
                             Id = existEntity.Id,
                             UserId = request.ResponsiblePersonId.Value,
                             NotificationsType = NotificationsType.AssignedNonConformanceResponse,
                             Title = request.Title
                         };
-                        _userNotificationRepository.AddAssigmentNotifcation(request2);
+                        _userNotificationRepository.AddAssigmentNotifcation(notification);
                     }
                 }
                 catch (Exception emailEx)

@@ -44,17 +44,17 @@ namespace QualityManagement.MediatR
         {
             try
             {
-                var respo = await _nonConformanceResponseTypeRepository.All.Where(n => n.Id != request.Id && n.Name.ToLower() == request.Name.ToLower()).FirstOrDefaultAsync();
-                if (respo != null)
+                var duplicateEntity = await _nonConformanceResponseTypeRepository.All.Where(n => n.Id != request.Id && n.Name.ToLower() == request.Name.ToLower()).FirstOrDefaultAsync();
+                if (duplicateEntity != null)
                 {
                     return ServiceResponse<NonConformanceResponseTypeDto>.Return409("NonConformanceResponseType name already exist");
                 }
-                var entity1 = await _nonConformanceResponseTypeRepository.FindAsync(request.Id);
-                if(entity1 == null)
+                var existEntity = await _nonConformanceResponseTypeRepository.FindAsync(request.Id);
+                if(existEntity == null)
                 {
                     return ServiceResponse<NonConformanceResponseTypeDto>.Return404();
                 }
-                var entity = _mapper.Map(request, entity1);
+                var entity = _mapper.Map(request, existEntity);
                 _nonConformanceResponseTypeRepository.Update(entity);
                 if (await _uow.SaveAsync(cancellationToken) < 0)
                 {
