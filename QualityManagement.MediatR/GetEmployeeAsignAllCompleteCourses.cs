@@ -35,8 +35,8 @@ public class GetEmployeeAsignAllCompleteCoursesCommandHandler : IRequestHandler<
         try
         {
             var userId = _userInfoToken.Id;
-            var dto = await _employeeCourseRepository.All.Where(c => c.Status == Data.Entities.EmployeeCourseStatus.Completed).Include(c => c.Course).ThenInclude(c => c.CourseSessions).Where(c => c.EmployeeId == userId).ToListAsync();
-            var model = _mapper.Map<List<EmployeeCourseDto>>(dto);
+            var employeeCourses = await _employeeCourseRepository.All.Where(c => c.Status == Data.Entities.EmployeeCourseStatus.Completed).Include(c => c.Course).ThenInclude(c => c.CourseSessions).Where(c => c.EmployeeId == userId).ToListAsync();
+            var model = _mapper.Map<List<EmployeeCourseDto>>(employeeCourses);
             foreach (var item in model)
             {
                 item.TotalSessionCount = item.Course?.CourseSessions?.Count ?? 0;

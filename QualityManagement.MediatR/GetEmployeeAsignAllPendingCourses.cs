@@ -35,8 +35,8 @@ public class GetEmployeeAsignAllPendingCoursesCommandHandler : IRequestHandler<G
         try
         {
             var userId = _userInfoToken.Id;
-            var dto = await _employeeCourseRepository.All.Where(c => c.Status == Data.Entities.EmployeeCourseStatus.Pending).Include(c => c.Course).ThenInclude(c => c.CourseSessions).Include(c => c.EmployeeCourseSessions).Where(c => c.EmployeeId == userId).ToListAsync();
-            var model = _mapper.Map<List<EmployeeCourseDto>>(dto);
+            var employeeCourses = await _employeeCourseRepository.All.Where(c => c.Status == Data.Entities.EmployeeCourseStatus.Pending).Include(c => c.Course).ThenInclude(c => c.CourseSessions).Include(c => c.EmployeeCourseSessions).Where(c => c.EmployeeId == userId).ToListAsync();
+            var model = _mapper.Map<List<EmployeeCourseDto>>(employeeCourses);
             foreach (var item in model)
             {
                 item.TotalSessionCount = item.Course?.CourseSessions?.Count ?? 0;

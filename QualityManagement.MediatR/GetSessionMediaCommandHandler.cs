@@ -38,7 +38,7 @@ public class GetSessionMediaCommandHandler(
     {
         try
         {
-            var docs = await _courseSessionMediaRepository.All.Where(c => c.CourseSessionId == request.CourseSessionId)
+            var sessionMedia = await _courseSessionMediaRepository.All.Where(c => c.CourseSessionId == request.CourseSessionId)
                 .Select(d => new CourseSessionMediaDto()
                 {
                     Id = d.Id,
@@ -51,7 +51,7 @@ public class GetSessionMediaCommandHandler(
                 })
                 .ToListAsync();
         
-            return docs;
+            return sessionMedia;
         }
         catch (Exception e)
         {

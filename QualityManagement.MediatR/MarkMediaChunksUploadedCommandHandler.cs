@@ -56,8 +56,8 @@ public class MarkMediaChunksUploadedCommandHandler
                 _sessionMediaChunkRepository.RemoveRange(mediaChunks);
             }
             _sessionMediaRepository.Remove(sessionMedia);
-            var result1 = await _unitOfWork.SaveAsync();
-            if (result1 <= 0)
+            var deletedCount = await _unitOfWork.SaveAsync();
+            if (deletedCount <= 0)
                 return ServiceResponse<SessionMediaChunkStatus>.ReturnFailed(500,"Error While Adding Media");
             return ServiceResponse<SessionMediaChunkStatus>.ReturnFailed(500, "Upload failed: Some parts of the document were not uploaded successfully. The document has been deleted. Please try uploading it again.");
         }

@@ -35,8 +35,8 @@ public class
     {
         try
         {
-            var course = await _courseSessionRepository.FindAsync(request.Id);
-            if (course == null)
+            var courseSession = await _courseSessionRepository.FindAsync(request.Id);
+            if (courseSession == null)
             {
                 return ServiceResponse<CourseSessionDto>.Return404("Course session does not exits");
             }
@@ -48,15 +48,15 @@ public class
                 return ServiceResponse<CourseSessionDto>.Return409("Course session with the same title already exists.");
             }
 
-            _mapper.Map(request, course);
+            _mapper.Map(request, courseSession);
 
-            _courseSessionRepository.Update(course);
+            _courseSessionRepository.Update(courseSession);
             var result = await _unitOfWork.SaveAsync();
             if (result < 0)
             {
                 return ServiceResponse<CourseSessionDto>.Return500("Error while saving course session");
             }
-            return ServiceResponse<CourseSessionDto>.ReturnResultWith200(_mapper.Map<CourseSessionDto>(course));
+            return ServiceResponse<CourseSessionDto>.ReturnResultWith200(_mapper.Map<CourseSessionDto>(courseSession));
         }
         catch (Exception ex)
         {

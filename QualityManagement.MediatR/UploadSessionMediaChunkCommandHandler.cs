@@ -43,17 +43,17 @@ namespace QualityManagement.MediatR
                 {
                     return ServiceResponse<CourseSessionMediaChunkDto>.ReturnFailed(409, "Please select the file.");
                 }
-                var document = _courseSessionMediaRepository.Find(request.CourseSessionMediaId);
-                if (document == null)
+                var sessionMedia = _courseSessionMediaRepository.Find(request.CourseSessionMediaId);
+                if (sessionMedia == null)
                 {
                     return ServiceResponse<CourseSessionMediaChunkDto>.ReturnFailed(404, "Document not found.");
                 }
                 // The media's own storage setting, not the request, decides which provider
                 // receives the chunk.
-                var storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(document.StorageSettingId);
+                var storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(sessionMedia.StorageSettingId);
                 // Extension, Key and IV come from the parent media, so every chunk of one media is
                 // uploaded with the same values.
-                var result = await _storeageServiceFactory.GetStorageService(storageSetting.StorageType).UploadFileChunkAsync(request.File, storageSetting, document.Extension, document.Key, document.IV);
+                var result = await _storeageServiceFactory.GetStorageService(storageSetting.StorageType).UploadFileChunkAsync(request.File, storageSetting, sessionMedia.Extension, sessionMedia.Key, sessionMedia.IV);
                 // An empty file name from the provider is treated as a setup problem, and no chunk
                 // row is written.
                 if (string.IsNullOrEmpty(result.FileName))
@@ -67,7 +67,7 @@ namespace QualityManagement.MediatR
                 {
                     Id = Guid.NewGuid(),
                     ChunkIndex = request.ChunkIndex,
-                    CourseSessionMediaId = document.Id,
+                    CourseSessionMediaId = sessionMedia.Id,
                     Extension = request.Extension,
                     Size = request.Size,
                     Url = result.FileName,
@@ -83,7 +83,7 @@ namespace QualityManagement.MediatR
 
                 var response = _mapper.Map<CourseSessionMediaChunkDto>(chunk);
                 // The parent media Id is set on the response after mapping.
-                response.CourseSessionMediaId = document.Id;
+                response.CourseSessionMediaId = sessionMedia.Id;
 
                 return ServiceResponse<CourseSessionMediaChunkDto>.ReturnResultWith200(response);
             }
