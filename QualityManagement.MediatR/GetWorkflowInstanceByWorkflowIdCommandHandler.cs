@@ -19,8 +19,8 @@ namespace QualityManagement.MediatR
 
         public async Task<ServiceResponse<bool>> Handle(GetWorkflowInstanceByWorkflowIdQuery request, CancellationToken cancellationToken)
         {
-            var _data = await _workflowInstanceRepository.All.FirstOrDefaultAsync(w => w.WorkflowId == request.WorkflowId);
-            if (_data == null)
+            var workflowInstance = await _workflowInstanceRepository.All.FirstOrDefaultAsync(w => w.WorkflowId == request.WorkflowId);
+            if (workflowInstance == null)
             {
                 return ServiceResponse<bool>.Return409("Not found");
             }

@@ -22,13 +22,13 @@ namespace QualityManagement.MediatR
 
         public async Task<ServiceResponse<WorkflowInstanceDto>> Handle(GetWorkflowInstanceQuery request, CancellationToken cancellationToken)
         {
-            var _data = await _workflowInstanceRepository.All.FirstOrDefaultAsync(w => w.Id == request.Id);
-            if (_data == null)
+            var workflowInstance = await _workflowInstanceRepository.All.FirstOrDefaultAsync(w => w.Id == request.Id);
+            if (workflowInstance == null)
             {
                 return ServiceResponse<WorkflowInstanceDto>.Return409("Not found");
             }
 
-            return (ServiceResponse<WorkflowInstanceDto>.ReturnResultWith200(_mapper.Map<WorkflowInstanceDto>(_data)));
+            return (ServiceResponse<WorkflowInstanceDto>.ReturnResultWith200(_mapper.Map<WorkflowInstanceDto>(workflowInstance)));
         }
 
     }

@@ -89,10 +89,10 @@ public class MarkAuditResponseAttachmentChunksUploadedCommandHandler :
                 {
                     foreach (var documentChunk in auditResponseChunks)
                     {
-                        var _StorageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(
+                        var storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(
                                auditResponseAttachment.StorageSettingId);
-                        await _storageServiceFactory.GetStorageService(_StorageSetting.StorageType)
-                                .DeleteFileAsync(documentChunk.Url, _StorageSetting.JsonValue);
+                        await _storageServiceFactory.GetStorageService(storageSetting.StorageType)
+                                .DeleteFileAsync(documentChunk.Url, storageSetting.JsonValue);
 
                     }
                     _auditResponseAttachmentChunkRepository.RemoveRange(auditResponseChunks);

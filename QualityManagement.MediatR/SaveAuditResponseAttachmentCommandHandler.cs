@@ -49,18 +49,18 @@ namespace QualityManagement.MediatR
 
                 // The attachment is tied to this setting's Id, and the setting's EnableEncryption
                 // flag decides whether keys are stored.
-                var _storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal();
+                var storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal();
 
                 // A key and IV pair is generated on every call. Item1 becomes Key and Item2
                 // becomes IV.
-                var _keys = KeyGenerator.GenerateKeyAndIV();
+                var keys = KeyGenerator.GenerateKeyAndIV();
 
                 var entity = _mapper.Map<AuditResponseAttachment>(request);
 
                 // With encryption off, both Key and IV stay null on the stored entity.
-                entity.Key = _storageSetting.EnableEncryption ? _keys.Item1 : null;
-                entity.IV = _storageSetting.EnableEncryption ? _keys.Item2 : null;
-                entity.StorageSettingId = _storageSetting.Id;
+                entity.Key = storageSetting.EnableEncryption ? keys.Item1 : null;
+                entity.IV = storageSetting.EnableEncryption ? keys.Item2 : null;
+                entity.StorageSettingId = storageSetting.Id;
 
                 _auditResponseAttachmentRepository.Add(entity);
 

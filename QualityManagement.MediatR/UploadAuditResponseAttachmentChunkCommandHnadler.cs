@@ -59,18 +59,18 @@ public class UploadAuditResponseAttachmenttChunkCommandHandler : IRequestHandler
             if (request.File == null)
                 return ServiceResponse<AuditResponseAttachmentChunkDto>.ReturnFailed(409, "Please select the file.");
 
-            var _auditResponseAttachment = _auditResponseAttachmentRepository.Find(request.AuditResponseAttachmentId);
+            var auditResponseAttachment = _auditResponseAttachmentRepository.Find(request.AuditResponseAttachmentId);
 
-            if (_auditResponseAttachment == null)
+            if (auditResponseAttachment == null)
                 return ServiceResponse<AuditResponseAttachmentChunkDto>.ReturnFailed(404, "Document not found.");
 
             // Storage is chosen by the parent attachment's StorageSettingId, so every chunk of one
             // attachment goes to the same storage.
-            var _storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(_auditResponseAttachment.StorageSettingId);
+            var storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(auditResponseAttachment.StorageSettingId);
 
             // Extension, Key and IV come from the parent attachment, not the request, so all
             // chunks of one attachment are written the same way.
-            var returnedChunk = await _storeageServiceFactory.GetStorageService(_storageSetting.StorageType).UploadFileChunkAsync(request.File, _storageSetting, _auditResponseAttachment.Extension, _auditResponseAttachment.Key, _auditResponseAttachment.IV);
+            var returnedChunk = await _storeageServiceFactory.GetStorageService(storageSetting.StorageType).UploadFileChunkAsync(request.File, storageSetting, auditResponseAttachment.Extension, auditResponseAttachment.Key, auditResponseAttachment.IV);
 
             // An empty file name from storage counts as a failed upload: no row is added and 422
             // is returned.

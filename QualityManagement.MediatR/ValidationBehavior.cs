@@ -12,7 +12,7 @@ namespace QualityManagement.MediatR
         }
         public async Task<TResponse> Handle(TRequest request, RequestHandlerDelegate<TResponse> next, CancellationToken cancellationToken)
         {
-            var _validationFailureResponse = typeof(TResponse);
+            var responseType = typeof(TResponse);
             var context = new ValidationContext<TRequest>(request);
             var errors = _validators
                 .Select(v => v.Validate(context))
@@ -28,20 +28,20 @@ namespace QualityManagement.MediatR
                 var response = (TResponse)Activator.CreateInstance(typeof(TResponse));
 
                 // Set the 'StatusCode' property
-                var errorPropertyInfo = _validationFailureResponse.GetProperty("StatusCode");
-                errorPropertyInfo.SetValue(response, Convert.ToInt32(System.Net.HttpStatusCode.UnprocessableEntity));
+                var statusCodePropertyInfo = responseType.GetProperty("StatusCode");
+                statusCodePropertyInfo.SetValue(response, Convert.ToInt32(System.Net.HttpStatusCode.UnprocessableEntity));
 
                 // Set the 'Messages' property to the error messages
-                var messagePropertyInfo = _validationFailureResponse.GetProperty("Messages");
+                var messagePropertyInfo = responseType.GetProperty("Messages");
                 if (messagePropertyInfo != null)
                 {
                     messagePropertyInfo.SetValue(response, errors.Select(c => c.ErrorMessage).ToList());
                 }
                 // Set the 'Errors' property to the error messages
-                var _propertyInfo = _validationFailureResponse.GetProperty("Errors");
-                if (_propertyInfo != null)
+                var errorsPropertyInfo = responseType.GetProperty("Errors");
+                if (errorsPropertyInfo != null)
                 {
-                    _propertyInfo.SetValue(response, errors.Select(c => c.ErrorMessage).ToList());
+                    errorsPropertyInfo.SetValue(response, errors.Select(c => c.ErrorMessage).ToList());
                 }
                 return await Task.FromResult(response);
             }

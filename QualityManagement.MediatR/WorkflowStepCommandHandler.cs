@@ -76,10 +76,10 @@ namespace QualityManagement.MediatR
             try
             {
 
-                var _senderUserInfo = _UsersConnection.GetUserInfoById(_userInfo.Id);
-                if (_senderUserInfo != null)
+                var senderUserInfo = _UsersConnection.GetUserInfoById(_userInfo.Id);
+                if (senderUserInfo != null)
                 {
-                    await _hubContext.Clients.AllExcept(new[] { _senderUserInfo.ConnectionId }).RefreshWorkflowSettings();
+                    await _hubContext.Clients.AllExcept(new[] { senderUserInfo.ConnectionId }).RefreshWorkflowSettings();
 
                 }
 
@@ -142,10 +142,10 @@ namespace QualityManagement.MediatR
             try
             {
 
-                var _senderUserInfo = _UsersConnection.GetUserInfoById(_userInfo.Id);
-                if (_senderUserInfo != null)
+                var senderUserInfo = _UsersConnection.GetUserInfoById(_userInfo.Id);
+                if (senderUserInfo != null)
                 {
-                    await _hubContext.Clients.AllExcept(new[] { _senderUserInfo.ConnectionId }).RefreshWorkflowSettings();
+                    await _hubContext.Clients.AllExcept(new[] { senderUserInfo.ConnectionId }).RefreshWorkflowSettings();
 
                 }
 
