@@ -83,14 +83,14 @@ namespace QualityManagement.MediatR
                 request.Frequency = Data.Frequency.Once;
             }
 
-            var listUpdate = _mapper.Map(request, entity);
+            var reminder = _mapper.Map(request, entity);
 
             if (!request.IsRepeated)
             {
-                listUpdate.DayOfWeek = null;
+                reminder.DayOfWeek = null;
             }
 
-            _reminderRepository.Update(listUpdate);
+            _reminderRepository.Update(reminder);
 
             var result = await _uow.SaveAsync();
             if (result <= -1)
@@ -98,7 +98,7 @@ namespace QualityManagement.MediatR
                 return ServiceResponse<ReminderDto>.Return500();
             }
 
-            return ServiceResponse<ReminderDto>.ReturnResultWith201(_mapper.Map<ReminderDto>(listUpdate));
+            return ServiceResponse<ReminderDto>.ReturnResultWith201(_mapper.Map<ReminderDto>(reminder));
         }
 
     }

@@ -52,10 +52,10 @@ namespace QualityManagement.MediatR
                 };
             }
 
-            var connectionID = _connectionMappingRepository.GetUserInfoById(request.Id);
-            if (connectionID != null)
+            var connectedUser = _connectionMappingRepository.GetUserInfoById(request.Id);
+            if (connectedUser != null)
             {
-                await _hubContext.Clients.Client(connectionID.ConnectionId).UpdateUserPermission(request.Id);
+                await _hubContext.Clients.Client(connectedUser.ConnectionId).UpdateUserPermission(request.Id);
             }
             return new UserClaimDto();
 
