@@ -56,13 +56,11 @@ namespace QualityManagement.MediatR
             try
             {
 
-                CapaRequest existEntity;
-                var is_exist = await _capaRequestRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
-                if (is_exist == null)
+                var existEntity = await _capaRequestRepository.All.Where(c => c.Id == request.Id).FirstOrDefaultAsync();
+                if (existEntity == null)
                 {
                     return ServiceResponse<CapaRequestDto>.Return404("CapaRequest not  found");
                 }
-                existEntity = is_exist;
                 var is_exist_name = await _capaRequestRepository.All.Where(c => c.Id != request.Id && c.Title.ToLower() == request.Title.ToLower()).FirstOrDefaultAsync();
                 if (is_exist_name != null)
                 {
@@ -70,26 +68,26 @@ namespace QualityManagement.MediatR
                 }
                 if (request.CapaRequestStatus == CapaRequestStatus.Closed || request.CapaRequestStatus == CapaRequestStatus.Rejected || request.CapaRequestStatus == CapaRequestStatus.Cancelled)
                 {
-                    int actionsStatus = await  _capaActionRepository.All.Where(c => c.CapaRequestId == existEntity.Id && (c.Status == CapaActionStatus.InProgress || c.Status == CapaActionStatus.NotStarted || c.Status == CapaActionStatus.Blocked)).CountAsync();
-                    int reviewsStatus =await _capaReviewRepository.All.Where(c => c.CapaRequestId == existEntity.Id && c.Status == CapaReviewStatus.Pending).CountAsync();
-                    if (actionsStatus >= 1)
+                    int openActionCount = await  _capaActionRepository.All.Where(c => c.CapaRequestId == existEntity.Id && (c.Status == CapaActionStatus.InProgress || c.Status == CapaActionStatus.NotStarted || c.Status == CapaActionStatus.Blocked)).CountAsync();
+                    int pendingReviewCount =await _capaReviewRepository.All.Where(c => c.CapaRequestId == existEntity.Id && c.Status == CapaReviewStatus.Pending).CountAsync();
+                    if (openActionCount >= 1)
                     {
                         return ServiceResponse<CapaRequestDto>.Return409("All CAPA actions must be completed or rejected first.");
                     }
-                    if (reviewsStatus >= 1)
+                    if (pendingReviewCount >= 1)
                     {
                         return ServiceResponse<CapaRequestDto>.Return409("All CAPA reviews must be approved or rejected first.");
                     }
                     
                 }
                 
-                is_exist = _mapper.Map(request, is_exist);
+                existEntity = _mapper.Map(request, existEntity);
 
-                var log = _mapper.Map<CapaRequestLog>(is_exist);
+                var log = _mapper.Map<CapaRequestLog>(existEntity);
                 log.Id=Guid.NewGuid();
                 log.CreatedBy = _userInfoToken.Id;
                 log.LogStatus = LogStatus.Updated;
-                _capaRequestRepository.Update(is_exist);
+                _capaRequestRepository.Update(existEntity);
                 _capaRequestLogRepository.Add(log);
                 if (await _uow.SaveAsync(cancellationToken) < 0)
                 {
