@@ -21,7 +21,7 @@ namespace QualityManagement.API.Controllers
 
         [HttpPost]
         [ClaimCheck("ADD_COMPLAINT_INVESTIGATION")]
-        public async Task<IActionResult> CreateComplaintComment(AddComplaintInvestigationCommand command)
+        public async Task<IActionResult> CreateComplaintInvestigation(AddComplaintInvestigationCommand command)
         {
             ServiceResponse<ComplaintInvestigationDto> response = await _mediator.Send(command);
             return GenerateResponse(response);
@@ -29,7 +29,7 @@ namespace QualityManagement.API.Controllers
 
         [HttpGet("{id}")]
         [ClaimCheck("VIEW_COMPLAINT_INVESTIGATION")]
-        public async Task<IActionResult> GetAllComplaintComent(Guid id)
+        public async Task<IActionResult> GetAllComplaintInvestigation(Guid id)
         {
             ServiceResponse<List<ComplaintInvestigationDto>> response = await _mediator.Send(new GetAllComplaintInvetigationCommand { ComplaintId = id });
             return GenerateResponse(response);

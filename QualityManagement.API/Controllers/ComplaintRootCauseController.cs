@@ -29,7 +29,7 @@ namespace QualityManagement.API.Controllers
 
         [HttpGet("{id}")]
         [ClaimCheck("VIEW_COMPLAINT_ROOT_CAUSE")]
-        public async Task<IActionResult> GetAllComplaintComent(Guid id)
+        public async Task<IActionResult> GetAllComplaintRootCause(Guid id)
         {
             ServiceResponse<List<ComplaintRootCauseDto>> response = await _mediator.Send(new GetAllComplaintRootCauseCommand { ComplaintId = id });
             return GenerateResponse(response);

@@ -22,7 +22,7 @@ namespace QualityManagement.API.Controllers
 
         [HttpGet]
         [ClaimCheck("MANAGE_NON_CONFORMANCE_LOGS")]
-        public async Task<IActionResult> GetNonConformances([FromQuery] NonConformanceLogResource nonConformanceLogResource)
+        public async Task<IActionResult> GetNonConformanceLogs([FromQuery] NonConformanceLogResource nonConformanceLogResource)
         {
             GetNonConformanceLogListCommand query = new GetNonConformanceLogListCommand
             {

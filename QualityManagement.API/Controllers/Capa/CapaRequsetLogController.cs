@@ -24,7 +24,7 @@ namespace QualityManagement.API.Controllers.Capa
 
         [HttpGet]
         [ClaimCheck("MANAGE_CAPA_REQUEST_LOGS")]
-        public async Task<IActionResult> GetCapaRequests([FromQuery] CapaRequestLogResource capaRequestLogResource)
+        public async Task<IActionResult> GetCapaRequestLogs([FromQuery] CapaRequestLogResource capaRequestLogResource)
         {
             var response = await _mediator.Send(new GetCapaRequestLogListCommand { CapaRequestLogResource = capaRequestLogResource });
             var metaData = new

@@ -81,7 +81,7 @@ namespace QualityManagement.API.Controllers.Complaint
 
         [HttpGet]
         [Route("{complaintAttachmentId}/chunk/{chunkIndex}/download")]
-        public async Task<IActionResult> DownloadRiskAttachment(Guid complaintAttachmentId, int chunkIndex)
+        public async Task<IActionResult> DownloadComplaintAttachment(Guid complaintAttachmentId, int chunkIndex)
         {
             DownloadComplaintAttachmentCommand command = new DownloadComplaintAttachmentCommand()
             {

@@ -22,7 +22,7 @@ namespace QualityManagement.API.Controllers.Complaint
 
         [HttpGet]
         [AuthChecker.ClaimCheck("MANAGE_COMPLAINT_LOGS")]
-        public async Task<IActionResult> GetCapaRequests([FromQuery] ComplaintLogResource complaintLogResource)
+        public async Task<IActionResult> GetComplaintLogs([FromQuery] ComplaintLogResource complaintLogResource)
         {
             var toReturn = await _mediator.Send(new GetComplaintLogListCommand()
             {
