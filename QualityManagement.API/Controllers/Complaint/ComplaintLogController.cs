@@ -36,7 +36,7 @@ namespace QualityManagement.API.Controllers.Complaint
                 totalPages = toReturn.TotalPages,
             };
             Response.Headers.Append("X-Pagination", JsonConvert.SerializeObject(paginationMetadata));
-            return Ok(toReturn); ;
+            return Ok(toReturn);
         }
     }
 }
