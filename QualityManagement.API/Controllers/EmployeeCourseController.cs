@@ -23,9 +23,9 @@ namespace QualityManagement.API.Controllers
 
         [HttpPost]
         [Produces("application/json", "application/xml", Type = typeof(CompanyProfileDto))]
-        public async Task<IActionResult> AssignCourseToEmployee(AssignCourseToEmployeeCommand assignCourseToCompanyCommand)
+        public async Task<IActionResult> AssignCourseToEmployee(AssignCourseToEmployeeCommand assignCourseToEmployeeCommand)
         {
-            return GenerateResponse(await mediator.Send(assignCourseToCompanyCommand));
+            return GenerateResponse(await mediator.Send(assignCourseToEmployeeCommand));
         }
 
         [HttpGet]

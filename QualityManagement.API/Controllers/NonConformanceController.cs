@@ -54,16 +54,16 @@ namespace QualityManagement.API.Controllers
                 NonConformanceResource = nonConformanceResource
             };
 
-            var employee = await mediator.Send(query);
+            var nonConformances = await mediator.Send(query);
             var paginationMetadata = new
             {
-                totalCount = employee.TotalCount,
-                pageSize = employee.PageSize,
-                skip = employee.Skip,
-                totalPages = employee.TotalPages
+                totalCount = nonConformances.TotalCount,
+                pageSize = nonConformances.PageSize,
+                skip = nonConformances.Skip,
+                totalPages = nonConformances.TotalPages
             };
             Response.Headers.Append("X-Pagination", JsonConvert.SerializeObject(paginationMetadata));
-            return Ok(employee);
+            return Ok(nonConformances);
         }
 
         [HttpGet("{id}")]

@@ -29,16 +29,16 @@ namespace QualityManagement.API.Controllers
                 NonConformanceLogResource = nonConformanceLogResource
             };
 
-            var employee = await _mediator.Send(query);
+            var nonConformanceLogs = await _mediator.Send(query);
             var paginationMetadata = new
             {
-                totalCount = employee.TotalCount,
-                pageSize = employee.PageSize,
-                skip = employee.Skip,
-                totalPages = employee.TotalPages
+                totalCount = nonConformanceLogs.TotalCount,
+                pageSize = nonConformanceLogs.PageSize,
+                skip = nonConformanceLogs.Skip,
+                totalPages = nonConformanceLogs.TotalPages
             };
             Response.Headers.Append("X-Pagination", JsonConvert.SerializeObject(paginationMetadata));
-            return Ok(employee);
+            return Ok(nonConformanceLogs);
         }
 
     }

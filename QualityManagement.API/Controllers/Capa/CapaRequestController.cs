@@ -83,15 +83,15 @@ namespace QualityManagement.API.Controllers.Capa
         [HttpGet("CapaClosureRate")]
         public async Task<IActionResult> GetClosureRate()
         {
-            var regulatorOverviewResponse = await _mediator.Send(new GetCapaClosureRateCommand());
-            return Ok(regulatorOverviewResponse);
+            var closureRate = await _mediator.Send(new GetCapaClosureRateCommand());
+            return Ok(closureRate);
         }
 
         [HttpGet("OnTimeCapa")]
         public async Task<IActionResult> GetOnTimeCapa()
         {
-            var regulatorOverviewResponse = await _mediator.Send(new GetCapaOnTimeCompletionCommand());
-            return Ok(regulatorOverviewResponse);
+            var onTimeCompletionRate = await _mediator.Send(new GetCapaOnTimeCompletionCommand());
+            return Ok(onTimeCompletionRate);
         }
         [HttpGet("CapaOverview")]
         [Produces("application/json", "application/xml", Type = typeof(List<NameCountDto>))]
