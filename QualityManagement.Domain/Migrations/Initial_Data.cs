@@ -31,13 +31,13 @@ namespace QualityManagement.Domain.Migrations
         /// </summary>
         public static void RunEmbeddedScript(Migration migration, MigrationBuilder migrationBuilder)
         {
-            var migrationName = migration.GetType();
-            var assembly = migrationName.Assembly;
+            var migrationType = migration.GetType();
+            var assembly = migrationType.Assembly;
             
             // Matches an embedded script such as
             // "QualityManagement.Domain.Migrations.20251107045811_Initial_Data.sql"; any 14-digit
             // prefix is accepted, and dots are escaped.
-            var sqlRegex = new Regex(Regex.Escape(migrationName.Namespace!) + "\\.\\d{14}_" + Regex.Escape(migrationName.Name) + "\\.sql");
+            var sqlRegex = new Regex(Regex.Escape(migrationType.Namespace!) + "\\.\\d{14}_" + Regex.Escape(migrationType.Name) + "\\.sql");
             // When no resource matches, this is null and the migration fails.
             string manifestResourceName = assembly.GetManifestResourceNames().FirstOrDefault(x => sqlRegex.IsMatch(x));
             
