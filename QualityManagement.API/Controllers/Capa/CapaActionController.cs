@@ -25,9 +25,7 @@ namespace QualityManagement.API.Controllers.Capa
         [ClaimCheck("ADD_CAPA_ACTION")]
         public async Task<IActionResult> CreateCapaAction(AddCapaActionCommand command)
         {
-            ServiceResponse<CapaActionDto> response;
-
-            response = await _mediator.Send(command);
+            var response = await _mediator.Send(command);
             return GenerateResponse(response);
         }
 
