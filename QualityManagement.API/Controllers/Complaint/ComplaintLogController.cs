@@ -22,7 +22,7 @@ namespace QualityManagement.API.Controllers.Complaint
 
         [HttpGet]
         [AuthChecker.ClaimCheck("MANAGE_COMPLAINT_LOGS")]
-        public async Task<IActionResult> GetCapaRequests([FromQuery] ComplaintLogResource complaintLogResource)
+        public async Task<IActionResult> GetComplaintLogs([FromQuery] ComplaintLogResource complaintLogResource)
         {
             var toReturn = await _mediator.Send(new GetComplaintLogListCommand()
             {
@@ -36,7 +36,7 @@ namespace QualityManagement.API.Controllers.Complaint
                 totalPages = toReturn.TotalPages,
             };
             Response.Headers.Append("X-Pagination", JsonConvert.SerializeObject(paginationMetadata));
-            return Ok(toReturn); ;
+            return Ok(toReturn);
         }
     }
 }
