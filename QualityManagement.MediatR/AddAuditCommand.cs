@@ -101,7 +101,7 @@ namespace QualityManagement.MediatR
                 _userNotificationRepository.AddUserNotificationByAudit(obj);
 
                 var toUser = await _userRepository.FindAsync(request.AuditorId);
-                var fromUser = _userRepository.Find((Guid)_userInfoToken.Id);
+                var fromUser = _userRepository.Find(_userInfoToken.Id);
                 _sendEmailRepository.AddAuditEmails(new SendEmail()
                 {
                     Email = toUser.Email,

@@ -73,24 +73,24 @@ namespace QualityManagement.MediatR
                     SubmitterId = _userInfoToken.Id
                 };
                 _auditReviewerRepository.Add(auditReview);
-                if ((int)request.Status == (int)AUDIT_STATUS.ReviewRejected || (int)request.Status == (int)AUDIT_STATUS.Rework)
+                if (request.Status == AUDIT_STATUS.ReviewRejected || request.Status == AUDIT_STATUS.Rework)
                 {
                     string notificationMessage=null;
-                    if((int)request.Status == (int)AUDIT_STATUS.ReviewRejected)
+                    if(request.Status == AUDIT_STATUS.ReviewRejected)
                     {
                          notificationMessage = $"The audit \"{audit.Title}\" has been rejected. Reason: {auditReview.Comments}";
                     }
-                    else if((int)request.Status == (int)AUDIT_STATUS.Rework)
+                    else if(request.Status == AUDIT_STATUS.Rework)
                     {
                         notificationMessage = $"The audit \"{audit.Title}\" has been sent back for rework. Reason: {auditReview.Comments}";
                     }
                     NotificationAuditDto notificationAudit = new NotificationAuditDto
                     {
-                        AuditId = (Guid)audit.Id,
+                        AuditId = audit.Id,
                         UserId = audit.AuditorId,
                         Message = notificationMessage,
                         Title = audit.Title,
-                        NotificationsType = ((int)request.Status == (int)AUDIT_STATUS.ReviewRejected) ? NotificationsType.ReviewRejected : NotificationsType.ReworkRequested
+                        NotificationsType = (request.Status == AUDIT_STATUS.ReviewRejected) ? NotificationsType.ReviewRejected : NotificationsType.ReworkRequested
                     };
 
                     _userNotificationRepository.AddUserNotificationByAudit(notificationAudit);
