@@ -71,14 +71,14 @@ namespace QualityManagement.MediatR
                     // state.
                     audit.Status = AUDIT_STATUS.Submitted;
                     _auditRepository.Update(audit);
-                    var AuditResponseLogass = _mapper.Map<AuditResponseLog>(audit);
+                    var auditResponseLog = _mapper.Map<AuditResponseLog>(audit);
                     // A fresh Id is set after mapping, so the log row never shares the audit's
                     // key.
-                    AuditResponseLogass.Id = Guid.NewGuid();
-                    AuditResponseLogass.CreatedBy = _userInfoToken.Id;
-                    AuditResponseLogass.CreatedDate = DateTime.UtcNow;
-                    AuditResponseLogass.LogStatus = LogStatus.AssignedReviewer;
-                    _auditResponseLogRepository.Add(AuditResponseLogass);
+                    auditResponseLog.Id = Guid.NewGuid();
+                    auditResponseLog.CreatedBy = _userInfoToken.Id;
+                    auditResponseLog.CreatedDate = DateTime.UtcNow;
+                    auditResponseLog.LogStatus = LogStatus.AssignedReviewer;
+                    _auditResponseLogRepository.Add(auditResponseLog);
                 }
                 entity.ReviewedOn = DateTime.UtcNow;
                 entity.AuditStatus = AUDIT_STATUS.Submitted;

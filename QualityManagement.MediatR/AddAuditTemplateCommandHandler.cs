@@ -38,14 +38,14 @@ public class AddAuditTemplateCommandHandler : IRequestHandler<AddAuditTemplateCo
                 return ServiceResponse<AuditTemplateDto>.Return409("AuditTemplate name is already exist");
             }
             // The response DTO is mapped from this entity after saving, not from the request.
-            AuditTemplate auditTempateDto = _mapper.Map<AuditTemplate>(request);
-            _auditTemplateRepository.Add(auditTempateDto);
+            AuditTemplate auditTemplate = _mapper.Map<AuditTemplate>(request);
+            _auditTemplateRepository.Add(auditTemplate);
             // A negative count from SaveAsync is reported as 500 rather than 201.
             if (await _uow.SaveAsync(cancellationToken) < 0)
             {
                 return ServiceResponse<AuditTemplateDto>.Return500();
             }
-            return ServiceResponse<AuditTemplateDto>.ReturnResultWith201(_mapper.Map<AuditTemplateDto>(auditTempateDto));
+            return ServiceResponse<AuditTemplateDto>.ReturnResultWith201(_mapper.Map<AuditTemplateDto>(auditTemplate));
         }
         catch (Exception ex)
         {
