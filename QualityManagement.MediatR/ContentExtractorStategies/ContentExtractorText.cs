@@ -37,13 +37,13 @@ public static class ContentExtractorText
     /// <summary>
     /// Same OCR from in-memory image bytes, so there is no file to delete.
     /// </summary>
-    public static string ExtractTextBytes(string tessdataPath, string tessLang, byte[] imagePath, ILogger<object>? logger = null)
+    public static string ExtractTextBytes(string tessdataPath, string tessLang, byte[] imageBytes, ILogger<object>? logger = null)
     {
         try
         {
             StringBuilder sb = new();
             using (var engine = new TesseractEngine(tessdataPath, tessLang, EngineMode.Default))
-            using (var img = Pix.LoadFromMemory(imagePath))
+            using (var img = Pix.LoadFromMemory(imageBytes))
             using (var page = engine.Process(img))
             {
                 sb.Append(page.GetText());
