@@ -28,12 +28,12 @@ namespace QualityManagement.MediatR
 
         public async Task<bool> Handle(CustomDateReminderServicesQuery request, CancellationToken cancellationToken)
         {
-            var toDate = new DateTime(DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day, 0, 0,0).ToUniversalTime();
-            var fromDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59).ToUniversalTime();
+            var fromDate = new DateTime(DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day, 0, 0,0).ToUniversalTime();
+            var toDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59).ToUniversalTime();
          
             var customDateReminders = await _reminderRepository.All.Include(c => c.ReminderUsers)
                 .Where(c=> c.Frequency == Frequency.CustomDate && c.IsRepeated == false 
-               && c.StartDate >= toDate && c.StartDate <= fromDate).ToListAsync();
+               && c.StartDate >= fromDate && c.StartDate <= toDate).ToListAsync();
             if(customDateReminders.Count() > 0)
             {
                 var IsNotificationAdd = await _reminderSchedulerRepository.AddMultiReminder(customDateReminders);
