@@ -36,8 +36,7 @@ namespace QualityManagement.MediatR
                && c.StartDate >= fromDate && c.StartDate <= toDate).ToListAsync();
             if(customDateReminders.Count() > 0)
             {
-                var IsNotificationAdd = await _reminderSchedulerRepository.AddMultiReminder(customDateReminders);
-                return IsNotificationAdd;
+                return await _reminderSchedulerRepository.AddMultiReminder(customDateReminders);
             }
             return true;
         }
