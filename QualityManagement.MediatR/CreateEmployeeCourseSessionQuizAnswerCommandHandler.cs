@@ -145,12 +145,12 @@ namespace QualityManagement.MediatR
 
                 employeeCourseSessionQuizRepository.Add(employeeCousseSessionQuiz);
 
-                int courseSessionCompleted = await courseSessionRepository.All.CountAsync(c => c.CourseId == employeeCourse.CourseId);
+                int courseSessionCount = await courseSessionRepository.All.CountAsync(c => c.CourseId == employeeCourse.CourseId);
 
-                int courseSessionCount = employeeCourse.EmployeeCourseSessions.Count;
+                int employeeSessionCount = employeeCourse.EmployeeCourseSessions.Count;
                 
 
-                if (courseSessionCount == courseSessionCompleted && employeeCourse.EmployeeCourseSessions.All(s => s.IsPassed))
+                if (employeeSessionCount == courseSessionCount && employeeCourse.EmployeeCourseSessions.All(s => s.IsPassed))
                 {
                     employeeCourse.Status = EmployeeCourseStatus.Completed;
                     employeeCourse.CompletedDate = DateTime.UtcNow;
