@@ -215,11 +215,6 @@ namespace QualityManagement.MediatR
             }
             else
             {
-                var categoryRolePermission = new CategoryRolePermissionDto()
-                {
-                    StatusCode = 500,
-                    Messages = new List<string> { "An unexpected fault happened. Try again later." }
-                };
                 return false;
             }
 
