@@ -166,9 +166,9 @@ namespace QualityManagement.MediatR
                         await _userNotificationRepository.NotifiedUsersPermission(users.Select(c => c.Id).ToList());
                     }
 
-                    var usersDto = request.Users.Select(c => Guid.Parse(c)).ToList();
-                    _userNotificationRepository.CreateUsersCategoryNotifiction(usersDto, categoryInfo.Id, sharedByUserName, categoryInfo.Name);
-                    userIds.AddRange(usersDto);
+                    var sharedUserIds = request.Users.Select(c => Guid.Parse(c)).ToList();
+                    _userNotificationRepository.CreateUsersCategoryNotifiction(sharedUserIds, categoryInfo.Id, sharedByUserName, categoryInfo.Name);
+                    userIds.AddRange(sharedUserIds);
                 }
                 _categoryUserPermissionRepository.AddRange(lstCategoryUserPermission);
             }
@@ -183,8 +183,8 @@ namespace QualityManagement.MediatR
             {
                 try
                 {
-                    var userInfo = _connectionMappingService.GetAllUsersExceptThis(new SignlarUser { Id = _currentUserInfo.Id.ToString() });
-                    if (userInfo.Count() > 0)
+                    var otherUsers = _connectionMappingService.GetAllUsersExceptThis(new SignlarUser { Id = _currentUserInfo.Id.ToString() });
+                    if (otherUsers.Count() > 0)
                     {
                         foreach (var categoryId in request.Categories)
                         {
