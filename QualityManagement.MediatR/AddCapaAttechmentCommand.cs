@@ -23,8 +23,8 @@ public class AddCapaAttechmentCommand : IRequest<ServiceResponse<CapaAttachmentD
 }
 public class AddCapaAttechmentCommandHandler(ICapaRequestRepository _capaRequestRepository, ICapaAttachmentRepository _capaAttachmentRepository, IMapper _mapper, IUnitOfWork<QMSDbContext> _uow, ILogger<AddCapaAttechmentCommandHandler> _logger, IStorageSettingRepository _storageSettingRepository) : IRequestHandler<AddCapaAttechmentCommand, ServiceResponse<CapaAttachmentDto>>
 {
-    private readonly ICapaRequestRepository capaRequest = _capaRequestRepository;
-    private readonly ICapaAttachmentRepository capaAttachment = _capaAttachmentRepository;
+    private readonly ICapaRequestRepository capaRequestRepository = _capaRequestRepository;
+    private readonly ICapaAttachmentRepository capaAttachmentRepository = _capaAttachmentRepository;
     private readonly IMapper mapper = _mapper;
     private readonly IUnitOfWork<QMSDbContext> uow = _uow;
     private readonly ILogger<AddCapaAttechmentCommandHandler> logger = _logger;
@@ -34,7 +34,7 @@ public class AddCapaAttechmentCommandHandler(ICapaRequestRepository _capaRequest
     {
         try
         {
-            var capaRequestById = await capaRequest.FindAsync(request.CapaRequestId);
+            var capaRequestById = await capaRequestRepository.FindAsync(request.CapaRequestId);
             if (capaRequestById == null)
             {
                 return ServiceResponse<CapaAttachmentDto>.Return404("CapaRequest not found");
@@ -48,7 +48,7 @@ public class AddCapaAttechmentCommandHandler(ICapaRequestRepository _capaRequest
             entity.IV = storageSetting.EnableEncryption ? keyValue.Item2 : null;
             entity.StorageSettingId = storageSetting.Id;
 
-            capaAttachment.Add(entity);
+            capaAttachmentRepository.Add(entity);
             var result = await uow.SaveAsync(cancellationToken);
             if (result < 0)
             {
