@@ -35,38 +35,38 @@ namespace QualityManagement.MediatR.CourseSessionMedias.DownloadSessionMedia
         }
 
         /// <summary>
-        /// Handler to get document chunk
+        /// Handler to get media chunk
         /// </summary>
         /// <param name="request"></param>
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         public async Task<ServiceResponse<DocumentChunkDownload>> Handle(GetCourseSessionMediaChunkCommand request, CancellationToken cancellationToken)
         {
-            //Getting the document from database
-            var document = _courseSessionMediaRepository.Find(request.CourseSessionMediaId);
-            if (document == null)
+            //Getting the media from database
+            var media = _courseSessionMediaRepository.Find(request.CourseSessionMediaId);
+            if (media == null)
             {
                 return ServiceResponse<DocumentChunkDownload>.ReturnFailed(404, $"Document is not found");
             }
 
-            //Getting the document chunk using document id and chunkid
-            var documentChunk = await _courseSessionMediaChunkRepository.All.Where(c => c.CourseSessionMediaId == request.CourseSessionMediaId
+            //Getting the media chunk using media id and chunkid
+            var mediaChunk = await _courseSessionMediaChunkRepository.All.Where(c => c.CourseSessionMediaId == request.CourseSessionMediaId
                                    && c.ChunkIndex == request.ChunkIndex).FirstOrDefaultAsync();
-            if (documentChunk == null)
+            if (mediaChunk == null)
             {
                 return ServiceResponse<DocumentChunkDownload>.ReturnFailed(404, $"Document Chunk is not found");
             }
 
-            var storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(document.StorageSettingId);
+            var storageSetting = await _storageSettingRepository.GetStorageSettingByIdOrLocal(media.StorageSettingId);
             if (storageSetting == null)
             {
                 return ServiceResponse<DocumentChunkDownload>.ReturnFailed(404, $"Storage setting not found");
             }
             var storageService = _storeageServiceFactory.GetStorageService(storageSetting.StorageType);
-            var response = await storageService.DownloadFileAsync(documentChunk.Url, storageSetting.JsonValue, document.Key, document.IV);
+            var response = await storageService.DownloadFileAsync(mediaChunk.Url, storageSetting.JsonValue, media.Key, media.IV);
             if (string.IsNullOrWhiteSpace(response.ErrorMessage))
             {
-                var extension = documentChunk.Extension;
+                var extension = mediaChunk.Extension;
                 if (!extension.StartsWith("."))
                 {
                     extension = $".{extension}";
@@ -75,8 +75,8 @@ namespace QualityManagement.MediatR.CourseSessionMedias.DownloadSessionMedia
                 {
                     Data = Convert.ToBase64String(response.FileBytes),
                     ContentType = FileHelper.GetMimeTypeByExtension(extension),
-                    FileName = documentChunk.Url,
-                    ChunkIndex = documentChunk.ChunkIndex
+                    FileName = mediaChunk.Url,
+                    ChunkIndex = mediaChunk.ChunkIndex
                 });
             }
             else
